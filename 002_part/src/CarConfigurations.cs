@@ -1,0 +1,115 @@
+using UnityEngine;
+
+/// <summary>
+/// Clase para administrar las configuraiones de los coches
+/// </summary>
+public class CarConfigurations
+{
+    /// <summary>
+    /// Stores player choices in PlayerPrefs. Keys missing from PlayerPrefs read as 0, so a new
+    /// player gets the first car, the first camera and item 0 of everything.
+    /// </summary>
+    public eCar getCar()
+    {
+        return (eCar)PlayerPrefs.GetInt("Car", 0);
+    }
+
+    public void setCar(eCar pType)
+    {
+        PlayerPrefs.SetInt("Car", (int)pType);
+    }
+
+    public int getCamera()
+    {
+        return PlayerPrefs.GetInt("Camera", 0);
+    }
+
+    public void setCamera(int pIndex)
+    {
+        PlayerPrefs.SetInt("Camera", pIndex);
+    }
+
+    /// <summary>
+    /// The keys are a prefix plus the car's enum number, e.g. "CP" + 2 gives "CP2".
+    /// </summary>
+    public int getAccesory(eCar pCar, eAccesory pAccesory)
+    {
+        int indexAcc = 0;
+        switch (pAccesory)
+        {
+            case eAccesory.paint:
+                // Uses the same key as getPaint and setPaint, so both ways of reading return the
+                // same value.
+                indexAcc = PlayerPrefs.GetInt("CP" + (int)pCar, 0);
+                break;
+            case eAccesory.spoiler:
+                indexAcc = PlayerPrefs.GetInt("CS" + (int)pCar, 0);
+                break;
+            case eAccesory.exhaust:
+                indexAcc = PlayerPrefs.GetInt("CE" + (int)pCar, 0);
+                break;
+            case eAccesory.wheel:
+                indexAcc = PlayerPrefs.GetInt("CW" + (int)pCar, 0);
+                break;
+            case eAccesory.upgradeKit:
+                // This key uses the number of the car, while getUpgrades and setUpgrades build
+                // their key from the car's name, so the two read different entries.
+                indexAcc = PlayerPrefs.GetInt("CU" + (int)pCar, 0);
+                break;
+            default:
+                break;
+        }
+        return indexAcc;
+    }
+
+    public int getPaint(eCar pCar)
+    {
+        return PlayerPrefs.GetInt("CP" + (int)pCar, 0);
+    }
+
+    public void setPaint(eCar pCar, int pIndex)
+    {
+        PlayerPrefs.SetInt("CP" + (int)pCar, pIndex);
+    }
+
+    public int getSpoiler(eCar pCar)
+    {
+        return PlayerPrefs.GetInt("CS" + (int)pCar, 0);
+    }
+
+    public void setSpoiler(eCar pCar, int pIndex)
+    {
+        PlayerPrefs.SetInt("CS" + (int)pCar, pIndex);
+    }
+
+    public int getExhaust(eCar pCar)
+    {
+        return PlayerPrefs.GetInt("CE" + (int)pCar, 0);
+    }
+
+    public void setExhaust(eCar pCar, int pIndex)
+    {
+        PlayerPrefs.SetInt("CE" + (int)pCar, pIndex);
+    }
+
+    public int getWheel(eCar pCar)
+    {
+        return PlayerPrefs.GetInt("CW" + (int)pCar, 0);
+    }
+
+    public void setWheel(eCar pCar, int pIndex)
+    {
+        PlayerPrefs.SetInt("CW" + (int)pCar, pIndex);
+    }
+
+    public eUpgradeIndex getUpgrades(eCar pCar)
+    {
+        // The stored int is a bit mask of eUpgradeIndex flags, and 0 means no upgrades.
+        return (eUpgradeIndex)PlayerPrefs.GetInt("CU" + pCar.ToString(), 0);
+    }
+
+    public void setUpgrades(eCar pCar, eUpgradeIndex pIndexs)
+    {
+        PlayerPrefs.SetInt("CU" + pCar.ToString(), (int)pIndexs);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A component with no members or behaviour.
+/// </summary>
+public class cControls : MonoBehaviour {
+}
