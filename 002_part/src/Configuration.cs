@@ -270,7 +270,7 @@ public class Configuration
     {
         return NumberToString((float)number, decimales);
     }
-    public string NumberToString(float number, int decimales)
+    public string NumberToString(float number, int decimales = 0)
     {
         if (null == _cultureInfo) _cultureInfo = CultureInfo.CreateSpecificCulture( getLanguageSTR() );
         // "N" plus a decimal count gives grouped digits, for example 12345.6 with 1 decimal is

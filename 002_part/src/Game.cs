@@ -269,7 +269,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
             _missionManager.MissionInfo.Number = _missionTestNumber;
         }
 
-        if (_missionManager.MissionInfo.MissionType != eMission.none)
+        if (_missionManager.MissionInfo.MissionType != eMission.freeride)
         {
             if (Configuration.Instance.GetTutorialState() != eTutorialState.tutorialFinished)
             {
@@ -304,7 +304,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
 
         FindObjectOfType<MissionsFreeRideManager>().reactiveMissionsAccess();
 
-        if (_missionManager.MissionInfo.MissionType == eMission.none)
+        if (_missionManager.MissionInfo.MissionType == eMission.freeride)
         {
             Invoke("setFreeridePlayed", BxLib.BxAds.BxAds.GetInstance().GetIntProperty( "TimeInFreerideToRate", 5 )*60);
         }
@@ -322,7 +322,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
             // traffic light until the player chooses.
             GuiControlSelection hola = GuiManager.Instance.AddGui("GuiControlSelection").GetComponent<GuiControlSelection>(); 
 
-            if (_missionManager.MissionInfo.MissionType != eMission.none)
+            if (_missionManager.MissionInfo.MissionType != eMission.freeride)
             {
                 pauseGuis();
                 
@@ -597,7 +597,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
     void BXevents()
     {
         eMission BxEventMissionType = _missionManager.MissionInfo.MissionType;
-        if ( BxEventMissionType != eMission.none )
+        if ( BxEventMissionType != eMission.freeride )
         {
             int BxEventMissionNumber = _missionManager.MissionInfo.Number;
             if ( BxEventMissionNumber == 2 )
@@ -829,7 +829,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
     {
         _reloadScene = false;
 
-        if (_missionManager.MissionInfo.MissionType == eMission.none)
+        if (_missionManager.MissionInfo.MissionType == eMission.freeride)
         {
             if (Main.Instance.GPG && !GuiGooglePlayServices.Instance.LoginAtExitFreeRide && GuiGooglePlayServices.Instance.ShouldSaveTime())
             {
@@ -885,7 +885,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
         if (_tutorialMission)
         {
             GameEndCallback();
-        }else if(_missionManager.MissionInfo.MissionType == eMission.none)
+        }else if(_missionManager.MissionInfo.MissionType == eMission.freeride)
         {
             if (!Configuration.Instance.IsFallInWater)
                 BxLib.BxAds.BxAds.GetInstance().OnLose();
@@ -908,7 +908,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
 
         // Free ride saves on exit unless the data was already saved. In missions the saved flag is
         // only reset, because setMissionFinished has already saved.
-        if (_missionManager.MissionInfo.MissionType == eMission.none && !_missionManager.MissionPlayerDataSaved)
+        if (_missionManager.MissionInfo.MissionType == eMission.freeride && !_missionManager.MissionPlayerDataSaved)
         {
             SavePlayerData();
         }
@@ -946,7 +946,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
 
     public void RestartInGame()
     {
-        if (_missionManager.MissionInfo.MissionType != eMission.none)
+        if (_missionManager.MissionInfo.MissionType != eMission.freeride)
         {
             _ShowGameover = false;
         }
@@ -959,7 +959,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
     /// </summary>
     public void Restart(bool cancelGameover)
     {
-        if (_missionManager.MissionInfo.MissionType != eMission.none && cancelGameover)
+        if (_missionManager.MissionInfo.MissionType != eMission.freeride && cancelGameover)
         {
             _ShowGameover = !cancelGameover;
         }
@@ -975,7 +975,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
     {
         _missionManager.CreateMission();
 
-        if (_missionManager.MissionInfo.MissionType != eMission.none)
+        if (_missionManager.MissionInfo.MissionType != eMission.freeride)
         {
             if (_missionManager.LastType != _missionManager.MissionInfo.MissionType)
             {
@@ -1137,7 +1137,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
             }
 
 
-            if (_missionManager.MissionInfo.MissionType != eMission.none)
+            if (_missionManager.MissionInfo.MissionType != eMission.freeride)
             {
                 car.SetCanShift( _missionManager.MissionInstance.InitWithVelocity );
             }
@@ -1191,7 +1191,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
                 carObject.transform.parent = _carsRoot.transform;
                 carController.IsOpponentCar = true;
 
-                if (_missionManager.MissionInfo.MissionType != eMission.none)
+                if (_missionManager.MissionInfo.MissionType != eMission.freeride)
                 {
                     carController.SetCanShift(false);
                 }

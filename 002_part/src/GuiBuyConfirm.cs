@@ -1,5 +1,4 @@
 using DebugWrapper;
-using BxLib.GameServices;
 using BxLib.BxAds;
 using UnityEngine;
 

@@ -277,7 +277,7 @@ public class GuiGameInfo : MonoBehaviour
     private void ShowCrash()
     {
         // Crash points are shown only in mission types other than warm, bills, velocity and drift.
-        if (Game.Instance.MissionManager.MissionInfo.MissionType != eMission.warm && Game.Instance.MissionManager.MissionInfo.MissionType != eMission.bills && Game.Instance.MissionManager.MissionInfo.MissionType != eMission.velocity && Game.Instance.MissionManager.MissionInfo.MissionType != eMission.drift)
+        if (Game.Instance.MissionManager.MissionInfo.MissionType != eMission.freeride && Game.Instance.MissionManager.MissionInfo.MissionType != eMission.bills && Game.Instance.MissionManager.MissionInfo.MissionType != eMission.velocity && Game.Instance.MissionManager.MissionInfo.MissionType != eMission.drift)
         {
             // A change in CollidedFactor is only picked up once the current display has less than
             // 0.5 seconds left. The stored _crash value then catches up, so several hits in a row

@@ -347,7 +347,7 @@ public class GuiJoystick : MonoBehaviour
             _pedales.transform.position = _right.position;
         }
 
-        if (Game.Instance.MissionManager.MissionInfo.MissionType != MissionType.FreeRide)
+        if (Game.Instance.MissionManager.MissionInfo.MissionType != eMission.freeride)
         {
             _boxMoney.SetActive (false);
         }

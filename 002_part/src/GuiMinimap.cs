@@ -117,7 +117,7 @@ public class GuiMinimap : MonoBehaviour {
         _nextWaypoint.SetActive(false);
         _startWaypointRace.SetActive(false);
 
-        if (_missionManager.MissionInfo.MissionType == eMission.free)
+        if (_missionManager.MissionInfo.MissionType == eMission.freeride)
         {
             // Deferred by one second so the freeride manager and mission data exist before markers
             // are built; both calls read scene objects that may not be ready in Start.
@@ -234,7 +234,7 @@ public class GuiMinimap : MonoBehaviour {
         // The arrow shows the car's heading relative to the camera-aligned map.
         _arrow.localEulerAngles = new Vector3(0, 0, _camera.eulerAngles.y - _car.eulerAngles.y);
 
-        if (_missionManager.MissionInfo.MissionType == eMission.free)
+        if (_missionManager.MissionInfo.MissionType == eMission.freeride)
         {
             UpdateMissionsPoints();
         }

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Car;
-using BxLib;
+using BxAds = BxLib.BxAds;
 
 public class GuiPause : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using BxLib.BxAds;
 using System;
-using BxLib.ConfigurationFile;
 
 public class GuiRate : MonoBehaviour
 {

@@ -822,13 +822,13 @@ public class MissionManager : MonoBehaviour {
 	}
 	
 	private bool checkTruckSelected() {
-		int carSelect = Configuration.Instance.Car.getCar();
+		eCar carSelect = Configuration.Instance.Car.getCar();
 		CarController c = PrefabsList.Instance.getCar(carSelect).GetComponent<CarController>();
 		return c.IsTruck;
 	}
 	
 	private bool checkClassAS() {
-		int carSelect = Configuration.Instance.Car.getCar();
+		eCar carSelect = Configuration.Instance.Car.getCar();
 		CarController c = PrefabsList.Instance.getCar(carSelect).GetComponent<CarController>();
 		return c.CarClass == eCarClass.A || c.CarClass == eCarClass.S;
 	}

@@ -366,7 +366,7 @@ public class MyStore : Store
     public bool BuyIAPProduct(string pProduct, Action<bool> callback, bool removeads)
     {
         Product p = base.FindProduct(pProduct);
-        TransactionOpenIAB t = new TransactionOpenIAB(p, 1);
+        TransactionOpenIAB t = new TransactionOpenIAB(p, 1, false);
         bool successful = false;
         t.Excecute(this, (TransactionOpenIAB tran, bool success) => 
         {

@@ -220,6 +220,7 @@ public class PlayersManager : MonoBehaviour, IMultiplayerSync
         return m;
     }
 
+    public string GetID() { return string.Empty; }
     void IMultiplayerSync.SendMessage(string message)
     {
         SendMessage(message);

@@ -84,7 +84,7 @@ public class SecretGift : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other ){
 		// A gift is collected only by a Car during a car-type mission.
-		if(other.gameObject.tag == "Car" && Game.Instance.MissionManager.MissionInfo.MissionType == eMission.car){
+		if(other.gameObject.tag == "Car" && Game.Instance.MissionManager.MissionInfo.MissionType == eMission.freeride){
 			setIsActive(false);
 			GameObject gui = GuiManager.Instance.AddGui("GuiSecretObject");
 			gui.GetComponent<GuiSecretObject>().setGiftType(_giftType);

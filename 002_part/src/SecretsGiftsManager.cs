@@ -135,7 +135,7 @@ public class SecretsGiftsManager : MonoBehaviour {
 
 	void updateGifts(){
 		if(GuiManager.Instance.InGame){
-			if(Game.Instance.MissionManager.MissionInfo.MissionType == eMission.car){
+			if(Game.Instance.MissionManager.MissionInfo.MissionType == eMission.freeride){
 				if(_secretGiftsActives.Count == 0){
 					reactiveSecretObjects();
 				}else{

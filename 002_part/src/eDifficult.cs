@@ -1,0 +1,8 @@
+/// <summary>
+/// Traffic difficulty of a mission.
+/// </summary>
+public enum eDifficult {
+	easy,
+	medium,
+	hard
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine's SphereCollider: tested as the box around the sphere.
+namespace UnityEngine
+{
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		internal override Bounds LocalBox => new Bounds(center, Vector3.one * (2 * radius));
+	}
+}

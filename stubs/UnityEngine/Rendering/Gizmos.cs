@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine's Gizmos: editor drawing, which draws nothing here; it only holds the colour.
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static Color color { get; set; } = Color.white;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+	}
+}

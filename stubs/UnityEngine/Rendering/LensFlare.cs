@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine's LensFlare: holds its brightness.
+namespace UnityEngine
+{
+	public class LensFlare : Behaviour
+	{
+		public float brightness { get; set; } = 1f;
+	}
+}

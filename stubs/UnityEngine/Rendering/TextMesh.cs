@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine's TextMesh: holds the text, its colour and font; the Player prints the text.
+namespace UnityEngine
+{
+	public class TextMesh : Component
+	{
+		public string text { get; set; } = "";
+		public Color color { get; set; } = Color.white;
+		public Font font { get; set; }
+	}
+}
