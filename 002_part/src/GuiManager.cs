@@ -259,7 +259,7 @@ public class GuiManager : MonoBehaviour,IBXListener, IMultiplayerSync
         if (_inGame)
         {
             _nextScene = pScene;
-            if (pScene != eScene.Game) 
+            if (pScene != eScene.SceneInGame) 
                 _inGame = false;
             StartCoroutine(LoadLevelAsync(_nextScene));
         } else
@@ -267,7 +267,7 @@ public class GuiManager : MonoBehaviour,IBXListener, IMultiplayerSync
             StartCoroutine(LoadLevelAsync(pScene));
             // _inGame is set after the load starts; the async load finishes on later frames, so
             // the flag is already set when it does.
-            if (pScene == eScene.Game)
+            if (pScene == eScene.SceneInGame)
                 _inGame = true;
         }
     }

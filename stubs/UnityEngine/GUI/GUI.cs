@@ -33,7 +33,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text)
 		{
 			Draw("Button", position, text);
-			if (HostClick == null || HostClick != text)
+			if (text == null || HostClick != text)
 				return false;
 			HostClick = null;
 			return true;

@@ -23,6 +23,10 @@ namespace UnityEngine
 			_points = resized;
 		}
 
-		public void SetPositions(Vector3[] positions) => System.Array.Copy(positions, _points, System.Math.Min(positions.Length, _points.Length));
+		public void SetPositions(Vector3[] positions)
+		{
+			_points = (Vector3[])_points.Clone();
+			System.Array.Copy(positions, _points, System.Math.Min(positions.Length, _points.Length));
+		}
 	}
 }

@@ -3,7 +3,8 @@ namespace UnityEngine
 {
 	public static class QualitySettings
 	{
-		public static int level { get; private set; }
-		public static void SetQualityLevel(int index) => level = index;
+		static int _level;
+		public static int GetQualityLevel() => _level;
+		public static void SetQualityLevel(int index) => _level = index;
 	}
 }

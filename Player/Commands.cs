@@ -1,0 +1,99 @@
+// The Player's typed commands (tap, press, release, key, type, wait, screen, quit) and its screen print-out.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace GameHost
+{
+	public static class Commands
+	{
+		/// <summary>Frames run after each command so that its effect shows.</summary>
+		const int Settle = 10;
+		static readonly Dictionary<string, int> Held = new Dictionary<string, int>();
+
+		/// <summary>Runs one command; false ends the run.</summary>
+		public static bool Run(string line)
+		{
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			string arg = parts.Length > 1 ? parts[1].Trim() : "";
+			switch (parts[0])
+			{
+				case "tap":
+				case "press":
+					GameObject go = Find(arg);
+					if (go == null) { Console.WriteLine("[Player] no active object named " + arg); return true; }
+					Vector2 point = ScreenPoint(go);
+					if (parts[0] == "tap") Input.HostTouch(point);
+					else Held[arg] = Input.HostPress(point);
+					break;
+				case "release":
+					if (Held.TryGetValue(arg, out int finger)) { Input.HostRelease(finger); Held.Remove(arg); }
+					break;
+				case "key":
+					Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+					break;
+				case "type":
+					GUI.HostType = arg;
+					Engine.GuiPass();
+					break;
+				case "click":
+					GUI.HostClick = arg;
+					Engine.GuiPass();
+					break;
+				case "wait":
+					Engine.Step(Math.Max(1, (int)(float.Parse(arg, CultureInfo.InvariantCulture) / 0.02f)));
+					return !Engine.Quit;
+				case "screen":
+					Console.Write(Screen());
+					return true;
+				case "quit":
+					return false;
+				default:
+					Console.WriteLine("[Player] unknown command: " + parts[0]);
+					return true;
+			}
+			Engine.Step(Settle);
+			return !Engine.Quit;
+		}
+
+		/// <summary>The active object of that name nearest the camera that shows it (GUI screens stack toward the GUI camera).</summary>
+		public static GameObject Find(string name) =>
+			UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name && g.activeInHierarchy)
+				.OrderBy(g => Vector3.Distance(g.transform.position, CameraFor(g).transform.position)).FirstOrDefault();
+
+		/// <summary>GUI screens are seen through the GUI camera, everything else through the main camera.</summary>
+		static Camera CameraFor(GameObject go)
+		{
+			Camera gui = Camera.allCameras.FirstOrDefault(c => c.name.Contains("GUI"));
+			bool onGui = go.transform.root.gameObject.tag == "Gui" || Camera.main == null;
+			return (onGui ? gui : Camera.main) ?? gui ?? Camera.allCameras.FirstOrDefault();
+		}
+
+		public static Vector2 ScreenPoint(GameObject go)
+		{
+			Vector3 p = CameraFor(go).WorldToScreenPoint(go.transform.position);
+			return new Vector2(p.x, p.y);
+		}
+
+		/// <summary>The open GUI screens, front first, with their visible texts and buttons, and what OnGUI drew.</summary>
+		public static string Screen()
+		{
+			var sb = new StringBuilder("[Screen] scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "\n");
+			foreach (GameObject gui in GameObject.FindGameObjectsWithTag("Gui").Where(g => g.activeInHierarchy).OrderBy(g => g.transform.position.z))
+			{
+				sb.Append("  ").Append(gui.name).Append('\n');
+				foreach (TextMesh t in gui.GetComponentsInChildren<TextMesh>().Where(t => !string.IsNullOrEmpty(t.text)))
+					sb.Append("    ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " ")).Append('\n');
+				string buttons = string.Join(" ", gui.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("_btn")).Select(t => t.name));
+				if (buttons.Length > 0) sb.Append("    buttons: ").Append(buttons).Append('\n');
+			}
+			GUI.HostBeginPass();
+			Engine.GuiPass();
+			foreach (var (kind, _, text) in GUI.HostDrawn) sb.Append("  [").Append(kind).Append("] ").Append(text).Append('\n');
+			return sb.ToString();
+		}
+	}
+}

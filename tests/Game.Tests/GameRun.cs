@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>Starts the game as a new process would: its own data folder, no singletons left from an earlier run, the Player's scene builders.</summary>
+	public static class GameRun
+	{
+		public static string NewDataFolder()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		/// <summary>A fresh start on the data folder (a new one unless given), as after a process restart.</summary>
+		public static string Start(string dataFolder = null)
+		{
+			dataFolder = dataFolder ?? NewDataFolder();
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataFolder);
+			foreach (FieldInfo f in typeof(Main).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly && f.FieldType == f.DeclaringType))
+				f.SetValue(null, null);
+			BxLib.BxAds.BxAds.HostReset();
+			GooglePlayGames.PlayGamesPlatform.HostReset();
+			OnePF.OpenIAB.HostReset();
+			Scenes.Register();
+			return dataFolder;
+		}
+
+		/// <summary>Starts and boots to the showroom.</summary>
+		public static string Boot(string dataFolder = null)
+		{
+			dataFolder = Start(dataFolder);
+			Assert.True(Scenes.Boot(), "the showroom did not show");
+			return dataFolder;
+		}
+
+		/// <summary>Runs a Player command, as typed.</summary>
+		public static void Do(string command) => Commands.Run(command);
+	}
+}
