@@ -8,7 +8,12 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get => _enabled;
-			set { if (_enabled == value) return; _enabled = value; Lifecycle.Refresh(this); }
+			set
+			{
+				if (_enabled == value) return;
+				_enabled = value;
+				if (!(this is MonoBehaviour b) || b._awoken) Lifecycle.Refresh(this);
+			}
 		}
 
 		public bool isActiveAndEnabled => _enabled && _gameObject.IsLive;

@@ -40,7 +40,6 @@ namespace UnityEngine
 			Lifecycle.Refresh(this);
 		}
 
-
 		internal Component Attach(Component c)
 		{
 			c._gameObject = this;
