@@ -1,4 +1,4 @@
-// The Player's typed commands (tap, press, release, key, type, wait, screen, quit) and its screen print-out.
+// The Player's typed commands (tap, press, move, release, key, type, click, wait, screen, quit) and its screen print-out.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,11 +23,20 @@ namespace GameHost
 			{
 				case "tap":
 				case "press":
-					GameObject go = Find(arg);
-					if (go == null) { Console.WriteLine("[Player] no active object named " + arg); return true; }
+				case "move":
+					// NAME, or NAME DX DY: DX, DY pixels off NAME's centre (a finger on the rim of the steering wheel); move slides the finger held on NAME there.
+					string[] a = arg.Split(' ');
+					float dx = 0, dy = 0;
+					bool off = a.Length > 2 && float.TryParse(a[a.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+						&& float.TryParse(a[a.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy);
+					string name = off ? string.Join(" ", a, 0, a.Length - 2) : arg;
+					GameObject go = Find(name);
+					if (go == null) { Console.WriteLine("[Player] no active object named " + name); return true; }
 					Vector2 point = ScreenPoint(go);
+					if (off) point = new Vector2(point.x + dx, point.y + dy);
 					if (parts[0] == "tap") Input.HostTouch(point);
-					else Held[arg] = Input.HostPress(point);
+					else if (parts[0] == "press") Held[name] = Input.HostPress(point);
+					else if (Held.TryGetValue(name, out int held)) Input.HostMove(held, point);
 					break;
 				case "release":
 					if (Held.TryGetValue(arg, out int finger)) { Input.HostRelease(finger); Held.Remove(arg); }
@@ -59,10 +68,18 @@ namespace GameHost
 			return !Engine.Quit;
 		}
 
-		/// <summary>The active object of that name nearest the camera that shows it (GUI screens stack toward the GUI camera).</summary>
-		public static GameObject Find(string name) =>
-			UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name && g.activeInHierarchy)
-				.OrderBy(g => Vector3.Distance(g.transform.position, CameraFor(g).transform.position)).FirstOrDefault();
+		/// <summary>The active object of that name nearest the camera that shows it (GUI screens stack toward the GUI camera);
+		/// NAME#k is the k-th of that name (or its copies) from the left of the screen, e.g. the items of a list.</summary>
+		public static GameObject Find(string name)
+		{
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int k))
+				return Named(name.Substring(0, hash)).OrderBy(g => ScreenPoint(g).x).Skip(k - 1).FirstOrDefault();
+			return Named(name).OrderBy(g => Vector3.Distance(g.transform.position, CameraFor(g).transform.position)).FirstOrDefault();
+		}
+
+		static IEnumerable<GameObject> Named(string name) =>
+			UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => (g.name == name || g.name == name + "(Clone)") && g.activeInHierarchy);
 
 		/// <summary>GUI screens are seen through the GUI camera, everything else through the main camera.</summary>
 		static Camera CameraFor(GameObject go)
@@ -90,6 +107,8 @@ namespace GameHost
 				string buttons = string.Join(" ", gui.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("_btn")).Select(t => t.name));
 				if (buttons.Length > 0) sb.Append("    buttons: ").Append(buttons).Append('\n');
 			}
+			foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => t.transform.root.tag != "Gui" && !string.IsNullOrEmpty(t.text)))
+				sb.Append("  (scene) ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " ")).Append('\n');
 			GUI.HostBeginPass();
 			Engine.GuiPass();
 			foreach (var (kind, _, text) in GUI.HostDrawn) sb.Append("  [").Append(kind).Append("] ").Append(text).Append('\n');

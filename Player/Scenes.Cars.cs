@@ -1,6 +1,7 @@
 // The Player's builders, part: the car prefabs, one per eCar.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace GameHost
@@ -36,8 +37,6 @@ namespace GameHost
 				var w = Under(wheels, "Wheel" + n, new Vector3(x, 0.35f, z));
 				w.AddComponent<Wheel>().model = Under(w, "Model");
 			}
-			var paint = new CarPaint();
-			paint.Set("_color", Color.white).Set("_storePrices", new[] { new StorePrice(eCurrency.coin1, 0) });
 			car.AddComponent<Rigidbody>().mass = 1200;
 			car.AddComponent<Drivetrain>();
 			car.AddComponent<Axles>();
@@ -45,9 +44,35 @@ namespace GameHost
 			car.AddComponent<SoundController>();
 			car.AddComponent<CarController>().Set("_carType", type).Set("_carClass", cls).Set("_isTruck", truck)
 				.Set("_storePrices", new[] { new StorePrice(eCurrency.coin1, price) });
-			car.AddComponent<CarAccesories>().Set("_paints", new[] { paint });
-			car.AddComponent<CarUpgrades>();
+			var renderer = body.AddComponent<MeshRenderer>();
+			Engine.AddComponent<CarAccesories>(car, a => a.Set("_renderer", renderer).Set("_renderer2", renderer)
+				.Set("_paints", Paints.Select(p => new CarPaint { Color = p.color, StorePrices = Price(p.price) }).ToArray())
+				.Set("_wheels", Wheels.Select((p, i) => new CarWheelSkin { Skin = new Texture { name = "Wheel" + i }, StorePrices = Price(p) }).ToArray())
+				.Set("_spoilers", Parts(car, "Spoiler", Spoilers)).Set("_exhausts", Parts(car, "Exhaust", Exhausts)));
+			Engine.AddComponent<CarUpgrades>(car, u => u.Set("_upgrades", Upgrades.Select(x => new CarUpgrade { StorePrices = Price(x.price) }.Set("_upgradeIndex", x.index)).ToArray()));
 			return car;
 		}
+
+		/// <summary>Every car's garage: paints, wheels, spoilers, exhausts and upgrade kits with their prices (coin1, or coin2 where
+		/// marked); the first of each part and the first upgrade kit come with the car.</summary>
+		static readonly (Color color, (int, eCurrency) price)[] Paints = {
+			(Color.white, (0, eCurrency.coin1)), (Color.red, (1500, eCurrency.coin1)), (Color.black, (3000, eCurrency.coin1)), (Color.blue, (5, eCurrency.coin2)) };
+		static readonly (int, eCurrency)[] Wheels = { (0, eCurrency.coin1), (2000, eCurrency.coin1), (4, eCurrency.coin2) };
+		static readonly (int, eCurrency)[] Spoilers = { (0, eCurrency.coin1), (2500, eCurrency.coin1), (6000, eCurrency.coin1) };
+		static readonly (int, eCurrency)[] Exhausts = { (0, eCurrency.coin1), (1200, eCurrency.coin1) };
+		static readonly (eUpgradeIndex index, (int, eCurrency) price)[] Upgrades = {
+			(eUpgradeIndex.Upgrade1, (0, eCurrency.coin1)), (eUpgradeIndex.Upgrade2, (4000, eCurrency.coin1)),
+			(eUpgradeIndex.Upgrade3, (6000, eCurrency.coin1)), (eUpgradeIndex.Upgrade4, (3, eCurrency.coin2)) };
+
+		/// <summary>MyStore's real-money products: the coin and ingot packs the coin store sells, and the no-ads purchase.</summary>
+		static BxLib.Store.Product[] IapProducts() =>
+			Enumerable.Range(1, 6).SelectMany(i => new[] { "PackCoins" + i, "PackIngots" + i }).Append("removeads")
+				.Select(id => new BxLib.Store.Product(id, new BxLib.Store.IAPIdProvider(id.ToLower(), "", "", "", "", ""), id, "", 0)).ToArray();
+
+		static StorePrice[] Price((int price, eCurrency coin) p) => new[] { new StorePrice(p.coin, p.price) };
+
+		/// <summary>A spoiler or exhaust per price: a model under the car, shown by CarAccesories when chosen.</summary>
+		static CarAccesory[] Parts(GameObject car, string name, (int, eCurrency)[] prices) =>
+			prices.Select((p, i) => new CarAccesory { StorePrices = Price(p) }.Set("_accesory", Under(car, name + i, new Vector3(0, 1, -2)))).ToArray();
 	}
 }

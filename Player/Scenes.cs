@@ -27,6 +27,8 @@ namespace GameHost
 			Engine.RegisterScene(First, BuildInit);
 			Engine.RegisterScene("SceneLoadResources", BuildLoadResources);
 			Engine.RegisterScene("SceneMenu", BuildMenu);
+			Engine.RegisterScene("SceneMissions", BuildMissions);
+			Engine.RegisterScene("SceneInGame", BuildInGame);
 		}
 
 		/// <summary>Loads the boot scene and runs frames until the showroom shows (or the limit passes).</summary>
@@ -59,19 +61,22 @@ namespace GameHost
 		static void BuildLoadResources()
 		{
 			var main = new GameObject("Main");
-			main.AddComponent<Main>();
+			main.AddComponent<Main>().Set("_ModoExtreme", true).Set("_ModoRace", true).Set("_StoreIAP", true);
 			Under(main, "GuiManager").AddComponent<GuiManager>();
 			Prefabs(Under(main, "PrefabsList"));
 			Under(main, "SoundManager").AddComponent<SoundManager>().Set("_songs", new[] { new AudioClip { name = "MenuSong" }, new AudioClip { name = "InGameSong" } });
 			Under(main, "ControlsManager").AddComponent<ControlsManager>();
+			Missions(Under(main, "MissionManager"));
 			Under(main, "LANMultiplayer").AddComponent<LANMultiplayer>();
 			Under(main, "MultiplayerController").AddComponent<MultiplayerController>();
+			Under(main, "Cloud").AddComponent<Cloud>();
+			Under(main, "CrossPromotionManager").AddComponent<BxLib.BxAds.CrossPromotion.CrossPromotionManager>();
 			var store = Under(main, "MyStore");
 			Under(store, "StoragePlayerPrefs").AddComponent<BxLib.Store.StoragePlayerPrefs>();
-			Under(store, "StoreInventorySerializer").AddComponent<BxLib.Store.StoreInventorySerializer>();
+			store.AddComponent<BxLib.Store.StoreInventorySerializer>();
 			Under(store, "OpenIABEventManager").AddComponent<OpenIABEventManager>();
 			Under(store, "StoreOpenIAB").AddComponent<BxLib.OpenIAB.StoreOpenIAB>();
-			store.AddComponent<MyStore>();
+			Engine.AddComponent<MyStore>(store, s => s.Set("_products", IapProducts()));
 			GuiCamera();
 		}
 
@@ -97,7 +102,14 @@ namespace GameHost
 		{
 			switch (name)
 			{
-				case "GuiCarSelection": Logos(gui); break;
+				case "GuiCarSelection": Logos(gui); Showroom(gui); break;
+				case "GuiGarage": Garage(gui); break;
+				case "GuiStoreIAP": CoinStore(gui); break;
+				case "GuiSecretObject": SecretObjectPopup(gui); break;
+				case "GuiMissionSelection": MissionSelection(gui); break;
+				case "GuiJoystick": Joystick(gui); break;
+				case "GuiMinimap": Minimap(gui); break;
+				case "GuiConfiguration": Under(gui, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>(); break;
 			}
 		}
 
@@ -107,7 +119,7 @@ namespace GameHost
 			GameObject go = Engine.Prefab(name);
 			go.tag = "Gui";
 			Extras(name, go);
-			if (Inspector.ScriptType(name) is Type t) go.AddComponent(t);
+			if (Inspector.ScriptType(name) is Type t && go.GetComponent(t) == null) go.AddComponent(t);
 			foreach (Transform child in go.transform)
 				if (child.name.StartsWith("_btn") && !child.GetComponent<SpriteRenderer>()) child.gameObject.AddComponent<SpriteRenderer>();
 			return go;

@@ -283,6 +283,7 @@ public class UnscaledPhysicsObject : MonoBehaviour {
 										r.direction = Vector3.left;
 									else if(i == 2)
 										r.direction = Vector3.up;
+									r.origin = worldCenter - r.direction*radius;
 								}
 								if(!collided) {
 									collisions.Add(new UnscaledCollision(transform.position, c.transform.forward, other, this));

@@ -85,10 +85,10 @@ public class GuiSecretObject : MonoBehaviour ,IBXListener
 	public void alphacero (GameObject objeto)
 	{
 			
-		objeto.SetActive (false);
 		Color newColor = new Color (1f, 1f, 1f, 0f);
 		objeto.GetComponentInChildren<Renderer> ().material.color = newColor;
 		objeto.GetComponent<Renderer> ().material.color = newColor;
+		objeto.SetActive (false);
 	}
 
 

@@ -35,9 +35,9 @@ public class LanguageText : MonoBehaviour {
 		_text = GetComponent<TextMesh> ();
 		_lang = BxAds.GetInstance().GetApplicationLanguage();
 		Color c = _text.color;
-		// The font is chosen by the platform language, and the scale below by the configured
-		// language; the switch always replaces the scale set here.
-		if (_lang == "ru") {
+		// The font is chosen by the language BxAds was given ("Ru" from Configuration), and the scale
+		// below by the configured language; the switch always replaces the scale set here.
+		if (_lang.ToLower() == "ru") {
 			_text.font = PrefabsList.Instance.RussianFont;
 			_text.GetComponent<Renderer>().material = PrefabsList.Instance.RussianFont.material;
 			transform.localScale=_originalSize*_rusianTextSizeFactor;

@@ -187,7 +187,7 @@ public class MyStore : Store
             {
                 if (carUpgrades.Upgrades[i].StorePrices[0].Price == 0)
                 {
-                    Instance.FindAccesory(carController.CarType, eAccesory.upgradeKit, i).stock = 1;
+                    Instance.FindAccesory(carController.CarType, eAccesory.upgradeKit, (int)carUpgrades.Upgrades[i].UpgradeIndex).stock = 1;
                 }
             }
         }

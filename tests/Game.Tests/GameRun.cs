@@ -24,6 +24,7 @@ namespace Game.Tests
 		public static string Start(string dataFolder = null)
 		{
 			dataFolder = dataFolder ?? NewDataFolder();
+			Engine.Reset(); // the earlier run ends (its objects save) before the data folder changes
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataFolder);
 			foreach (FieldInfo f in typeof(Main).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				.Where(f => !f.IsLiteral && !f.IsInitOnly && f.FieldType == f.DeclaringType))

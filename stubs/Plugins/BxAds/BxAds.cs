@@ -1,9 +1,9 @@
 // Stand-in for the maker's BxAds service (ads, remote settings, analytics, rating, sharing): every ad "shows" and closes at
 // once, calling the matching IBXListener callback on the next frame; a rewarded ad is always available and closes as
 // watched; GetIntProperty gives the default unless a test set the setting; GetLanguageValue gives the id back; events,
-// ratings, feedback and shares are logged; the device language is the host's (default "en"); the cross-promotion list
-// is the one the environment variable GAME_CROSS_PROMOTION holds ("count#bannerPath#url#..."), none by default, handed to
-// the CrossPromotionManager once one exists.
+// ratings, feedback and shares are logged; the application language is the one last set, else the device's (the host's,
+// default "en"); the cross-promotion list is the one the environment variable GAME_CROSS_PROMOTION holds
+// ("count#bannerPath#url#..."), none by default, handed to the CrossPromotionManager once one exists.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,6 +20,7 @@ namespace BxLib.BxAds {
 		readonly List<IBXListener> _listeners = new List<IBXListener>();
 		bool _rated;
 		bool _crossPromotionHanded;
+		string _language;
 
 		public bool Debugging;
 
@@ -81,8 +82,8 @@ namespace BxLib.BxAds {
 		}
 
 		public string GetLanguageValue(string id) { return id; }
-		public string GetApplicationLanguage() { return HostLanguage; }
-		public void SetApplicationLanguage(string language) { Debug.Log("BxAds: application language " + language); }
+		public string GetApplicationLanguage() { return _language ?? HostLanguage; }
+		public void SetApplicationLanguage(string language) { _language = language; Debug.Log("BxAds: application language " + language); }
 
 		public void SaveEvent(string screen, string category, string action, string label)
 		{

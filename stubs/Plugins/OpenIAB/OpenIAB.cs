@@ -1,6 +1,6 @@
 // Stand-in for OpenIAB's OnePF.OpenIAB (in-app billing): billing is supported once init is called; inventory queries answer
 // with the SKUs asked for and no price; every purchase fails as unpaid unless a test called HostNextPurchaseSucceeds for
-// that SKU. Answers come as OpenIABEventManager events on the next frame.
+// that SKU; restores find nothing. Answers come as OpenIABEventManager events on the next frame.
 using System.Collections.Generic;
 using UnityEngine;
 using PluginStandIns;
@@ -57,6 +57,13 @@ namespace OnePF {
 				Debug.Log("OpenIAB: purchase unpaid " + sku + " (" + storeSku + ")");
 				NextFrame.Run(() => OpenIABEventManager.RaisePurchaseFailed(UnpaidErrorCode, "Purchase not paid: " + sku));
 			}
+		}
+
+		/// <summary>Finds no purchases to restore: the restore succeeds with none (fails before init).</summary>
+		public static void restoreTransactions()
+		{
+			if (s_initialized) NextFrame.Run(OpenIABEventManager.RaiseRestoreSucceeded);
+			else NextFrame.Run(() => OpenIABEventManager.RaiseRestoreFailed("Billing not initialized"));
 		}
 
 		public static void consumeProduct(Purchase purchase)

@@ -20,4 +20,6 @@ public class OpenIABEventManager : MonoBehaviour {
 	internal static void RaiseQueryInventoryFailed(string e) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(e); }
 	internal static void RaisePurchaseSucceeded(Purchase p) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(p); }
 	internal static void RaisePurchaseFailed(int code, string e) { if (purchaseFailedEvent != null) purchaseFailedEvent(code, e); }
+	internal static void RaiseRestoreSucceeded() { if (restoreSucceededEvent != null) restoreSucceededEvent(); }
+	internal static void RaiseRestoreFailed(string e) { if (restoreFailedEvent != null) restoreFailedEvent(e); }
 }

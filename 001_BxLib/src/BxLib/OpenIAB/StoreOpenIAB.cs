@@ -101,6 +101,13 @@ namespace BxLib.OpenIAB {
 		/*********************/
 		public virtual void RestoreTransactions(System.Action allTransactionsRestoredCallback, System.Action<string> allTransactionsNotRestoredCallback, System.Action<Store.Product> transactionRestoredCallback)
 		{
+			m_allTransactionsRestoredCallback = allTransactionsRestoredCallback;
+			m_allTransactionsNotRestoredCallback = allTransactionsNotRestoredCallback;
+			m_transactionRestoredCallback = transactionRestoredCallback;
+			OpenIABEventManager.restoreSucceededEvent += AllTransactionsRestored;
+			OpenIABEventManager.restoreFailedEvent += AllTransactionsNotRestored;
+			OpenIABEventManager.transactionRestoredEvent += SingleTransactionRestored;
+			OI.restoreTransactions();
 		}
 		
 		/**************************/

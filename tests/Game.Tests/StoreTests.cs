@@ -1,0 +1,74 @@
+using System.Linq;
+using BxLib.OpenIAB;
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J7 the coin store and billing, J8 what the store keeps across a restart.</summary>
+	public class StoreTests
+	{
+		static string Confirm => Commands.Find("GuiConfirm").GetComponentsInChildren<TextMesh>().First(t => t.text != "").text;
+
+		[Fact]
+		public void APackEndsUnpaidUnlessTheBillingSaysPaid()
+		{
+			ShowroomTests.Showroom();
+			GameRun.Do("tap _btnStore");
+			Assert.True(Scenes.Showing("GuiStoreIAP"));
+			Assert.All(Object.FindObjectsOfType<IdentificatorTextStore>(), l => Assert.Equal("", l.GetComponent<TextMesh>().text));
+			GameRun.Do("tap _btnPackBillsOne");
+			Assert.Equal("buy_not_ok", Confirm);
+			Assert.Equal(0, ShowroomTests.Coins);
+			GameRun.Do("tap _btnOk");
+			OnePF.OpenIAB.HostNextPurchaseSucceeds("PackCoins1");
+			GameRun.Do("tap _btnPackBillsOne");
+			Assert.Equal("buy_ok", Confirm);
+			Assert.Equal(20000, ShowroomTests.Coins);
+			Assert.Equal("Stock#20000", PlayerPrefs.GetString("coin1"));
+		}
+
+		[Fact]
+		public void ABuyOnceProductAlreadyOwnedFailsAtOnce()
+		{
+			ShowroomTests.Showroom();
+			var noAds = MyStore.Instance.FindProduct("removeads");
+			noAds.stock = 1;
+			OnePF.OpenIAB.HostNextPurchaseSucceeds("removeads");
+			bool? result = null;
+			new TransactionOpenIAB(noAds, 1, true).Excecute(MyStore.Instance, (t, ok) => result = ok);
+			Assert.False(result);
+			Engine.Step(2);
+			Assert.Equal(1, noAds.stock);
+		}
+
+		[Fact]
+		public void ARestoreAsksTheBillingAndReportsThatNothingWasFound()
+		{
+			ShowroomTests.Showroom();
+			int restored = 0, done = 0;
+			MyStore.Instance.iap.RestoreTransactions(() => done++, e => done--, p => restored++);
+			Engine.Step(2);
+			Assert.Equal(1, done);
+			Assert.Equal(0, restored);
+		}
+
+		[Fact]
+		public void CoinsCarsAndPartsSurviveQuittingAndStartingAgain()
+		{
+			string data = ShowroomTests.Showroom(12000);
+			GameRun.Do("tap _btnNextCar");
+			GameRun.Do("tap _btnBuyCar");
+			GameRun.Do("tap _btnYes");
+			MyStore.Instance.BuyAccesory(eCar.carFiat500, eAccesory.spoiler, 1, new StorePrice(eCurrency.coin1, 2500), null);
+			Engine.QuitApplication();
+			GameRun.Boot(data);
+			Assert.Equal(1500, ShowroomTests.Coins);
+			Assert.True(MyStore.Instance.FindCar(eCar.carFiat500).IsBought());
+			Assert.True(MyStore.Instance.FindAccesory(eCar.carFiat500, eAccesory.spoiler, 1).IsBought());
+			Assert.False(MyStore.Instance.FindCar(eCar.carHondaFit).IsBought());
+			Assert.Equal(eCar.carFiat500, Object.FindObjectOfType<CarController>().CarType);
+		}
+	}
+}
