@@ -109,6 +109,7 @@ namespace GameHost
 			}
 			foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => t.transform.root.tag != "Gui" && !string.IsNullOrEmpty(t.text)))
 				sb.Append("  (scene) ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " ")).Append('\n');
+			sb.Append(Scenes.View());
 			GUI.HostBeginPass();
 			Engine.GuiPass();
 			foreach (var (kind, _, text) in GUI.HostDrawn) sb.Append("  [").Append(kind).Append("] ").Append(text).Append('\n');

@@ -11,6 +11,7 @@ namespace GameHost
 		public static int Main(string[] args)
 		{
 			Scenes.Register();
+			UnityEngine.Random.InitState(Guid.NewGuid().GetHashCode()); // Unity seeds Random afresh at each start: two Players differ
 			if (!Scenes.Boot()) Console.WriteLine("[Player] the showroom did not show");
 			bool any = false;
 			string line;

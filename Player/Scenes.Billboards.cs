@@ -11,7 +11,7 @@ namespace GameHost
 		{
 			var manager = new GameObject("Carteleras");
 			manager.AddComponent<CartelerasManager>();
-			foreach (var (name, at) in new[] { ("Cartelera0", new Vector3(-12, 4, 40)), ("Cartelera1", new Vector3(12, 4, 120)) })
+			foreach (var (name, at) in new[] { ("Cartelera0", new Vector3(-12, 4, 150)), ("Cartelera1", new Vector3(12, 4, 250)) })
 			{
 				var board = Under(manager, name, at);
 				board.AddComponent<BoxCollider>().size = new Vector3(6, 3, 0.2f);

@@ -37,11 +37,14 @@ namespace GameHost
 				var w = Under(wheels, "Wheel" + n, new Vector3(x, 0.35f, z));
 				w.AddComponent<Wheel>().model = Under(w, "Model");
 			}
+			Trigger(Under(car, "AICarDetector", new Vector3(0, 0.75f, 0)), new Vector3(3, 1, 5.5f)).AddComponent<AICarDetector>();
+			Under(car, "Retrovisor_Camera", new Vector3(0, 1.2f, 0.5f)).transform.rotation = Quaternion.Euler(0, 180, 0);
 			car.AddComponent<Rigidbody>().mass = 1200;
 			car.AddComponent<Drivetrain>();
 			car.AddComponent<Axles>();
 			car.AddComponent<CarDynamics>().centerOfMass = Under(car, "CenterOfMass").transform;
 			car.AddComponent<SoundController>();
+			car.AddComponent<CarMultiplayer>();
 			car.AddComponent<CarController>().Set("_carType", type).Set("_carClass", cls).Set("_isTruck", truck)
 				.Set("_storePrices", new[] { new StorePrice(eCurrency.coin1, price) });
 			var renderer = body.AddComponent<MeshRenderer>();
@@ -50,6 +53,7 @@ namespace GameHost
 				.Set("_wheels", Wheels.Select((p, i) => new CarWheelSkin { Skin = new Texture { name = "Wheel" + i }, StorePrices = Price(p) }).ToArray())
 				.Set("_spoilers", Parts(car, "Spoiler", Spoilers)).Set("_exhausts", Parts(car, "Exhaust", Exhausts)));
 			Engine.AddComponent<CarUpgrades>(car, u => u.Set("_upgrades", Upgrades.Select(x => new CarUpgrade { StorePrices = Price(x.price) }.Set("_upgradeIndex", x.index)).ToArray()));
+			Gadgets(car, type);
 			return car;
 		}
 

@@ -20,6 +20,7 @@ namespace GameHost
 			new GameObject("ShowCoins").AddComponent<ShowCoins>();
 			Gifts(new GameObject("SecretsGiftsManager")).AddComponent<SecretsGiftsManager>();
 			new GameObject("GuiSocial").AddComponent<GuiSocial>();
+			new GameObject("GUIMultiplayer").AddComponent<GUIMultiplayer>();
 		}
 		/// <summary>The city's secret gifts, one per zone, at places of their own (their saved state is keyed by place): a trigger
 		/// box and the icon prefab of each gift type.</summary>
@@ -108,11 +109,12 @@ namespace GameHost
 				links.Add((tab, t));
 				links.Add((scroll, s));
 			}
-			foreach (string hidden in new[] { "RewardedOro", "RewardedPlata", "VideoOkPlata", "VideoOkOro" })
+			string[] hidden = { "RewardedOro", "RewardedPlata", "VideoOkPlata", "VideoOkOro" };
+			for (int i = 0; i < hidden.Length; i++)
 			{
-				GameObject h = Button(gui, hidden, new Vector3(6, hidden.Length - 12, 0));
+				GameObject h = Button(gui, hidden[i], new Vector3(6, i - 2, 0));
 				h.SetActive(false);
-				links.Add((hidden, h));
+				links.Add((hidden[i], h));
 			}
 			Under(gui, "Coins").AddComponent<ShowCoins>();
 			Script<GuiStoreIAP>(gui, links.ToArray());
@@ -144,14 +146,14 @@ namespace GameHost
 			Script<GuiSecretObject>(gui, links.ToArray());
 		}
 
-		/// <summary>CarLogos with a "Logos" child per car and a "Class" child per class.</summary>
+		/// <summary>CarLogos with a "Logos" child per car and a "Class" child per class; each logo's picture is its name, as a text.</summary>
 		static void Logos(GameObject gui)
 		{
 			var logos = Under(gui, "CarLogos");
 			var names = Under(logos, "Logos");
-			foreach (eCar c in Enum.GetValues(typeof(eCar))) Under(names, c.ToString());
+			foreach (eCar c in Enum.GetValues(typeof(eCar))) Under(names, c.ToString()).AddComponent<TextMesh>().text = c.ToString();
 			var classes = Under(logos, "Class");
-			foreach (eCarClass c in Enum.GetValues(typeof(eCarClass))) Under(classes, c.ToString());
+			foreach (eCarClass c in Enum.GetValues(typeof(eCarClass))) Under(classes, c.ToString()).AddComponent<TextMesh>().text = "class " + c;
 			logos.AddComponent<CarLogos>();
 		}
 	}

@@ -18,10 +18,12 @@ namespace GameHost
 		/// <summary>Mode buttons of the picker, top to bottom (their field names).</summary>
 		static readonly string[] ModeButtons = { "_btnFreeRide", "_btnArrive", "_btnCheckpoints", "_btnPark", "_btnTruck", "_btnRace", "_btnExtreme", "_btnRandom" };
 
-		/// <summary>GuiMissionSelection: the mode buttons one under another (each a ButtonMove), the scrolling list and a mission button template.</summary>
+		/// <summary>GuiMissionSelection: its clips, the mode buttons one under another (each a ButtonMove), the car popups with their buttons, the scrolling
+		/// list and the mission button it copies into it.</summary>
 		static void MissionSelection(GameObject gui)
 		{
 			var fields = ModeButtons.Select((b, i) => (b, (object)Button(gui, b, new Vector3(-3.174f, 3.5f - i, 0)).AddComponent<ButtonMove>().gameObject)).ToList();
+			gui.AddComponent<Animation>();
 			var list = Under(gui, "MissionsContainer");
 			Engine.AddComponent<Drag>(list, d => d.Set("_VerticalSlider", true));
 			var row = Button(gui, "_btnMission", new Vector3(3.55f, 0, 0));
@@ -34,8 +36,7 @@ namespace GameHost
 			}
 			fields.Add(("_missionsContainer", list));
 			fields.Add(("_btnMission", row));
-			gui.AddComponent<Animation>();
-			Engine.AddComponent<GuiMissionSelection>(gui, s => fields.ForEach(f => s.Set(f.Item1, f.Item2)));
+			Script<GuiMissionSelection>(gui, fields.ToArray());
 		}
 
 		/// <summary>A touchable child: a unit box at its own place.</summary>
@@ -47,17 +48,18 @@ namespace GameHost
 		}
 
 		#region missions
-		/// <summary>Per mission type: its script, how many, the first start point, and the checkpoints' offsets ahead of the start.</summary>
-		static readonly (eMission type, Type script, int count, Vector3 start, float[] checkpoints)[] MissionTable = {
-			(eMission.arrive, typeof(MissionArrive), 3, new Vector3(0, 0, 200), new[] { 60f, 120f }),
-			(eMission.checkpoints, typeof(MissionCheckPoint), 3, new Vector3(100, 0, 200), new[] { 40f, 80f, 120f }),
-			(eMission.park, typeof(MissionPark), 3, new Vector3(200, 0, 200), new[] { 50f }),
-			(eMission.truck, typeof(MissionTruck), 3, new Vector3(300, 0, 200), new[] { 50f }),
-			(eMission.race, typeof(MissionRace), 2, new Vector3(400, 0, 200), new[] { 60f, 120f }),
-			(eMission.extreme, typeof(MissionExtreme), 2, new Vector3(500, 0, 200), new[] { 80f }),
-			(eMission.drift, typeof(MissionDrift), 2, new Vector3(-100, 0, 200), new float[0]),
-			(eMission.bills, typeof(MissionBills), 2, new Vector3(-200, 0, 200), new float[0]),
-			(eMission.velocity, typeof(MissionVelocity), 2, new Vector3(-300, 0, 200), new float[0]) };
+		/// <summary>Per mission type: its script, how many, the first one's start point (the next ones 200 further north), and its checkpoints
+		/// (x, z off the start, in order).</summary>
+		static readonly (eMission type, Type script, int count, Vector3 start, (float x, float z)[] checkpoints)[] MissionTable = {
+			(eMission.arrive, typeof(MissionArrive), 3, new Vector3(0, 0, 200), new[] { (60f, 60f), (60f, 130f) }),
+			(eMission.checkpoints, typeof(MissionCheckPoint), 3, new Vector3(100, 0, 200), new[] { (0f, 40f), (0f, 80f), (0f, 120f) }),
+			(eMission.park, typeof(MissionPark), 3, new Vector3(200, 0, 200), new[] { (0f, 50f) }),
+			(eMission.truck, typeof(MissionTruck), 3, new Vector3(300, 0, 200), new[] { (0f, 50f) }),
+			(eMission.race, typeof(MissionRace), 2, new Vector3(400, 0, 200), new[] { (0f, 60f), (0f, 120f) }),
+			(eMission.extreme, typeof(MissionExtreme), 2, new Vector3(500, 0, 200), new[] { (0f, 80f) }),
+			(eMission.drift, typeof(MissionDrift), 2, new Vector3(-100, 0, 200), new (float, float)[0]),
+			(eMission.bills, typeof(MissionBills), 2, new Vector3(-200, 0, 200), new (float, float)[0]),
+			(eMission.velocity, typeof(MissionVelocity), 2, new Vector3(-300, 0, 200), new (float, float)[0]) };
 
 		/// <summary>The list field MissionManager keeps each type in.</summary>
 		static string ListField(eMission t) => t == eMission.checkpoints ? "_missionCheckPointList" : "_mission" + char.ToUpper(t.ToString()[0]) + t.ToString().Substring(1) + "List";
@@ -72,21 +74,26 @@ namespace GameHost
 			}
 		});
 
-		/// <summary>A mission prefab (inactive, as Game activates it): the start point tagged SpawnPoint, the checkpoints in order, the park zone, then the script with its number and times.</summary>
-		static Mission MissionPrefab((eMission type, Type script, int count, Vector3 start, float[] checkpoints) row, int n)
+		/// <summary>A mission prefab: the start point tagged SpawnPoint, the checkpoints in order, the park zone, then the script with its number and times.
+		/// (Active: MissionRace finds its CarsPositionWayPoints as soon as the cars spawn; MissionManager itself hides the free-ride ones.)</summary>
+		static Mission MissionPrefab((eMission type, Type script, int count, Vector3 start, (float x, float z)[] checkpoints) row, int n)
 		{
 			GameObject go = Engine.Prefab(row.type + " " + n);
-			go.SetActive(false);
 			Vector3 start = row.start + new Vector3(0, 0, 200 * n);
 			Under(go, "SpawnPoint", start).tag = "SpawnPoint";
 			for (int i = 0; i < row.checkpoints.Length; i++)
 			{
-				var cp = Under(go, "CheckPoint" + i, start + Vector3.forward * row.checkpoints[i]);
+				var cp = Under(go, "CheckPoint" + i, start + new Vector3(row.checkpoints[i].x, 0, row.checkpoints[i].z));
 				Trigger(cp, new Vector3(12, 4, 2));
 				cp.AddComponent<CheckPointController>();
 			}
 			if (row.type == eMission.park || row.type == eMission.truck) ParkZoneAt(Under(go, "ParkZone", start + Vector3.forward * 90));
-			if (row.type == eMission.race) Under(go, "CarsPositionWayPoints", start).AddComponent<CarsPositionWayPoints>();
+			if (row.type == eMission.race)
+			{
+				var ranks = Under(go, "CarsPositionWayPoints");
+				foreach (var (x, z) in row.checkpoints) Under(ranks, "WayPoint", start + new Vector3(x, 0, z));
+				ranks.AddComponent<CarsPositionWayPoints>();
+			}
 			var mission = (Mission)go.AddComponent(row.script);
 			mission.Set("_missionNumber", n).Set("_maxTimer", 60f).Set("_goldTime", 20f).Set("_plateTime", 40f);
 			if (row.type == eMission.race)

@@ -69,6 +69,7 @@ namespace GameHost
 			Missions(Under(main, "MissionManager"));
 			Under(main, "LANMultiplayer").AddComponent<LANMultiplayer>();
 			Under(main, "MultiplayerController").AddComponent<MultiplayerController>();
+			Under(main, "PlayersManager").AddComponent<PlayersManager>();
 			Under(main, "Cloud").AddComponent<Cloud>();
 			Under(main, "CrossPromotionManager").AddComponent<BxLib.BxAds.CrossPromotion.CrossPromotionManager>();
 			var store = Under(main, "MyStore");
@@ -87,7 +88,8 @@ namespace GameHost
 
 		/// <summary>PrefabsList with a prefab per GUI screen and per car.</summary>
 		static PrefabsList Prefabs(GameObject go) =>
-			go.AddComponent<PrefabsList>().Set("Gui", GuiNames.Select(GuiPrefab).ToArray()).Set("Cars", Cars.Keys.Select(CarPrefab).ToArray());
+			go.AddComponent<PrefabsList>().Set("Gui", GuiNames.Select(GuiPrefab).ToArray()).Set("Cars", Cars.Keys.Select(CarPrefab).ToArray())
+				.Set("_Peoples", PeoplePrefabs()).Set("_carShadow", ShadowPrefab());
 
 		/// <summary>The GUI camera: GuiManager finds it by "GUI" in its name.</summary>
 		static Camera GuiCamera()
@@ -109,6 +111,8 @@ namespace GameHost
 				case "GuiMissionSelection": MissionSelection(gui); break;
 				case "GuiJoystick": Joystick(gui); break;
 				case "GuiMinimap": Minimap(gui); break;
+				case "GuiMission": MissionHud(gui); break;
+				case "GuiPause": Pause(gui); break;
 				case "GuiConfiguration": Under(gui, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>(); break;
 			}
 		}

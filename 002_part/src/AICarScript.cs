@@ -100,7 +100,7 @@ public class AICarScript : MonoBehaviour {
         float lastDistance = 100;
         foreach (var myWaypoint in waypoints)
         {
-            float distance =Vector3.Distance(_Car.transform.position, myWaypoint.transform.position);
+            float distance =Vector3.Distance(transform.position, myWaypoint.transform.position);
             if (distance < lastDistance)
             {
                 Vector3 relativePoint =
@@ -483,12 +483,8 @@ public class AICarScript : MonoBehaviour {
 			else if( hit.transform.gameObject.GetComponent<TrafficLightsHandler>() )
 			{
 				_SemaphoreState = hit.transform.gameObject.GetComponent<TrafficLightsHandler>().GetSemaphoreState(transform);
-				// A red light sets no stop flag here; the straight probe that runs next frame
-				// decides. A green light clears the stop.
-				if(_SemaphoreState)
-				{
-					_CrashWithCar = false;
-				}
+				// A red light stops the car as a car ahead would; a green light clears the stop.
+				_CrashWithCar = !_SemaphoreState;
 				
 			}
 			else

@@ -162,7 +162,7 @@ public class CarMultiplayer : MonoBehaviour, IMultiplayerSync
                             _accelerationAngular = (_carController.CarRigidbody.angularVelocity - lastAngular) / _lastDtRecivedPacket;
 
                             _carController.CarRigidbody.velocity = _carController.CarRigidbody.velocity + _acceleration * _lastDtRecivedPacket;
-                            _carController.CarRigidbody.angularVelocity = _carController.CarRigidbody.angularVelocity + _carController.CarRigidbody.angularVelocity * _lastDtRecivedPacket;
+                            _carController.CarRigidbody.angularVelocity = _carController.CarRigidbody.angularVelocity + _accelerationAngular * _lastDtRecivedPacket;
 
                             _targetPosition = _targetPosition + _carController.CarRigidbody.velocity * _lastDtRecivedPacket + 0.5f * _acceleration * Mathf.Pow(_lastDtRecivedPacket, 2f);
                             _targetRotation.eulerAngles += (_carController.CarRigidbody.angularVelocity * _lastDtRecivedPacket) + 0.5f * _accelerationAngular * Mathf.Pow(_lastDtRecivedPacket, 2f);

@@ -60,7 +60,7 @@ public class GPSMultiplayer : MonoBehaviour, IMultiplayerHandler, RealTimeMultip
 
     public void SignIn(Action<bool> callback)
     {
-        GooglePlayServicesHandler.Instance.SignIn(callback);
+        GooglePlayServicesHandler.Instance.Login(new LoginDelegate(callback));
     }
 
     private GooglePlayGames.Native.PInvoke.RealtimeManager mIncomingMatch;

@@ -40,10 +40,11 @@ public class GiftManager
 
 	/// <summary>
 	/// Each stored entry is one digit of accessory id followed by two digits of index, separated by
-	/// '#'; e.g. "305#" gives accessory 3, index 5. Calling it twice for a car adds duplicates.
+	/// '#'; e.g. "305#" gives accessory 3, index 5. The car's earlier entries are replaced.
 	/// </summary>
 	public void GetGiftsFromPreferences(eCar car)
 	{
+		_lista.RemoveAll(g => g.Car == car);
 		char[] splitter = new char[] {'#'};
 		string gifts = Configuration.Instance.getGiftsForCar(car);
 		string[] res = gifts.Split(splitter);

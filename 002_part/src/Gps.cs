@@ -136,13 +136,13 @@ public class Gps : MonoBehaviour {
 	/// </summary>
 	private AICarScript _iaCar;
 	//-----------------------------------------------------------------------
-	// Start
+	// Setup
 	//-----------------------------------------------------------------------
 	/// <summary>
-	/// Método Start de MonoBehaviour. Si la misión es de tipo Freeride se va a crear la posición en el mapa de los misiones.
+	/// Llamado desde Update al encontrar el coche del jugador, cuando los coches ya existen. Si la misión es de tipo Freeride se va a crear la posición en el mapa de los misiones.
 	/// Si la misión es de tipo Bills o Race o MULTIPLAYER se crearan sprites de cada coche para su control.
 	/// </summary>
-	void Start () {
+	void Setup () {
 		//Llamada al método para recibir los puntos de la minimap.
 		_missionsAccessPoints = FindObjectOfType<MissionsAccessController>();
 		//Guardamos la lista de misiones en el minimapa.
@@ -283,6 +283,7 @@ public class Gps : MonoBehaviour {
 			CarController car = Game.Instance.CarController;
 			//Si existe ese coche
 			if(car){
+				Setup();
 				// Until the player car exists, each frame only retries this lookup; the arrow is
 				// tinted once, when the car is first found.
 				_Car = car.transform;
@@ -311,7 +312,7 @@ public class Gps : MonoBehaviour {
 				UpdateMissionsPoints();
 			}
 			else{
-				// In multiplayer free ride, _mpCars was filled in Start, so the sprite list
+				// In multiplayer free ride, _mpCars was filled in Setup, so the sprite list
 				// already exists.
 				UpdateMPCars();
 			}
@@ -322,7 +323,7 @@ public class Gps : MonoBehaviour {
 		         && _missionManager.MissionInfo.MissionType != eMission.drift
 		         && _missionManager.MissionInfo.MissionType != eMission.bills
 		         && _missionManager.MissionInfo.MissionType != eMission.velocity){
-			// This covers the same mission types that turned the waypoint on in Start.
+			// This covers the same mission types that turned the waypoint on in Setup.
 			UpdateNextWaypoint();
 		}
 
@@ -405,7 +406,7 @@ public class Gps : MonoBehaviour {
 	/// Método <c>UpdateMPCars</c>. Recorre todos los coches y calcula su posición en el minimap.
 	/// </summary>
 	void UpdateMPCars(){
-		// cont pairs each opponent car with the sprite created for it in Start at the same index.
+		// cont pairs each opponent car with the sprite created for it in Setup at the same index.
 		int cont = 0;
 		foreach (CarController opponentCar in _mpCars) {
 			_mpCarSprite[cont].transform.position = _root.position + new Vector3((opponentCar.transform.position.x*_pointerMultiplicadorX), (opponentCar.transform.position.z*_pointerMultiplicadorY), -0.1f);

@@ -323,6 +323,8 @@ public class GuiSecretObject : MonoBehaviour ,IBXListener
 
 			break;
 		case eGiftType.mysteryObject:
+			if (_acrediteCoins) break;
+			_acrediteCoins = true;
 			ProductAccesory _tempaccesory = MyStore.Instance.GiveRandomAccesory(Game.Instance.CarController.CarType, _accesoryType);
 			Configuration.Instance.setGiftsForCar(Game.Instance.CarController.CarType, _accesoryType, _tempaccesory.Index);
 

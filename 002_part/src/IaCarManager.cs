@@ -22,6 +22,7 @@ public class IaCarManager : MonoBehaviour {
 	/// Método Start de MonoBehaviour. Llama al método <c>RefreshCars</c>.
 	/// </summary>
 	void Start () {
+		Initialize();
 		RefreshCars();
 	}
 
@@ -34,8 +35,7 @@ public class IaCarManager : MonoBehaviour {
 	/// </summary>
 	private void Initialize()
 	{
-		// Initialize is never called within this class; traffic cars are registered through
-		// addIaCar.
+		// Start registers the scene's traffic cars here; addIaCar can add more.
 		foreach (AICarScript aicar in FindObjectsOfType<AICarScript>()) {
 			_IaCars.Add(aicar.transform);
 			aicar.gameObject.SetActive(false);

@@ -264,7 +264,7 @@ public class LANMultiplayer : MonoBehaviour, IMultiplayerHandler
                     break;
 
                 case NetworkEventType.DataEvent:
-                    m_RecString = BytesToString(recBuffer);
+                    m_RecString = BytesToString(recBuffer).TrimEnd('\0');
 
                     string[] dataReceived = m_RecString.Split('#');
 

@@ -587,6 +587,7 @@ public class MyStore : Store
     public byte[] getByteSave()
     {
         StoreInventorySerializer sis = GetComponent<StoreInventorySerializer>();
+        sis.products.Clear(); sis.currencies.Clear();
 
         //serializes only what he has.
         foreach (BxLib.Store.Product p in products)

@@ -60,7 +60,7 @@ public class PoliceLights : MonoBehaviour {
 			_audio.loop = true;
 			_audio.Play();
 		}else{
-			Destroy(_audio);
+			Destroy(_audio.gameObject);
 			BlueLight.SetActive(_active);
 			RedLight.SetActive(_active);
 		}

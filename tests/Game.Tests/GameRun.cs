@@ -44,7 +44,17 @@ namespace Game.Tests
 			return dataFolder;
 		}
 
-		/// <summary>Runs a Player command, as typed.</summary>
-		public static void Do(string command) => Commands.Run(command);
+		/// <summary>Runs Player commands, as typed.</summary>
+		public static void Do(params string[] commands) { foreach (string c in commands) Commands.Run(c); }
+
+		/// <summary>What the game and the stand-ins print while the commands run.</summary>
+		public static string Logged(params string[] commands)
+		{
+			TextWriter was = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try { Do(commands); } finally { Console.SetOut(was); }
+			return log.ToString();
+		}
 	}
 }

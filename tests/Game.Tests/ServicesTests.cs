@@ -14,26 +14,15 @@ namespace Game.Tests
 	{
 		static GooglePlayServicesHandler Gps => GooglePlayServicesHandler.Instance;
 
-		/// <summary>What the game and the stand-ins print while the action runs.</summary>
-		static string Logged(Action run)
-		{
-			TextWriter was = Console.Out;
-			var log = new StringWriter();
-			Console.SetOut(log);
-			try { run(); } finally { Console.SetOut(was); }
-			return log.ToString();
-		}
-
 		[Fact]
 		public void SocialPanelSignsOutSignsInAndOpensTheBoards()
 		{
 			GameRun.Boot();
 			var icon = (GameObject)Inspector.Get(UnityEngine.Object.FindObjectOfType<GuiSocial>(), "_icoLogged");
-			GameRun.Do("tap _btnLoguin");
-			GameRun.Do("wait 1");
+			GameRun.Do("tap _btnLoguin", "wait 1");
 			Assert.False(Gps.Logued);
 			Assert.False(icon.activeSelf);
-			string log = Logged(() => { GameRun.Do("tap _btnLeaderBoard"); GameRun.Do("tap _btnAchievements"); GameRun.Do("wait 1"); });
+			string log = GameRun.Logged("tap _btnLeaderBoard", "tap _btnAchievements", "wait 1");
 			Assert.True(Gps.Logued);
 			Assert.True(icon.activeSelf);
 			Assert.Contains("PlayGames: leaderboard UI", log);
@@ -50,7 +39,7 @@ namespace Game.Tests
 			Assert.False(Gps.Logued);
 			Assert.False(Scenes.Showing("GuiFondo"));
 			Assert.True(UnityEngine.Object.FindObjectOfType<GuiSocial>().Active);
-			Assert.DoesNotContain("leaderboard UI", Logged(() => GameRun.Do("tap _btnLeaderBoard")));
+			Assert.DoesNotContain("leaderboard UI", GameRun.Logged("tap _btnLeaderBoard"));
 		}
 
 		[Fact]
@@ -71,8 +60,6 @@ namespace Game.Tests
 
 		static float Coins => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
 
-		static void Do(params string[] commands) { foreach (string c in commands) GameRun.Do(c); }
-
 		[Fact]
 		public void CloudLoadBringsBackTheSavedCoinsAndMissionsButKeepsTheDeviceSettings()
 		{
@@ -81,24 +68,24 @@ namespace Game.Tests
 			MyStore.Instance.GiveCoins(500, eCurrency.coin1);
 			Configuration.Instance.setMissionState(eMission.arrive, 1, eMissionState.completed);
 			float saved = Coins;
-			Do("tap _btnConfiguration", "tap _btnCloudSubeOn", "tap _btnYes");
+			GameRun.Do("tap _btnConfiguration", "tap _btnCloudSubeOn", "tap _btnYes");
 			Assert.Contains("_text: lblSavedToCloud", Commands.Screen());
-			Do("tap _btnOk", "tap _btnSound");
+			GameRun.Do("tap _btnOk", "tap _btnSound");
 			MyStore.Instance.GiveCoins(300, eCurrency.coin1);
 			Configuration.Instance.setMissionState(eMission.arrive, 1, eMissionState.available);
-			Do("tap _btnCloudDescOn", "tap _btnYes", "tap _btnOk");
+			GameRun.Do("tap _btnCloudDescOn", "tap _btnYes", "tap _btnOk");
 			Assert.True(Scenes.Showing("GuiCarSelection"));
 			Assert.Equal(saved, Coins);
 			Assert.Equal(eMissionState.completed, Configuration.Instance.getMissionState(eMission.arrive, 1));
 			Assert.False(Configuration.Instance.getSound());
-			Assert.Contains("select saved game UI", Logged(() => Do("tap _btnConfiguration", "tap _btnCloudEditOn")));
+			Assert.Contains("select saved game UI", GameRun.Logged("tap _btnConfiguration", "tap _btnCloudEditOn"));
 		}
 
 		[Fact]
 		public void CloudSaveWithSignInRefusedAndLoadWithNothingSavedChangeNothing()
 		{
 			string data = GameRun.Boot();
-			Do("tap _btnSkip", "tap _btnConfiguration");
+			GameRun.Do("tap _btnSkip", "tap _btnConfiguration");
 			Gps.SingOut();
 			PlayGamesPlatform.HostSignInFails = true;
 			GameRun.Do("tap _btnCloudSubeOn");
@@ -106,10 +93,83 @@ namespace Game.Tests
 			Assert.False(Scenes.Showing("GuiFondo"));
 			PlayGamesPlatform.HostSignInFails = false;
 			float coins = Coins;
-			Do("tap _btnCloudDescOn");
+			GameRun.Do("tap _btnCloudDescOn");
 			Assert.Contains("_text: lblNotLoadedFromCloud", Commands.Screen());
 			Assert.False(File.Exists(Path.Combine(data, "FilenameSaved.savedgame")));
 			Assert.Equal(coins, Coins);
+		}
+
+		[Fact]
+		public void CoinsSpentAfterASaveAreNotBroughtBackByTheNextSave()
+		{
+			GameRun.Boot();
+			MyStore.Instance.GiveCoins(8000, eCurrency.coin1);
+			GameRun.Do("tap _btnSkip", "tap _btnConfiguration", "tap _btnCloudSubeOn", "tap _btnYes", "tap _btnOk");
+			MyStore.Instance.BuyCar(eCar.carFiat500, 8000, eCurrency.coin1, null);
+			GameRun.Do("tap _btnCloudSubeOn", "tap _btnYes", "tap _btnOk", "tap _btnCloudDescOn", "tap _btnYes", "tap _btnOk");
+			Assert.Equal(0, Coins);
+			Assert.True(MyStore.Instance.FindCar(eCar.carFiat500).IsBought());
+		}
+
+		/// <summary>A banner file: a PNG header giving its size (all the stand-in reads), as a file:// address.</summary>
+		static string Banner(string dir, string name, int width, int height)
+		{
+			byte[] size = BitConverter.GetBytes(width).Reverse().Concat(BitConverter.GetBytes(height).Reverse()).ToArray();
+			string path = Path.Combine(dir, name);
+			File.WriteAllBytes(path, new byte[] { 0x89, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82 }.Concat(size).ToArray());
+			return "file://" + path;
+		}
+
+		/// <summary>Free ride, with the control selection closed so that game time runs.</summary>
+		static void FreeRide()
+		{
+			GameRun.Do("tap _btnSkip", "tap _btnSelectMissions", "wait 3", "tap _btnPlay");
+			Assert.True(Scenes.RunUntil(() => Scenes.Showing("GuiControlSelection"), 500));
+			GameRun.Do("tap _btnSteering", "tap _btnclose");
+		}
+
+		[Fact]
+		public void BillboardsShowTheDownloadedBannersInTurnEveryTenSeconds()
+		{
+			string data = GameRun.NewDataFolder();
+			Environment.SetEnvironmentVariable("GAME_CROSS_PROMOTION", "3#" + Banner(data, "a.png", 64, 32) + "#https://a#file:///no/such.png#https://b#" + Banner(data, "b.png", 16, 16) + "#https://c");
+			try
+			{
+				GameRun.Boot(data);
+				FreeRide();
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_CROSS_PROMOTION", null); }
+			Assert.Equal(2, BxLib.BxAds.CrossPromotion.CrossPromotionManager.GetInstance().AdsList.Count);
+			var manager = UnityEngine.Object.FindObjectOfType<CartelerasManager>();
+			var board = (Material)Inspector.Get(manager, "_material");
+			Assert.Equal(64, board.mainTexture.width);
+			Engine.Step(500);
+			Assert.Equal(16, board.mainTexture.width);
+			Assert.Equal(0, Inspector.Get(manager, "_index"));
+			GameRun.Do("press Cartelera0", "release Cartelera0");
+			Assert.Null(Commands.Find("Cartelera0"));
+		}
+
+		[Fact]
+		public void WithNoCrossPromotionListTheBillboardsKeepTheirOwnImage()
+		{
+			GameRun.Boot();
+			FreeRide();
+			var manager = UnityEngine.Object.FindObjectOfType<CartelerasManager>();
+			Assert.Same(Inspector.Get(manager, "_defaultImage"), ((Material)Inspector.Get(manager, "_material")).mainTexture);
+		}
+
+		[Fact]
+		public void LeavingAFreeRideReportsTheScoresAndDistanceToTheLeaderboards()
+		{
+			GameRun.Boot();
+			FreeRide();
+			GameRun.Do("press _ThrottleButton", "wait 3", "release _ThrottleButton", "tap _btnPause", "tap _btnMenu");
+			var scores = PlayGamesPlatform.Instance.Scores;
+			Assert.Equal(Configuration.Instance.getDistance(), scores["LEADERBOARD_TOTAL_DISTANCE_ID"].Single());
+			Assert.True(scores["LEADERBOARD_TOTAL_DISTANCE_ID"].Single() > 0);
+			Assert.Equal(Configuration.Instance.getScore(), scores["LEADERBOARD_BEST_SCORE_ID"].Single());
+			Assert.Single(scores["LEADERBOARD_BEST_DRIFT_ID"]);
 		}
 
 		/// <summary>Records the unscaled collision messages its object gets.</summary>

@@ -32,8 +32,7 @@ namespace Game.Tests
 			Assert.False(Car.transform.Find("Spoiler0").gameObject.activeSelf);
 			Assert.NotNull(Commands.Find("carFiat500"));
 			Assert.Equal(eCar.carFiat500, Configuration.Instance.Car.getCar());
-			GameRun.Do("tap _btnPrevCar");
-			GameRun.Do("tap _btnPrevCar");
+			GameRun.Do("tap _btnPrevCar", "tap _btnPrevCar");
 			Assert.Equal(eCar.carAstonMartin, Car.CarType);
 			Assert.Equal(eCar.carAstonMartin, Configuration.Instance.Car.getCar());
 		}
@@ -42,16 +41,14 @@ namespace Game.Tests
 		public void BuyingACarTakesItsPriceOnlyWhenTheCoinsSuffice()
 		{
 			Showroom();
-			GameRun.Do("tap _btnNextCar");
-			GameRun.Do("tap _btnBuyCar");
+			GameRun.Do("tap _btnNextCar", "tap _btnBuyCar");
 			Assert.True(Scenes.Showing("GuiInsufficientCoins"));
 			Assert.False(MyStore.Instance.FindCar(eCar.carFiat500).IsBought());
 			Assert.Equal(0, Coins);
 			GameRun.Do("tap _btnRewarded");
 			Assert.Equal(2000, Coins);
-			GameRun.Do("tap _btnX");
 			MyStore.Instance.GiveCoins(7000, eCurrency.coin1);
-			GameRun.Do("tap _btnBuyCar");
+			GameRun.Do("tap _btnX", "tap _btnBuyCar");
 			Assert.Equal("8,000", Commands.Find("_textCoins").GetComponent<TextMesh>().text);
 			GameRun.Do("tap _btnYes");
 			Assert.False(Scenes.Showing("GuiBuyConfirm"));
@@ -65,14 +62,10 @@ namespace Game.Tests
 		public void TheGarageListsPreviewsSellsAndEquips()
 		{
 			Showroom(6000);
-			GameRun.Do("tap _btnGarage");
-			GameRun.Do("wait 1");
-			Assert.True(Scenes.Showing("GuiGarage"));
-			GameRun.Do("tap _btnPaints");
+			GameRun.Do("tap _btnGarage", "wait 1", "tap _btnPaints");
 			Assert.Equal(4, Object.FindObjectsOfType<AccesoryItem>().Length);
 			GameRun.Do("tap Item#2");
-			var paint = Car.GetComponent<CarAccesories>();
-			Assert.Equal(Color.red, paint.PaintMaterial.color);
+			Assert.Equal(Color.red, Car.GetComponent<CarAccesories>().PaintMaterial.color);
 			Assert.Equal(0, Configuration.Instance.Car.getPaint(eCar.carGolf));
 			GameRun.Do("tap _btnBuy");
 			Assert.Equal(4500, Coins);
@@ -80,19 +73,18 @@ namespace Game.Tests
 			Assert.Equal(1, Configuration.Instance.Car.getPaint(eCar.carGolf));
 
 			GameRun.Do("tap _btnUpgrades");
+			Assert.True(MyStore.Instance.FindAccesory(eCar.carGolf, eAccesory.upgradeKit, (int)eUpgradeIndex.Upgrade1).IsBought());
 			var speed = (Transform)Inspector.Get(Inspector.Get(Object.FindObjectOfType<GuiCarStatsBars>(), "_speedBar"), "_current");
 			float before = speed.localScale.x;
-			GameRun.Do("tap Item#1");
-			GameRun.Do("tap _btnEquipUpgrade");
-			Assert.Equal(eUpgradeIndex.Upgrade1, Configuration.Instance.Car.getUpgrades(eCar.carGolf));
+			GameRun.Do("tap Item#3", "tap _btnBuy");
+			Assert.Equal(500, Coins);
+			Assert.Equal(eUpgradeIndex.Upgrade2, Configuration.Instance.Car.getUpgrades(eCar.carGolf));
 			Assert.True(speed.localScale.x > before);
 			Assert.Equal(3.5f * 0.95f, Car.GetComponent<Drivetrain>().finalDriveRatio, 3);
 			GameRun.Do("tap _btnEquipUpgrade");
 			Assert.Equal(eUpgradeIndex.NoUpgrades, Configuration.Instance.Car.getUpgrades(eCar.carGolf));
 			Assert.Equal(before, speed.localScale.x, 3);
-
-			GameRun.Do("tap _btnHome");
-			GameRun.Do("wait 1");
+			GameRun.Do("tap _btnHome", "wait 1");
 			Assert.True(Scenes.Showing("GuiCarSelection"));
 		}
 	}

@@ -21,9 +21,8 @@ namespace Game.Tests
 			GameRun.Do("tap _btnPackBillsOne");
 			Assert.Equal("buy_not_ok", Confirm);
 			Assert.Equal(0, ShowroomTests.Coins);
-			GameRun.Do("tap _btnOk");
 			OnePF.OpenIAB.HostNextPurchaseSucceeds("PackCoins1");
-			GameRun.Do("tap _btnPackBillsOne");
+			GameRun.Do("tap _btnOk", "tap _btnPackBillsOne");
 			Assert.Equal("buy_ok", Confirm);
 			Assert.Equal(20000, ShowroomTests.Coins);
 			Assert.Equal("Stock#20000", PlayerPrefs.GetString("coin1"));
@@ -58,9 +57,7 @@ namespace Game.Tests
 		public void CoinsCarsAndPartsSurviveQuittingAndStartingAgain()
 		{
 			string data = ShowroomTests.Showroom(12000);
-			GameRun.Do("tap _btnNextCar");
-			GameRun.Do("tap _btnBuyCar");
-			GameRun.Do("tap _btnYes");
+			GameRun.Do("tap _btnNextCar", "tap _btnBuyCar", "tap _btnYes");
 			MyStore.Instance.BuyAccesory(eCar.carFiat500, eAccesory.spoiler, 1, new StorePrice(eCurrency.coin1, 2500), null);
 			Engine.QuitApplication();
 			GameRun.Boot(data);

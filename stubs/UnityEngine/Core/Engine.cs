@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static int FrameCount => Time.frameCount;
 
 		/// <summary>Destroys every object (DontDestroyOnLoad ones and prefabs too), clears the active scene, Resources registrations,
-		/// time, input, physics contacts, GUI and Social state, and reloads PlayerPrefs from disk. Registered scene builders stay.</summary>
+		/// time, input, physics contacts, GUI and Social state, closes the network transport, and reloads PlayerPrefs from disk. Registered scene builders stay.</summary>
 		public static void Reset()
 		{
 			Lifecycle.Reset();
@@ -25,6 +25,7 @@ namespace UnityEngine
 			Physics.Reset();
 			GUI.Reset();
 			Social.Reset();
+			Networking.NetworkTransport.Shutdown();
 			Serialization.Reset();
 			Time.Reset();
 			Input.Reset();
@@ -73,8 +74,21 @@ namespace UnityEngine
 			if (Quit) QuitApplication();
 		}
 
-		/// <summary>One OnGUI call on every running script.</summary>
-		public static void GuiPass() => Lifecycle.SendAll("OnGUI");
+		/// <summary>One OnGUI call on every running script. When the host has typed, a first call finds the topmost script with a
+		/// text field (the last to draw one): its first field has the focus and takes the text.</summary>
+		public static void GuiPass()
+		{
+			GUI.TypeInto = GUI.LastWithField = null;
+			if (GUI.HostType != null) { OnGuiPass(); GUI.TypeInto = GUI.LastWithField; }
+			OnGuiPass();
+			GUI.TypeInto = GUI.LastWithField = null;
+		}
+
+		static void OnGuiPass()
+		{
+			foreach (MonoBehaviour b in Lifecycle.Running()) { GUI.Drawing = b; Messages.Send(b, "OnGUI"); }
+			GUI.Drawing = null;
+		}
 
 		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause on every running script.</summary>
 		public static void ApplicationPause(bool paused) => Lifecycle.SendAll("OnApplicationPause", paused);

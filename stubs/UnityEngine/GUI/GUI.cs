@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI: nothing is drawn; each control drawn in a GUI pass is recorded for the host, a button reports a click when its text is the one the host clicked, and the first text field takes what the host typed.
+// Stand-in for UnityEngine's immediate-mode GUI: nothing is drawn; each control drawn in a GUI pass is recorded for the host, a button reports a click when its text is the one the host clicked, and the focused text field (the first of the topmost script, see Engine.GuiPass) takes what the host typed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,8 +8,11 @@ namespace UnityEngine
 		/// <summary>The text of the button to click in the next GUI pass (cleared once clicked).</summary>
 		public static string HostClick;
 
-		/// <summary>Text typed into the next text field or area drawn (cleared once taken).</summary>
+		/// <summary>Text typed into the focused text field or area (cleared once taken).</summary>
 		public static string HostType;
+
+		/// <summary>The script whose OnGUI runs; while the host has typed, the script whose first field takes it (null while finding it) and the last script that drew a field.</summary>
+		internal static MonoBehaviour Drawing, TypeInto, LastWithField;
 
 		/// <summary>The controls drawn since HostBeginPass: kind, place and text.</summary>
 		public static readonly List<(string Kind, Rect Rect, string Text)> HostDrawn = new List<(string Kind, Rect Rect, string Text)>();
@@ -45,7 +48,9 @@ namespace UnityEngine
 
 		static string Edit(string kind, Rect position, string text, int maxLength)
 		{
-			if (HostType != null)
+			if (HostType != null && TypeInto == null)
+				LastWithField = Drawing;
+			else if (HostType != null && TypeInto == Drawing)
 			{
 				text = HostType.Length > maxLength ? HostType.Substring(0, maxLength) : HostType;
 				HostType = null;
