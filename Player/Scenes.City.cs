@@ -41,15 +41,15 @@ namespace GameHost
 				block.AddComponent<MeshRenderer>();
 				return block;
 			}).ToArray();
-			AICarScript[] cars = Enumerable.Range(0, 4).Select(i => AiCar(i, wps[i])).ToArray();
-			UnityEngine.Object.FindObjectOfType<IaCarList>().Set("_IaCars", cars.ToList());
+			var iaCarList = UnityEngine.Object.FindObjectOfType<IaCarList>();
+			iaCarList.Set("_IaCars", Enumerable.Range(0, 4).Select(i => AiCar(i, wps[i])).ToList());
 			var reposition = new GameObject("CarReposition");
 			reposition.transform.position = Crossing;
 			for (int i = 0; i < wps.Length; i++)
 				Engine.AddComponent<IaSpawnPoint>(Under(reposition, "IaSpawnPoint" + i, Loop[(i + 1) % Loop.Length] + (Loop[i] - Loop[(i + 1) % Loop.Length]).normalized * 10), s => s.Set("_objectiveWaypoint", wps[(i + 1) % wps.Length]));
-			Engine.AddComponent<CarReposition>(reposition, r => r.Set("_iaCarList", UnityEngine.Object.FindObjectOfType<IaCarList>()));
+			Engine.AddComponent<CarReposition>(reposition, r => r.Set("_iaCarList", iaCarList));
 			new GameObject("IaCarManager").AddComponent<IaCarManager>();
-			Police(Crossing + new Vector3(100, 0, 0), 270);
+			Police(new Vector3(230, 0, -40), 300);
 			Pedestrians();
 			foreach (var p in Props) { var go = Trigger(new GameObject(p.name), p.size); go.transform.position = p.at; go.AddComponent(p.script); go.AddComponent<MeshRenderer>(); }
 			Football(new Vector3(240, 0, 130));
@@ -62,6 +62,7 @@ namespace GameHost
 			Engine.AddComponent<AmbientSounds>(ambient, a => a.Set("_randomAudioSource", random).Set("_ambientSounds", new[] { new AudioClip { name = "Horn" }, new AudioClip { name = "Dog" } }));
 			Engine.AddComponent<ActivableObjects>(new GameObject("ActivableObjects"), a => a.Set("_objects", blocks.ToList()));
 			var flash = new GameObject("CrashCameraFX");
+			flash.transform.parent = Camera.main.transform;
 			MeshRenderer overlay = Under(flash, "Overlay").AddComponent<MeshRenderer>();
 			Engine.AddComponent<CrashCameraFX>(flash, f => f.Set("_efectochoqueRenderers", new Renderer[] { overlay }));
 		}
@@ -93,7 +94,7 @@ namespace GameHost
 		}
 
 		/// <summary>The police car: its body (tagged AI, as a car that is not the player's), four wheel colliders with their wheel
-		/// models, and gears. Its target and the player's car are found at run time: the scene leaves those links empty.</summary>
+		/// models, gears, and the waypoint it moves onto the player. The player's car is found at run time: the scene leaves that link empty.</summary>
 		static void Police(Vector3 at, float yaw)
 		{
 			Engine.FillPlaceholders = false;
@@ -110,7 +111,7 @@ namespace GameHost
 				foreach (var (n, x, z) in new[] { ("FL", -0.8f, 1.5f), ("FR", 0.8f, 1.5f), ("RL", -0.8f, -1.5f), ("RR", 0.8f, -1.5f) })
 					p.Set("_" + (n[0] == 'F' ? "Front" : "Rear") + (n[1] == 'L' ? "Left" : "Right") + "Wheel", Under(police, "Collider" + n, new Vector3(x, 0.35f, z)).AddComponent<WheelCollider>())
 						.Set("_Wheel" + n, Under(police, "Wheel" + n, new Vector3(x, 0.35f, z)).transform);
-				p.Set("_GearRatio", new[] { 3.2f, 2.1f, 1.5f, 1.1f });
+				p.Set("_GearRatio", new[] { 3.2f, 2.1f, 1.5f, 1.1f }).Set("_ObjetiveWayPoint", new GameObject("PoliceWayPoint").transform);
 			});
 			Engine.FillPlaceholders = true;
 		}
@@ -149,6 +150,7 @@ namespace GameHost
 				var b = Under(ragdoll, bone, new Vector3(0, y, 0));
 				b.AddComponent<Rigidbody>();
 				b.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+				b.AddComponent<MeshRenderer>();
 			}
 			ragdoll.AddComponent<AnimatorToRagdoll>();
 			person.AddComponent<Peaton>();
@@ -233,13 +235,13 @@ namespace GameHost
 			}
 		}
 
-		/// <summary>What the screen would draw around the player's car, nearest first: the renderers within 60 m (a sprite with no alpha is unlit).</summary>
+		/// <summary>What the screen would draw around the player's car, nearest first: the renderers within 100 m (one with no alpha is unlit).</summary>
 		public static string View()
 		{
 			GameObject car = Game.Instance != null ? Game.Instance.CarGameObject : null;
 			if (car == null) return "";
-			var near = UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled && r.transform.root.tag != "Gui" && r.GetComponent<TextMesh>() == null && !(r is SpriteRenderer s && s.color.a == 0))
-				.Select(r => (r.transform, d: Vector3.Distance(r.transform.position, car.transform.position))).Where(x => x.d < 60).OrderBy(x => x.d).Take(12);
+			var near = UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled && r.transform.root.tag != "Gui" && r.GetComponent<TextMesh>() == null && (r is SpriteRenderer s ? s.color : r.material.color).a > 0)
+				.Select(r => (r.transform, d: Vector3.Distance(r.transform.position, car.transform.position))).Where(x => x.d < 100).OrderBy(x => x.d).Take(12);
 			return string.Concat(near.Select(x => $"  (view) {PathOf(x.transform)} {x.d:0} m ({x.transform.position.x:0}; {x.transform.position.z:0})\n"));
 		}
 

@@ -71,7 +71,14 @@ namespace GameHost
 			var access = new GameObject("MissionsAccessController");
 			foreach (eMission t in AccessPoints)
 				Engine.AddComponent<MissionsAccessPoint>(Trigger(Under(access, "Access" + t), new Vector3(6, 4, 6)), p => p.Set("_missionType", t));
-			access.AddComponent<MissionsAccessController>();
+			var panel = new GameObject("GuiMissionsAccess") { tag = "Gui" };
+			panel.transform.position = new Vector3(0, 0, 5);
+			var enter = Sprite(Button(panel, "_btnEnter", new Vector3(0, -2, 0)));
+			Under(enter, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>();
+			var text = Under(panel, "_txDescription").AddComponent<TextMesh>();
+			text.gameObject.AddComponent<LanguageText>();
+			panel.SetActive(false);
+			Script<MissionsAccessController>(access, ("_guiMissions", panel), ("_btnEnter", enter), ("_txDescription", text));
 			return Script<MissionsFreeRideManager>(new GameObject("MissionsFreeRideManager"), ("_accessDriftPrefab", AccessPrefab<AccessMissionDrift>()),
 				("_accessBillsPrefab", AccessPrefab<AccessMissionBills>()), ("_accessVelocityPrefab", AccessPrefab<AccessMissionVelocity>()));
 		}

@@ -113,6 +113,7 @@ namespace GameHost
 				case "GuiMinimap": Minimap(gui); break;
 				case "GuiMission": MissionHud(gui); break;
 				case "GuiPause": Pause(gui); break;
+				case "GuiGameOver": gui.AddComponent<Animator>(); break;
 				case "GuiConfiguration": Under(gui, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>(); break;
 			}
 		}

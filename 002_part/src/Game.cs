@@ -530,6 +530,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
         if (GooglePlayServicesHandler.Instance.Logued)
         {
             ReportLeaderboards();
+            _CheckAchievementsTimer = float.MaxValue;
             CheckAchievements();
         }
 

@@ -49,7 +49,7 @@ namespace Game.Tests
 			Assert.Contains(Object.FindObjectsOfType<IaSpawnPoint>(), s => s.SpawnerUsed);
 			Transform first = Target(car);
 			Assert.True(Scenes.RunUntil(() => Target(car) != first, 300));
-			Assert.Equal(first.GetComponent<WayPoint>().GetNextWaypoint(), Target(car));
+			Assert.Same(first.GetComponent<WayPoint>().GetNextWaypoint(), Target(car));
 			Engine.Step(7);
 			foreach (AICarScript a in Traffic.Where(a => Math.Abs(Vector3.Distance(a.transform.position, player.transform.position) - 125) > 2))
 				Assert.Equal(Vector3.Distance(a.transform.position, player.transform.position) > 125, F<bool>(a, "_farCar"));
@@ -70,6 +70,22 @@ namespace Game.Tests
 			Assert.True(car.transform.InverseTransformPoint(Scenes.Crossing).z > 3);
 		}
 
+		/// <summary>A traffic car placed on a spawn point and turned on (as CarReposition and IaCarManager do) keeps to the spawn point's
+		/// waypoint, the nearest ahead of it, when it first sees the player's car, not one near the player.</summary>
+		[Fact]
+		public void ATrafficCarTurnedOnAimsAtTheWaypointAheadOfItself()
+		{
+			FreeRide(148, -70);
+			AICarScript car = Traffic.Last(a => !a.gameObject.activeSelf);
+			IaSpawnPoint spawn = GameObject.Find("IaSpawnPoint2").GetComponent<IaSpawnPoint>();
+			car.transform.position = spawn.transform.position;
+			car.restartCar();
+			car.setWayPoint(spawn.getWaypoint());
+			car.gameObject.SetActive(true);
+			Engine.Step(2);
+			Assert.Same(spawn.getWaypoint(), Target(car));
+		}
+
 		/// <summary>A car that hits an AI car gives it a Rigidbody and a push (and the crash flash); the AI car drives on 3.5 s later.</summary>
 		[Fact]
 		public void AHitAiCarIsPushedAndDrivesOnAfterThreeAndAHalfSeconds()
@@ -80,9 +96,9 @@ namespace Game.Tests
 			player.transform.position = car.transform.position - car.transform.forward * 10;
 			player.transform.rotation = car.transform.rotation;
 			Rigidbody body = player.CarRigidbody;
-			Assert.True(Scenes.RunUntil(() => { body.velocity = player.transform.forward * 25; return car.GetComponent<Rigidbody>() != null && F<bool>(car, "InCollision"); }, 50));
-			Engine.Step(2);
-			Assert.True(car.GetComponent<Rigidbody>().velocity.magnitude > 0);
+			Assert.True(Scenes.RunUntil(() => { body.velocity = player.transform.forward * 25; return player.CollidedFactor > 0; }, 50));
+			Engine.Step();
+			Assert.True(F<bool>(car, "InCollision") && car.GetComponent<Rigidbody>().velocity.magnitude > 0);
 			Assert.NotEqual(Vector3.zero, ((CarCameras)Drive.MainCamera).Offset);
 			Renderer flash = Object.FindObjectOfType<CrashCameraFX>().GetComponentInChildren<Renderer>();
 			Assert.True(flash.material.color.a > 0);
@@ -99,9 +115,9 @@ namespace Game.Tests
 		[Fact]
 		public void ThePoliceChasesThePlayerInRangeAndGoesBackWhenOut()
 		{
-			CarController player = FreeRide(215, 45);
+			CarController player = FreeRide(204, -25);
 			Police police = Object.FindObjectOfType<Police>();
-			Vector3 start = Scenes.Crossing + new Vector3(100, 0, 0);
+			Vector3 start = new Vector3(230, 0, -40);
 			Engine.Step(10);
 			Rigidbody body = police.GetComponent<Rigidbody>();
 			Assert.False(F<bool>(police, "_farCar"));
@@ -111,7 +127,7 @@ namespace Game.Tests
 			float gap = Vector3.Distance(player.transform.position, police.transform.position);
 			Engine.Step(50);
 			Assert.True(Vector3.Distance(player.transform.position, police.transform.position) < gap);
-			player.transform.position = new Vector3(200, 0, -100);
+			player.transform.position = new Vector3(100, 0, -100);
 			Engine.Step(2);
 			Assert.Equal((start, Vector3.zero), (police.transform.position, body.velocity));
 			Assert.True(F<WheelCollider>(police, "_RearLeftWheel").brakeTorque > 1e9f);
@@ -244,7 +260,7 @@ namespace Game.Tests
 			ai.transform.rotation = Quaternion.identity;
 			Engine.Step(2);
 			Assert.All(tow.GetComponentsInChildren<ParticleSystem>(), p => Assert.False(p.enableEmission));
-			Assert.Equal(ai.GetComponent<Rigidbody>(), tow.GetComponentInChildren<FixedJoint>().connectedBody);
+			Assert.Same(ai.GetComponent<Rigidbody>(), tow.GetComponentInChildren<FixedJoint>().connectedBody);
 			ferrari.CarRigidbody.velocity = Vector3.forward * 50;
 			Engine.Step();
 			Assert.InRange(ferrari.CarRigidbody.velocity.magnitude, 30, 35);

@@ -120,10 +120,12 @@ namespace Game.Tests
 			return "file://" + path;
 		}
 
-		/// <summary>Free ride, with the control selection closed so that game time runs.</summary>
-		static void FreeRide()
+		/// <summary>Free ride, or the mission picked, with the control selection closed so that game time runs.</summary>
+		static void FreeRide(params string[] pick)
 		{
-			GameRun.Do("tap _btnSkip", "tap _btnSelectMissions", "wait 3", "tap _btnPlay");
+			GameRun.Do("tap _btnSkip", "tap _btnSelectMissions", "wait 3");
+			GameRun.Do(pick);
+			GameRun.Do("tap _btnPlay");
 			Assert.True(Scenes.RunUntil(() => Scenes.Showing("GuiControlSelection"), 500));
 			GameRun.Do("tap _btnSteering", "tap _btnclose");
 		}
@@ -160,16 +162,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LeavingAFreeRideReportsTheScoresAndDistanceToTheLeaderboards()
+		public void FinishingAMissionUnharmedReportsItsScoresDistanceAndAchievements()
 		{
 			GameRun.Boot();
-			FreeRide();
-			GameRun.Do("press _ThrottleButton", "wait 3", "release _ThrottleButton", "tap _btnPause", "tap _btnMenu");
-			var scores = PlayGamesPlatform.Instance.Scores;
-			Assert.Equal(Configuration.Instance.getDistance(), scores["LEADERBOARD_TOTAL_DISTANCE_ID"].Single());
-			Assert.True(scores["LEADERBOARD_TOTAL_DISTANCE_ID"].Single() > 0);
-			Assert.Equal(Configuration.Instance.getScore(), scores["LEADERBOARD_BEST_SCORE_ID"].Single());
-			Assert.Single(scores["LEADERBOARD_BEST_DRIFT_ID"]);
+			FreeRide("tap _btnCheckpoints", "tap _btnMission#1");
+			GameRun.Do("wait 5", "press _ThrottleButton");
+			Assert.True(Scenes.RunUntil(() => Configuration.Instance.getMissionState(eMission.checkpoints, 0) == eMissionState.completed, 1500));
+			PlayGamesPlatform gpg = PlayGamesPlatform.Instance;
+			Assert.Equal(Configuration.Instance.getScore(), gpg.Scores["LEADERBOARD_BEST_SCORE_ID"].Single());
+			Assert.Equal(Configuration.Instance.getDistance(), gpg.Scores["LEADERBOARD_TOTAL_DISTANCE_ID"].Single());
+			Assert.True(Configuration.Instance.getDistance() > 100);
+			Assert.Equal(100, gpg.AchievementProgress["ACHIEVEMENT_FIRST_MISSION_ID"]);
+			Assert.Equal(100, gpg.AchievementProgress["ACHIEVEMENT_NO_DAMAGE_ID"]);
 		}
 
 		/// <summary>Records the unscaled collision messages its object gets.</summary>
