@@ -16,8 +16,8 @@ namespace GameHost
 
 		/// <summary>Props: name, place, trigger size, script. The sea is east of the city (the water spawn point stays on land).</summary>
 		static readonly (string name, Vector3 at, Vector3 size, Type script)[] Props = {
-			("LampPost", new Vector3(60, 3, 100), new Vector3(1, 6, 1), typeof(LampPostController)),
-			("Lake", new Vector3(60, 0.5f, 10), new Vector3(20, 1, 20), typeof(LakeController)),
+			("LampPost", new Vector3(49, 3, 85), new Vector3(1, 6, 1), typeof(LampPostController)),
+			("Lake", new Vector3(85, 0.5f, 60), new Vector3(20, 1, 20), typeof(LakeController)),
 			("Sea", new Vector3(300, 2, 40), new Vector3(4, 4, 400), typeof(LimitsController)) };
 
 		/// <summary>People: spawner, place, and the half-way from each person to its limits (one pair crosses the loop's south side).</summary>

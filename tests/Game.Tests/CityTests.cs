@@ -147,7 +147,6 @@ namespace Game.Tests
 			Vector3 was = body.transform.position;
 			Engine.Step(100);
 			Assert.NotEqual(was, body.transform.position);
-			Peaton peaton = body.GetComponent<Peaton>();
 			Assert.True(Scenes.RunUntil(() => { player.CarRigidbody.velocity = Vector3.forward * 15; return !body.GetComponent<Animator>().enabled; }, 300));
 			Assert.False(body.GetComponent<CapsuleCollider>().enabled);
 			Assert.All(body.GetComponentsInChildren<Rigidbody>(), r => Assert.False(r.isKinematic));
@@ -162,12 +161,12 @@ namespace Game.Tests
 		[Fact]
 		public void PropsReactToTheCarAndTheSeaRespawnsIt()
 		{
-			CarController player = FreeRide(60, -15);
+			CarController player = FreeRide(85, 35);
 			Rigidbody body = player.CarRigidbody;
 			body.velocity = Vector3.forward * 20;
 			Engine.Step(60);
 			Assert.True(body.velocity.magnitude < 8);
-			player.transform.position = new Vector3(60, 0, 95);
+			player.transform.position = new Vector3(49, 0, 80);
 			Frames(15, () => body.velocity = Vector3.forward * 12);
 			GameObject lamp = GameObject.Find("LampPost");
 			Assert.True(lamp.GetComponent<Rigidbody>() != null && !lamp.GetComponent<BoxCollider>().isTrigger);
