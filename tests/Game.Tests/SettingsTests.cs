@@ -3,6 +3,7 @@ using System.IO;
 using GameHost;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameRun;
 using Ads = BxLib.BxAds.BxAds;
 
 namespace Game.Tests
@@ -16,19 +17,6 @@ namespace Game.Tests
 			string data = GameRun.Boot();
 			GameRun.Do("tap _btnSkip");
 			return data;
-		}
-
-		static void Do(params string[] commands) { foreach (string c in commands) GameRun.Do(c); }
-
-		/// <summary>What the game logs while the commands run.</summary>
-		static string Logged(params string[] commands)
-		{
-			var log = new StringWriter();
-			TextWriter was = Console.Out;
-			Console.SetOut(log);
-			try { Do(commands); }
-			finally { Console.SetOut(was); }
-			return log.ToString();
 		}
 
 		[Fact]
