@@ -56,13 +56,7 @@ namespace BxLib.Store {
 			return FindCurrency (id.ToString ());
 		}
 
-		public bool Give (Product product, float stock)
-		{
-			product.stock += stock;
-			return true;
-		}
-
-		public bool Give (Currency currency, int stock)
+		public bool Give (Currency currency, float stock)
 		{
 			currency.stock += stock;
 			return true;
