@@ -58,14 +58,14 @@ namespace GameHost
 		}
 
 		/// <summary>Every car's garage: paints, wheels, spoilers, exhausts and upgrade kits with their prices (coin1, or coin2 where
-		/// marked); the first of each part and the first upgrade kit come with the car.</summary>
+		/// marked); the first of each part comes with the car; every upgrade kit is sold (the tutorial buys Upgrade1).</summary>
 		static readonly (Color color, (int, eCurrency) price)[] Paints = {
 			(Color.white, (0, eCurrency.coin1)), (Color.red, (1500, eCurrency.coin1)), (Color.black, (3000, eCurrency.coin1)), (Color.blue, (5, eCurrency.coin2)) };
 		static readonly (int, eCurrency)[] Wheels = { (0, eCurrency.coin1), (2000, eCurrency.coin1), (4, eCurrency.coin2) };
 		static readonly (int, eCurrency)[] Spoilers = { (0, eCurrency.coin1), (2500, eCurrency.coin1), (6000, eCurrency.coin1) };
 		static readonly (int, eCurrency)[] Exhausts = { (0, eCurrency.coin1), (1200, eCurrency.coin1) };
 		static readonly (eUpgradeIndex index, (int, eCurrency) price)[] Upgrades = {
-			(eUpgradeIndex.Upgrade1, (0, eCurrency.coin1)), (eUpgradeIndex.Upgrade2, (4000, eCurrency.coin1)),
+			(eUpgradeIndex.Upgrade1, (2000, eCurrency.coin1)), (eUpgradeIndex.Upgrade2, (4000, eCurrency.coin1)),
 			(eUpgradeIndex.Upgrade3, (6000, eCurrency.coin1)), (eUpgradeIndex.Upgrade4, (3, eCurrency.coin2)) };
 
 		/// <summary>MyStore's real-money products: the coin and ingot packs the coin store sells, and the no-ads purchase.</summary>

@@ -14,11 +14,11 @@ namespace GameHost
 		public static readonly Vector3 Crossing = new Vector3(150, 0, 40);
 		static readonly Vector3[] Loop = { new Vector3(0, 0, 50), new Vector3(50, 0, 50), new Vector3(50, 0, 0), new Vector3(-50, 0, 0), new Vector3(-50, 0, -50), new Vector3(0, 0, -50) };
 
-		/// <summary>Props: name, place, trigger size, script. The sea is east of the city (the water spawn point stays on land).</summary>
+		/// <summary>Props: name, place, trigger size, script. The sea is east of the city, south of the truck missions (the water spawn point stays on land).</summary>
 		static readonly (string name, Vector3 at, Vector3 size, Type script)[] Props = {
 			("LampPost", new Vector3(49, 3, 85), new Vector3(1, 6, 1), typeof(LampPostController)),
 			("Lake", new Vector3(85, 0.5f, 60), new Vector3(20, 1, 20), typeof(LakeController)),
-			("Sea", new Vector3(300, 2, 40), new Vector3(4, 4, 400), typeof(LimitsController)) };
+			("Sea", new Vector3(300, 2, 40), new Vector3(4, 4, 300), typeof(LimitsController)) };
 
 		/// <summary>People: spawner, place, and the half-way from each person to its limits (one pair crosses the loop's south side).</summary>
 		static readonly (Vector3 at, Vector3 half)[] Walks = { (new Vector3(125, 0, -10), new Vector3(0, 0, 8)), (new Vector3(175, 0, 98), new Vector3(12, 0, 0)) };
@@ -43,6 +43,7 @@ namespace GameHost
 			}).ToArray();
 			var iaCarList = UnityEngine.Object.FindObjectOfType<IaCarList>();
 			iaCarList.Set("_IaCars", Enumerable.Range(0, 4).Select(i => AiCar(i, wps[i])).ToList());
+			BillsCar();
 			var reposition = new GameObject("CarReposition");
 			reposition.transform.position = Crossing;
 			for (int i = 0; i < wps.Length; i++)
@@ -75,6 +76,17 @@ namespace GameHost
 			red.color = Color.red;
 			green.color = Color.green;
 			return Engine.AddComponent<TrafficLights>(go, t => t.Set("_RedLight", red).Set("_GreenLight", green).Set("_TimeToChange", 6f));
+		}
+
+		/// <summary>The bills challenge's car (not in the traffic list, which a bills challenge clears): it waits between the two bills starts, ahead of the
+		/// first and just behind the second, then drives its own loop north.</summary>
+		static void BillsCar()
+		{
+			var route = new GameObject("BillsCarWayPoints");
+			WayPoint[] wps = new[] { new Vector3(-210, 0, 345), new Vector3(-210, 0, 1000), new Vector3(-250, 0, 1000), new Vector3(-250, 0, 345) }
+				.Select((p, i) => Under(route, "WayPoint" + i, p).AddComponent<WayPoint>()).ToArray();
+			for (int i = 0; i < wps.Length; i++) wps[i].Set("_PossibleNexts", new[] { wps[(i + 1) % wps.Length] });
+			AiCar(4, wps[0]).Set("_isBillsCar", true);
 		}
 
 		/// <summary>A traffic car: a root trigger and a solid body (both tagged AI; the body's Collisionador checks for AI cars), wheels, and

@@ -15,11 +15,11 @@ namespace GameHost
 		/// <summary>Free-ride entries to the story missions, one per type.</summary>
 		static readonly eMission[] AccessPoints = { eMission.arrive, eMission.checkpoints, eMission.park, eMission.truck, eMission.race };
 
-		/// <summary>The race route the AI racers follow (RaceCarWayPoints' children, in order).</summary>
-		static readonly Vector3[] RaceRoute = { new Vector3(400, 0, 260), new Vector3(440, 0, 320), new Vector3(400, 0, 380), new Vector3(360, 0, 320) };
+		/// <summary>The race route the AI racers follow (RaceCarWayPoints' children, in order), through race mission 0's checkpoints.</summary>
+		static readonly Vector3[] RaceRoute = { new Vector3(400, 0, 260), new Vector3(400, 0, 340), new Vector3(440, 0, 340), new Vector3(440, 0, 260) };
 
 		/// <summary>Scene scripts that need nothing but an object of their own.</summary>
-		static readonly Type[] InGameScripts = { typeof(FadeScreen), typeof(IaCarList), typeof(PlayersManager) };
+		static readonly Type[] InGameScripts = { typeof(FadeScreen), typeof(IaCarList) };
 
 		/// <summary>SceneInGame, part by part (later parts add to the end). Game comes first so that its Start (Init, which sets its MissionManager)
 		/// runs before the scene scripts that read it.</summary>
@@ -88,8 +88,12 @@ namespace GameHost
 			"_textOvertake", "_textOvertakePoints", "_textCrash", "_textCrashPoints", "_textCoords" }.Select(t => (t, (object)Under(info, t).AddComponent<TextMesh>()))
 			.Append(("_inCarTexts", Under(info, "_inCarTexts").transform)).ToArray());
 
-		/// <summary>A free-ride challenge marker prefab: its trigger and script.</summary>
-		static T AccessPrefab<T>() where T : Component => Trigger(Engine.Prefab(typeof(T).Name), new Vector3(6, 4, 6)).AddComponent<T>();
+		/// <summary>A free-ride challenge marker prefab: its trigger, the sprite it spins and its script.</summary>
+		static T AccessPrefab<T>() where T : Component
+		{
+			GameObject marker = Trigger(Engine.Prefab(typeof(T).Name), new Vector3(6, 4, 6));
+			return Script<T>(marker, ("_point", Sprite(Under(marker, "_point"))));
+		}
 
 		static GameObject Sprite(GameObject go)
 		{

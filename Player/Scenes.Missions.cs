@@ -98,15 +98,28 @@ namespace GameHost
 			mission.Set("_missionNumber", n).Set("_maxTimer", 60f).Set("_goldTime", 20f).Set("_plateTime", 40f);
 			if (row.type == eMission.race)
 				mission.Set("_maxLaps", 1).Set("_raceCarList", new[] { eCar.carCivic, eCar.carF150 }.Select(c => new RaceCarType().Set("_carType", c)).ToList());
+			if (row.type == eMission.velocity) mission.Set("_velocity", 60);
+			if (row.type == eMission.bills) mission.Set("_bill", BillPrefab());
 			return mission;
 		}
 
-		/// <summary>A park zone: its area and the four corner sensors that SetColliders lays out to the car.</summary>
+		/// <summary>The bill the bills challenge drops over its car: a trigger tagged Coin.</summary>
+		static GameObject BillPrefab()
+		{
+			GameObject bill = Trigger(Engine.Prefab("Bill"), new Vector3(2, 2, 2));
+			bill.tag = "Coin";
+			return bill.AddComponent<BillsMission>().gameObject;
+		}
+
+		/// <summary>A park zone: its area, the four corner sensors that SetColliders lays out to the car, and the park camera's spot. Hidden until the
+		/// mission shows it after the checkpoints (the camera spot's Start reads the car).</summary>
 		static void ParkZoneAt(GameObject zone)
 		{
 			var sensors = Enumerable.Range(0, 4).Select(i => Trigger(Under(zone, "Sensor" + i), Vector3.one).AddComponent<ParkZoneCollider>()).ToArray();
 			var area = Under(zone, "Zone").transform;
 			Engine.AddComponent<ParkZone>(zone, z => z.Set("_colliders", sensors).Set("_zone", area));
+			Under(zone, "ParkCamera").AddComponent<ParkCameraCollider>();
+			zone.SetActive(false);
 		}
 
 		static GameObject Trigger(GameObject go, Vector3 size)

@@ -72,6 +72,10 @@ namespace GameHost
 			Under(main, "PlayersManager").AddComponent<PlayersManager>();
 			Under(main, "Cloud").AddComponent<Cloud>();
 			Under(main, "CrossPromotionManager").AddComponent<BxLib.BxAds.CrossPromotion.CrossPromotionManager>();
+			var ads = Under(main, "GuiShowAds"); // the tutorial's rewarded-ad offer: its clip, and the popup holding the count-down text
+			ads.AddComponent<Animation>();
+			var popup = Under(ads, "_container");
+			Script<GuiShowAds>(ads, ("_container", popup), ("_textAdvertisment", Under(popup, "_textAdvertisment").AddComponent<TextMesh>()));
 			var store = Under(main, "MyStore");
 			Under(store, "StoragePlayerPrefs").AddComponent<BxLib.Store.StoragePlayerPrefs>();
 			store.AddComponent<BxLib.Store.StoreInventorySerializer>();

@@ -618,11 +618,13 @@ public class GuiGameOver : MonoBehaviour
 			_animator.Play("StandBy");
 			if (_moneyToIncrement != 0)
 			{
-				_totalRewarded = _totalRewarded + _bonusRewarded + _moneyToIncrement;
+				_totalRewarded = _totalRewarded + _moneyToIncrement;
+				_moneyToIncrement = 0;
 			}
 			if (_monyToDecrement != 0)
 			{
-				_totalRewarded = _totalRewarded + _bonusRewarded + _monyToDecrement;
+				_totalRewarded = _totalRewarded + _monyToDecrement;
+				_monyToDecrement = 0;
 			}
 			_textTotalScore.text = "$ " + Configuration.Instance.NumberToString(_totalRewarded + _bonusRewarded, 0);
 

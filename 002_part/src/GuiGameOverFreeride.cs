@@ -211,6 +211,7 @@ public class GuiGameOverFreeride : MonoBehaviour
 	private void continueFreeride()
 	{
 		Game.Instance.MissionManager.AccesFromFreeride = true;
+		Game.Instance.MissionManager.MissionPlayerDataSaved = false;
 
 		// Only X and Z are saved as the spawn point.
 		PlayerPrefs.SetFloat("SpawnX", Game.Instance.CarGameObject.transform.position.x);

@@ -29,7 +29,7 @@ public class GuiShowAds : MonoBehaviour,  IBXListener
 	
 	void Update () {
 		// Outside the tutorial this object removes itself.
-		if(Game.Instance.MissionManager.MissionInfo.MissionType == eMission.tutorial){
+		if(Configuration.Instance.GetTutorialState() != eTutorialState.tutorialFinished){
 			_contTimeToShow += Time.deltaTime;
 			if(_contTimeToShow > _TimeToShowAds){
 				if(_contPopupTime < _popupTime){

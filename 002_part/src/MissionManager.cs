@@ -187,6 +187,7 @@ public class MissionManager : MonoBehaviour {
 	/// </summary>
 	private void activeMissionsFreeRide() {
 		desactiveAllMissions();
+		PlayerPrefs.SetString(Common.keyLastMissionFreerideDate, DateTime.Now.ToString());
 
 		int activedMissions = 0;
 		int totalMissions = GetMaxMissionNumber(eMission.drift) + GetMaxMissionNumber(eMission.bills) + GetMaxMissionNumber(eMission.velocity);

@@ -178,7 +178,7 @@ public class MissionsAccessController : MonoBehaviour
         _guiMissions.SetActive(true);
         // Texts are refreshed before the description is overwritten below, so the mission-specific
         // string wins.
-        _btnEnter.GetComponentInChildren<LanguageText>().ChangeLanguage();
+        _btnEnter.GetComponentInChildren<LanguageText>(true).ChangeLanguage();
         _txDescription.GetComponent<LanguageText>().ChangeLanguage();
         _icoArrive.SetActive(false);
         _icoCheckpoint.SetActive(false);

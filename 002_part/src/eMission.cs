@@ -1,7 +1,7 @@
 /// <summary>
 /// Kind of play session. The value is part of the saved mission keys ("M" + value + "N" + number),
 /// so it must not be reordered. Free ride is the default; drift, bills and velocity are free-ride
-/// challenges. Nothing sets tutorial: the tutorial runs as an ordinary arrive mission.
+/// challenges. The tutorial runs as an ordinary arrive mission.
 /// </summary>
 public enum eMission {
 	freeride = 0,
@@ -13,6 +13,5 @@ public enum eMission {
 	extreme = 6,
 	drift = 7,
 	bills = 8,
-	velocity = 9,
-	tutorial = 10
+	velocity = 9
 }

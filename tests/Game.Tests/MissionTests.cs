@@ -12,10 +12,11 @@ namespace Game.Tests
 		static CarController Car => ((dynamic)Object.FindObjectOfType(typeof(Main).Assembly.GetType("Game"))).CarController;
 		static Mission Mission => Main.Instance.MissionManager.MissionInstance;
 
-		/// <summary>Plays the picker's mode (its first mission) and starts it past the tutorial and the light.</summary>
-		static void Play(string mode, string data = null)
+		/// <summary>Plays the picker's mode (its first mission) in that car and starts it past the tutorial and the light.</summary>
+		static void Play(string mode, eCar car = eCar.carGolf)
 		{
-			MissionSelectionTests.OpenPicker(data);
+			MissionSelectionTests.OpenPicker();
+			Configuration.Instance.Car.setCar(car);
 			GameRun.Do("tap " + mode, "tap _btnPlay", "wait 2", "tap _btnArrows", "tap _btnclose", "tap GuiTutorialMission", "wait 3");
 			Assert.True(Mission.Initated);
 		}
@@ -44,19 +45,51 @@ namespace Game.Tests
 			Assert.True(Scenes.Showing("GuiGameOver"));
 		}
 
-		/// <summary>J15: after its checkpoint, the car stopped in the park zone over all four sensors wins the park mission with the medal its time earns.</summary>
-		[Fact]
-		public void StoppingInsideTheParkZoneWinsTheParkMission()
+		/// <summary>J15, park and truck (each with a car it takes): after the checkpoint the park camera takes over near the spot; the car stopped in the
+		/// zone over all four sensors wins with the medal its time earns; away from the spot the car's camera is back.</summary>
+		[Theory]
+		[InlineData("_btnPark", eCar.carGolf)]
+		[InlineData("_btnTruck", eCar.carMercedesTruck)]
+		public void StoppingInsideTheParkZoneWinsTheParkMission(string mode, eCar car)
 		{
-			Play("_btnPark");
+			Play(mode, car);
 			Reach("CheckPoint0");
 			Transform zone = Mission.transform.Find("ParkZone");
+			var camera = Object.FindObjectOfType<CarCamerasController>();
+			Car.transform.position = zone.position - Vector3.forward * 8;
+			Engine.Step(2);
+			Assert.True(camera.Parking);
 			Car.transform.position = zone.position;
 			Car.CarRigidbody.velocity = Vector3.zero;
 			GameRun.Do("wait 1");
 			Assert.True(zone.GetComponent<ParkZone>().Parked);
 			Assert.True(Mission.Finished && !Mission.Lost);
 			Assert.Equal(ePrize.gold, Mission.Prize);
+			Car.transform.position = zone.position - Vector3.forward * 12;
+			Engine.Step(2);
+			Assert.False(camera.Parking);
+		}
+
+		/// <summary>J14: the arrive mission wins by its time once its checkpoints are passed; a restarted extreme mission (no light) starts only when
+		/// the car moves, and a crash doesn't lose it.</summary>
+		[Fact]
+		public void ArriveWinsByTimeAndARestartedExtremeStartsWhenTheCarMovesAndSurvivesACrash()
+		{
+			Play("_btnArrive");
+			Reach("CheckPoint0");
+			Reach("CheckPoint1");
+			Assert.Equal((true, false, ePrize.gold), (Mission.Finished, Mission.Lost, Mission.Prize));
+			Play("_btnExtreme", eCar.carMustang);
+			GameRun.Do("tap _btnRestart", "wait 3");
+			Assert.False(Mission.Initated);
+			Car.CarRigidbody.velocity = Vector3.forward * 5;
+			Engine.Step(2);
+			Assert.True(Mission.Initated);
+			Car.Set("_collidedFactor", 1f);
+			Engine.Step(3);
+			Assert.False(Mission.Finished);
+			Reach("CheckPoint0");
+			Assert.Equal((true, false, ePrize.gold), (Mission.Finished, Mission.Lost, Mission.Prize));
 		}
 
 		/// <summary>J16: after the countdown the AI racers drive their route and rank ahead of the standing player, who leads once past more waypoints,
@@ -80,15 +113,21 @@ namespace Game.Tests
 			Assert.Equal(1.35f, (float)Inspector.Get(ai[0].GetComponent<CarUpgrades>(), "_rubberBandingFactor"));
 		}
 
-		/// <summary>J18: in free ride, the car on a story mission's entry shows it; enter starts that mission in SceneInGame.</summary>
+		/// <summary>J18: in free ride, the car on a story mission's entry shows it; a truck mission's shows no enter to a car that is no truck, and the
+		/// next entry still does; enter starts that mission in SceneInGame.</summary>
 		[Fact]
 		public void AStoryMissionEntryInFreeRideStartsItsMission()
 		{
 			MissionSelectionTests.OpenPicker();
 			GameRun.Do("tap _btnPlay", "wait 2", "tap _btnArrows", "tap _btnclose");
 			var entries = Object.FindObjectsOfType<MissionsAccessPoint>();
-			Assert.NotEmpty(entries);
-			Car.transform.position = entries.First(p => (eMission)Inspector.Get(p, "_missionType") == eMission.arrive).transform.position;
+			Vector3 Entry(eMission t) => entries.First(p => (eMission)Inspector.Get(p, "_missionType") == t).transform.position;
+			Car.transform.position = Entry(eMission.truck);
+			GameRun.Do("wait 0.5");
+			Assert.True(Scenes.Showing("GuiMissionsAccess") && Commands.Find("_btnEnter") == null);
+			Car.transform.position = Vector3.zero;
+			GameRun.Do("wait 0.1");
+			Car.transform.position = Entry(eMission.arrive);
 			GameRun.Do("wait 0.5", "tap _btnEnter", "wait 3");
 			Assert.Equal((eMission.arrive, 0, "SceneInGame"), (Main.Instance.MissionManager.MissionInfo.MissionType, Mission.MissionNumber, SceneManager.GetActiveScene().name));
 		}

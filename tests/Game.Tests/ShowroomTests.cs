@@ -73,7 +73,6 @@ namespace Game.Tests
 			Assert.Equal(1, Configuration.Instance.Car.getPaint(eCar.carGolf));
 
 			GameRun.Do("tap _btnUpgrades");
-			Assert.True(MyStore.Instance.FindAccesory(eCar.carGolf, eAccesory.upgradeKit, (int)eUpgradeIndex.Upgrade1).IsBought());
 			var speed = (Transform)Inspector.Get(Inspector.Get(Object.FindObjectOfType<GuiCarStatsBars>(), "_speedBar"), "_current");
 			float before = speed.localScale.x;
 			GameRun.Do("tap Item#3", "tap _btnBuy");

@@ -65,7 +65,7 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed);
 
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
 			transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
 				.SelectMany(t => t.gameObject._components).OfType<T>().Where(c => !((Component)(object)c)._destroyed).ToArray();

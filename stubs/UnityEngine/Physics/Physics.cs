@@ -30,10 +30,21 @@ namespace UnityEngine
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
 		{
 			List<Collider> found = new List<Collider>();
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			foreach (Collider c in Colliders())
 				if (c.IsLive && InMask(c, layerMask) && (c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius)
 					found.Add(c);
 			return found.ToArray();
+		}
+
+		/// <summary>What FindObjectsOfType&lt;Collider&gt; finds, in its order, testing only the objects that hold a collider.</summary>
+		static IEnumerable<Collider> Colliders()
+		{
+			List<GameObject> all = GameObject.All;
+			for (int i = 0; i < all.Count; i++)
+				if (all[i]._components.Exists(c => c is Collider) && all[i].IsLive)
+					foreach (Component c in all[i]._components)
+						if (c is Collider collider && !c._destroyed)
+							yield return collider;
 		}
 
 		/// <summary>A sphere (radius 0: a ray) swept along the direction: each box grown by the radius is hit by the centre's ray. Boxes holding the start are not hit, as in Unity.</summary>
@@ -41,7 +52,7 @@ namespace UnityEngine
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 dir = direction.normalized;
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			foreach (Collider c in Colliders())
 			{
 				if (!c.IsLive || !InMask(c, mask))
 					continue;
