@@ -8,9 +8,9 @@ namespace GameHost
 {
 	public static partial class Scenes
 	{
-		/// <summary>Per car: class, truck or not, price in coin1 (the first car is free, so a new player owns it).</summary>
+		/// <summary>Per car: class, truck or not, price in coin1 (the first car costs what the tutorial's gift leaves after its upgrade, so a new player buys it).</summary>
 		static readonly Dictionary<eCar, (eCarClass cls, bool truck, int price)> Cars = new Dictionary<eCar, (eCarClass, bool, int)> {
-			{ eCar.carGolf, (eCarClass.C, false, 0) }, { eCar.carFiat500, (eCarClass.C, false, 8000) },
+			{ eCar.carGolf, (eCarClass.C, false, 15000) }, { eCar.carFiat500, (eCarClass.C, false, 8000) },
 			{ eCar.carHondaFit, (eCarClass.C, false, 10000) }, { eCar.carCivic, (eCarClass.B, false, 15000) },
 			{ eCar.carSmart, (eCarClass.C, false, 9000) }, { eCar.carMercedesTruck, (eCarClass.B, true, 20000) },
 			{ eCar.carF150, (eCarClass.B, false, 22000) }, { eCar.carVWVan, (eCarClass.C, false, 12000) },

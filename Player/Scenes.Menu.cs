@@ -18,7 +18,6 @@ namespace GameHost
 			pos.AddComponent<GuiCarPosition>();
 			new GameObject("FadeScreen").AddComponent<FadeScreen>();
 			new GameObject("ShowCoins").AddComponent<ShowCoins>();
-			Gifts(new GameObject("SecretsGiftsManager")).AddComponent<SecretsGiftsManager>();
 			new GameObject("GuiSocial").AddComponent<GuiSocial>();
 			new GameObject("GUIMultiplayer").AddComponent<GUIMultiplayer>();
 		}
@@ -120,10 +119,9 @@ namespace GameHost
 			Script<GuiStoreIAP>(gui, links.ToArray());
 		}
 
-		/// <summary>SceneInGame's secrets: the gifts (at the showroom's places, which key their saved state) and three pickups.</summary>
+		/// <summary>SceneInGame's pickups (the gifts live under Main).</summary>
 		static void CitySecrets()
 		{
-			Gifts(new GameObject("SecretsGiftsManager")).AddComponent<SecretsGiftsManager>();
 			foreach (var (name, kind, car, skin, z) in new[] { ("SecretCoins", "_coins", eCar.carGolf, 0, 110), ("SecretPaint", "_paint", eCar.carGolf, 2, 130), ("SecretCar", "_car", eCar.carSmart, 0, 150) })
 			{
 				var pickup = new GameObject(name);

@@ -71,6 +71,7 @@ namespace GameHost
 			Under(main, "MultiplayerController").AddComponent<MultiplayerController>();
 			Under(main, "PlayersManager").AddComponent<PlayersManager>();
 			Under(main, "Cloud").AddComponent<Cloud>();
+			Gifts(Under(main, "SecretsGiftsManager")).AddComponent<SecretsGiftsManager>();
 			Under(main, "CrossPromotionManager").AddComponent<BxLib.BxAds.CrossPromotion.CrossPromotionManager>();
 			var ads = Under(main, "GuiShowAds"); // the tutorial's rewarded-ad offer: its clip, and the popup holding the count-down text
 			ads.AddComponent<Animation>();
@@ -118,6 +119,7 @@ namespace GameHost
 				case "GuiMission": MissionHud(gui); break;
 				case "GuiPause": Pause(gui); break;
 				case "GuiGameOver": gui.AddComponent<Animator>(); break;
+				case "GuiTutorial": Under(gui, "backgr-collider", new Vector3(0, 0, 1)).AddComponent<BoxCollider>().size = new Vector3(1e6f, 1e6f, 0.1f); break; // in front of the screens behind, behind its own buttons
 				case "GuiConfiguration": Under(gui, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>(); break;
 			}
 		}

@@ -20,9 +20,10 @@ namespace Game.Tests
 		/// <summary>Free ride for a new player in the car given, from the spawn the game saved (as leaving free ride elsewhere saves it).</summary>
 		static CarController FreeRide(float x, float z, eCar car = eCar.carGolf)
 		{
-			GameRun.Boot();
+			GameRun.NewPlayer();
+			if (car != eCar.carGolf) MyStore.Instance.GiveCar(car);
 			Configuration.Instance.Car.setCar(car);
-			foreach (string c in new[] { "tap _btnSkip", "tap _btnSelectMissions", "wait 3", "tap _btnFreeRide" }) GameRun.Do(c);
+			foreach (string c in new[] { "tap _btnSelectMissions", "wait 3", "tap _btnFreeRide" }) GameRun.Do(c);
 			PlayerPrefs.SetFloat("SpawnX", x);
 			PlayerPrefs.SetFloat("SpawnZ", z);
 			GameRun.Do("tap _btnPlay");

@@ -44,6 +44,17 @@ namespace Game.Tests
 			return dataFolder;
 		}
 
+		/// <summary>A new player as a user goes on (on a new data folder unless given): boots, skips the tutorial once its first step's
+		/// gift is there, and buys car 0 with it (2,000 coins are left).</summary>
+		public static string NewPlayer(string dataFolder = null)
+		{
+			dataFolder = Boot(dataFolder);
+			Assert.True(Scenes.RunUntil(() => Commands.Find("_btnState1") != null, 300));
+			Do("tap _btnSkip", "tap _btnBuyCar", "tap _btnYes");
+			Assert.True(MyStore.Instance.FindCar(eCar.carGolf).IsBought());
+			return dataFolder;
+		}
+
 		/// <summary>Runs Player commands, as typed.</summary>
 		public static void Do(params string[] commands) { foreach (string c in commands) Commands.Run(c); }
 

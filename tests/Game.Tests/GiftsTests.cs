@@ -37,7 +37,7 @@ namespace Game.Tests
 			Assert.Null(Commands.Find("regalo_wheel"));
 			int won = int.Parse(Commands.Find("_giftDescription").GetComponent<TextMesh>().text.Split(' ')[1]);
 			GameRun.Do("tap _btnAccept");
-			Assert.Equal(won, ShowroomTests.Coins);
+			Assert.Equal(2000 + won, ShowroomTests.Coins);
 			Assert.False(bills.gameObject.activeSelf);
 
 			mystery.setGiftType(eGiftType.mysteryObject);
@@ -56,25 +56,27 @@ namespace Game.Tests
 			string data = ShowroomTests.Showroom();
 			FreeRide();
 			foreach (string name in new[] { "SecretCoins", "SecretPaint", "SecretCar" }) DriveOnto(GameObject.Find(name).transform);
-			Assert.Equal(500, ShowroomTests.Coins);
+			Assert.Equal(2500, ShowroomTests.Coins);
 			Assert.True(MyStore.Instance.FindAccesory(eCar.carGolf, eAccesory.paint, 2).IsBought());
 			Assert.True(MyStore.Instance.FindCar(eCar.carSmart).IsBought());
 			GameRun.Boot(data);
 			FreeRide();
 			Assert.Null(GameObject.Find("SecretCoins"));
-			Assert.Equal(500, ShowroomTests.Coins);
+			Assert.Equal(2500, ShowroomTests.Coins);
 		}
 
 		[Fact]
 		public void TheShowroomTellsOfNewGiftsAndTheGarageMarksAGiftedPartUntilSeen()
 		{
 			ShowroomTests.Showroom();
-			BxLib.BxAds.BxAds.HostIntProperties["HoursToGiftsRotation"] = 0;
-			Configuration.Instance.InGameTime = 61;
-			GuiManager.Instance.LoadScene(eScene.SceneMenu);
+			FreeRide();
+			var gifts = Object.FindObjectOfType<SecretsGiftsManager>().getSecretGiftsActives();
+			Configuration.Instance.InGameTime = 61; // a minute of driving
+			GameRun.Do("key Escape", "tap _btnMenu");
 			Assert.True(Scenes.RunUntil(() => Scenes.Showing("GuiNewGift"), 200));
-			GameRun.Do("tap _btnOk");
+			GameRun.Do("wait 1", "tap _btnOk");
 			Assert.False(Scenes.Showing("GuiNewGift"));
+			Assert.All(gifts, g => Assert.False(g.gameObject.activeInHierarchy));
 
 			MyStore.Instance.GiveAccesory(eCar.carGolf, eAccesory.wheel, 2);
 			Configuration.Instance.setGiftsForCar(eCar.carGolf, eAccesory.wheel, 2);

@@ -9,11 +9,10 @@ namespace Game.Tests
 	/// <summary>J10: the mission picker, from the showroom's missions button.</summary>
 	public class MissionSelectionTests
 	{
-		/// <summary>A new player's way from the showroom to the picker (the tutorial is skipped).</summary>
+		/// <summary>A new player's way from the showroom to the picker (the tutorial skipped, car 0 bought).</summary>
 		public static void OpenPicker(string data = null)
 		{
-			GameRun.Boot(data);
-			GameRun.Do("tap _btnSkip");
+			GameRun.NewPlayer(data);
 			GameRun.Do("tap _btnSelectMissions");
 			GameRun.Do("wait 3");
 			Assert.Equal("SceneMissions", SceneManager.GetActiveScene().name);

@@ -63,8 +63,7 @@ namespace Game.Tests
 		[Fact]
 		public void CloudLoadBringsBackTheSavedCoinsAndMissionsButKeepsTheDeviceSettings()
 		{
-			GameRun.Boot();
-			GameRun.Do("tap _btnSkip");
+			GameRun.NewPlayer();
 			MyStore.Instance.GiveCoins(500, eCurrency.coin1);
 			Configuration.Instance.setMissionState(eMission.arrive, 1, eMissionState.completed);
 			float saved = Coins;
@@ -84,8 +83,8 @@ namespace Game.Tests
 		[Fact]
 		public void CloudSaveWithSignInRefusedAndLoadWithNothingSavedChangeNothing()
 		{
-			string data = GameRun.Boot();
-			GameRun.Do("tap _btnSkip", "tap _btnConfiguration");
+			string data = GameRun.NewPlayer();
+			GameRun.Do("tap _btnConfiguration");
 			Gps.SingOut();
 			PlayGamesPlatform.HostSignInFails = true;
 			GameRun.Do("tap _btnCloudSubeOn");
@@ -102,9 +101,9 @@ namespace Game.Tests
 		[Fact]
 		public void CoinsSpentAfterASaveAreNotBroughtBackByTheNextSave()
 		{
-			GameRun.Boot();
-			MyStore.Instance.GiveCoins(8000, eCurrency.coin1);
-			GameRun.Do("tap _btnSkip", "tap _btnConfiguration", "tap _btnCloudSubeOn", "tap _btnYes", "tap _btnOk");
+			GameRun.NewPlayer();
+			MyStore.Instance.GiveCoins(6000, eCurrency.coin1);
+			GameRun.Do("tap _btnConfiguration", "tap _btnCloudSubeOn", "tap _btnYes", "tap _btnOk");
 			MyStore.Instance.BuyCar(eCar.carFiat500, 8000, eCurrency.coin1, null);
 			GameRun.Do("tap _btnCloudSubeOn", "tap _btnYes", "tap _btnOk", "tap _btnCloudDescOn", "tap _btnYes", "tap _btnOk");
 			Assert.Equal(0, Coins);
@@ -123,7 +122,7 @@ namespace Game.Tests
 		/// <summary>Free ride, or the mission picked, with the control selection closed so that game time runs.</summary>
 		static void FreeRide(params string[] pick)
 		{
-			GameRun.Do("tap _btnSkip", "tap _btnSelectMissions", "wait 3");
+			GameRun.Do("tap _btnSelectMissions", "wait 3");
 			GameRun.Do(pick);
 			GameRun.Do("tap _btnPlay");
 			Assert.True(Scenes.RunUntil(() => Scenes.Showing("GuiControlSelection"), 500));
@@ -137,7 +136,7 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_CROSS_PROMOTION", "3#" + Banner(data, "a.png", 64, 32) + "#https://a#file:///no/such.png#https://b#" + Banner(data, "b.png", 16, 16) + "#https://c");
 			try
 			{
-				GameRun.Boot(data);
+				GameRun.NewPlayer(data);
 				FreeRide();
 			}
 			finally { Environment.SetEnvironmentVariable("GAME_CROSS_PROMOTION", null); }
@@ -155,7 +154,7 @@ namespace Game.Tests
 		[Fact]
 		public void WithNoCrossPromotionListTheBillboardsKeepTheirOwnImage()
 		{
-			GameRun.Boot();
+			GameRun.NewPlayer();
 			FreeRide();
 			var manager = UnityEngine.Object.FindObjectOfType<CartelerasManager>();
 			Assert.Same(Inspector.Get(manager, "_defaultImage"), ((Material)Inspector.Get(manager, "_material")).mainTexture);
@@ -164,7 +163,7 @@ namespace Game.Tests
 		[Fact]
 		public void FinishingAMissionUnharmedReportsItsScoresDistanceAndAchievements()
 		{
-			GameRun.Boot();
+			GameRun.NewPlayer();
 			FreeRide("tap _btnCheckpoints", "tap _btnMission#1");
 			GameRun.Do("wait 5", "press _ThrottleButton");
 			Assert.True(Scenes.RunUntil(() => Configuration.Instance.getMissionState(eMission.checkpoints, 0) == eMissionState.completed, 1500));

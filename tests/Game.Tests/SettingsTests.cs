@@ -11,18 +11,10 @@ namespace Game.Tests
 	/// <summary>J2 settings, J3 quit, J29 rate and feedback, from the showroom.</summary>
 	public class SettingsTests
 	{
-		/// <summary>Boots a new player to the showroom with the tutorial skipped.</summary>
-		static string Showroom()
-		{
-			string data = GameRun.Boot();
-			GameRun.Do("tap _btnSkip");
-			return data;
-		}
-
 		[Fact]
 		public void SettingsChosenInTheShowroomStayAfterARestart()
 		{
-			string data = Showroom();
+			string data = GameRun.NewPlayer();
 			Do("tap _btnConfiguration", "tap _btnLanguague", "tap _btnSound", "tap _btnMusic", "tap _btnArrows");
 			Assert.Equal("Es", Ads.GetInstance().GetApplicationLanguage());
 			Ads.GetInstance().SetApplicationLanguage("en");
@@ -42,7 +34,7 @@ namespace Game.Tests
 		[Fact]
 		public void RussianTakesTheRussianFontAndAfterTheLastLanguageComesTheFirst()
 		{
-			Showroom();
+			GameRun.NewPlayer();
 			GameRun.Do("tap _btnConfiguration");
 			TextMesh label = GameObject.Find("Label").GetComponent<TextMesh>();
 			for (int i = 0; i < 3; i++) GameRun.Do("tap _btnLanguague");
@@ -56,7 +48,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePickerBeforeTheFirstDriveSavesTheControlsAndMarksThemChanged()
 		{
-			Showroom();
+			GameRun.NewPlayer();
 			Do("tap _btnSelectMissions", "wait 3", "tap _btnPlay", "wait 3", "tap _btnSteering", "tap _btnRight", "tap _btnclose");
 			Assert.False(Scenes.Showing("GuiControlSelection"));
 			Assert.Equal(eControls.SteeringWheel, Configuration.Instance.getControls());
@@ -67,7 +59,7 @@ namespace Game.Tests
 		[Fact]
 		public void EscapeAsksBeforeQuittingAndYesLogsThePlayTimesAndQuitsAfterTheExitAd()
 		{
-			Showroom();
+			GameRun.NewPlayer();
 			GameRun.Do("key Escape");
 			Assert.Contains("_text: lbl_exit", Commands.Screen());
 			GameRun.Do("tap _btnNo");
@@ -86,7 +78,7 @@ namespace Game.Tests
 		[Fact]
 		public void RateFromTheShowroomGoesToTheStoreWhenRatingIsOff()
 		{
-			Showroom();
+			GameRun.NewPlayer();
 			Assert.Contains("BxAds: rate https://play.google.com/store/apps/details?id=com.solvedex.cardriving_t", Logged("tap _btnRate"));
 			Assert.False(Scenes.Showing("GuiRate"));
 		}
@@ -94,7 +86,7 @@ namespace Game.Tests
 		[Fact]
 		public void FewStarsSendTheTypedFeedbackThenThank()
 		{
-			Showroom();
+			GameRun.NewPlayer();
 			Ads.HostIntProperties["enable_rate"] = 1;
 			Do("tap _btnRate", "tap _btnStar3", "tap _btnYes");
 			Assert.True(Scenes.Showing("GuiSendFeedback"));
@@ -107,7 +99,7 @@ namespace Game.Tests
 		[Fact]
 		public void ManyStarsRateInTheStoreThenThank()
 		{
-			Showroom();
+			GameRun.NewPlayer();
 			Ads.HostIntProperties["enable_rate"] = 1;
 			Do("tap _btnRate", "tap _btnStar4", "tap _btnYes");
 			Assert.True(Configuration.Instance.getPositiveRated());

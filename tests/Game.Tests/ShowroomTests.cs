@@ -10,11 +10,10 @@ namespace Game.Tests
 		internal static float Coins => MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
 		static CarController Car => Object.FindObjectOfType<CarController>();
 
-		/// <summary>Boots a new player past the tutorial, with the coins given.</summary>
+		/// <summary>A new player with car 0, and the coins given on top of what is left of the gift.</summary>
 		internal static string Showroom(float coins = 0)
 		{
-			string data = GameRun.Boot();
-			GameRun.Do("tap _btnSkip");
+			string data = GameRun.NewPlayer();
 			MyStore.Instance.GiveCoins(coins, eCurrency.coin1);
 			return data;
 		}
@@ -44,10 +43,10 @@ namespace Game.Tests
 			GameRun.Do("tap _btnNextCar", "tap _btnBuyCar");
 			Assert.True(Scenes.Showing("GuiInsufficientCoins"));
 			Assert.False(MyStore.Instance.FindCar(eCar.carFiat500).IsBought());
-			Assert.Equal(0, Coins);
-			GameRun.Do("tap _btnRewarded");
 			Assert.Equal(2000, Coins);
-			MyStore.Instance.GiveCoins(7000, eCurrency.coin1);
+			GameRun.Do("tap _btnRewarded");
+			Assert.Equal(4000, Coins);
+			MyStore.Instance.GiveCoins(5000, eCurrency.coin1);
 			GameRun.Do("tap _btnX", "tap _btnBuyCar");
 			Assert.Equal("8,000", Commands.Find("_textCoins").GetComponent<TextMesh>().text);
 			GameRun.Do("tap _btnYes");
@@ -61,7 +60,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheGarageListsPreviewsSellsAndEquips()
 		{
-			Showroom(6000);
+			Showroom(4000);
 			GameRun.Do("tap _btnGarage", "wait 1", "tap _btnPaints");
 			Assert.Equal(4, Object.FindObjectsOfType<AccesoryItem>().Length);
 			GameRun.Do("tap Item#2");

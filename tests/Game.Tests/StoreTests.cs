@@ -20,12 +20,12 @@ namespace Game.Tests
 			Assert.All(Object.FindObjectsOfType<IdentificatorTextStore>(), l => Assert.Equal("", l.GetComponent<TextMesh>().text));
 			GameRun.Do("tap _btnPackBillsOne");
 			Assert.Equal("buy_not_ok", Confirm);
-			Assert.Equal(0, ShowroomTests.Coins);
+			Assert.Equal(2000, ShowroomTests.Coins);
 			OnePF.OpenIAB.HostNextPurchaseSucceeds("PackCoins1");
 			GameRun.Do("tap _btnOk", "tap _btnPackBillsOne");
 			Assert.Equal("buy_ok", Confirm);
-			Assert.Equal(20000, ShowroomTests.Coins);
-			Assert.Equal("Stock#20000", PlayerPrefs.GetString("coin1"));
+			Assert.Equal(22000, ShowroomTests.Coins);
+			Assert.Equal("Stock#22000", PlayerPrefs.GetString("coin1"));
 		}
 
 		[Fact]
@@ -56,7 +56,7 @@ namespace Game.Tests
 		[Fact]
 		public void CoinsCarsAndPartsSurviveQuittingAndStartingAgain()
 		{
-			string data = ShowroomTests.Showroom(12000);
+			string data = ShowroomTests.Showroom(10000);
 			GameRun.Do("tap _btnNextCar", "tap _btnBuyCar", "tap _btnYes");
 			MyStore.Instance.BuyAccesory(eCar.carFiat500, eAccesory.spoiler, 1, new StorePrice(eCurrency.coin1, 2500), null);
 			Engine.QuitApplication();

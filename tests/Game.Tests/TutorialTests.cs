@@ -28,6 +28,7 @@ namespace Game.Tests
 			Assert.Equal(17000, ShowroomTests.Coins);
 			Next(2);
 			Assert.True(MyStore.Instance.FindCar(eCar.carGolf).IsBought());
+			Assert.Equal(2000, ShowroomTests.Coins);
 			Next(3);
 			Next(4);
 			GameRun.Do("wait 2", "tap _btnArrows", "tap _btnclose");
@@ -74,6 +75,17 @@ namespace Game.Tests
 			GameRun.Do("wait 3");
 			Assert.Null(Text);
 			Assert.Null(Object.FindObjectOfType<GuiShowAds>());
+		}
+
+		/// <summary>The tutorial's backdrop takes a tap on the showroom behind it: the step stays, and so does the car shown.</summary>
+		[Fact]
+		public void ATapOnTheShowroomDuringAStepReachesNeitherTheStepNorTheShowroom()
+		{
+			GameRun.Boot();
+			Assert.True(Scenes.RunUntil(() => Commands.Find("_btnState1") != null, 300));
+			GameRun.Do("tap _btnNextCar", "wait 3");
+			Assert.Equal((eTutorialState.cashbuycar, "tut_state1", 0f), (State, Text, ShowroomTests.Coins));
+			Assert.Equal(eCar.carGolf, Configuration.Instance.Car.getCar());
 		}
 
 		/// <summary>After its time of tutorial (300 s, set shorter here) the offer counts down 3 s, then shows the rewarded ad.</summary>
