@@ -95,13 +95,13 @@ namespace GameHost
 			return new Vector2(p.x, p.y);
 		}
 
-		/// <summary>The open GUI screens, front first, with their visible texts and buttons, and what OnGUI drew.</summary>
+		/// <summary>The open GUI screens, front first, each with its z, with their visible texts and buttons, and what OnGUI drew.</summary>
 		public static string Screen()
 		{
 			var sb = new StringBuilder("[Screen] scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "\n");
 			foreach (GameObject gui in GameObject.FindGameObjectsWithTag("Gui").Where(g => g.activeInHierarchy).OrderBy(g => g.transform.position.z))
 			{
-				sb.Append("  ").Append(gui.name).Append('\n');
+				sb.Append("  ").Append(gui.name).Append(" (z ").Append(gui.transform.position.z.ToString("0", CultureInfo.InvariantCulture)).Append(")\n");
 				foreach (TextMesh t in gui.GetComponentsInChildren<TextMesh>().Where(t => !string.IsNullOrEmpty(t.text)))
 					sb.Append("    ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " ")).Append('\n');
 				string buttons = string.Join(" ", gui.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("_btn")).Select(t => t.name));

@@ -247,14 +247,15 @@ namespace GameHost
 			}
 		}
 
-		/// <summary>What the screen would draw around the player's car, nearest first: the renderers within 100 m (one with no alpha is unlit).</summary>
+		/// <summary>What the screen would draw around the player's car, nearest first: the renderers within 100 m (one with no alpha is unlit),
+		/// and the image a renderer's material shows (a billboard's banner).</summary>
 		public static string View()
 		{
 			GameObject car = Game.Instance != null ? Game.Instance.CarGameObject : null;
 			if (car == null) return "";
-			var near = UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled && r.transform.root.tag != "Gui" && r.GetComponent<TextMesh>() == null && (r is SpriteRenderer s ? s.color : r.material.color).a > 0)
-				.Select(r => (r.transform, d: Vector3.Distance(r.transform.position, car.transform.position))).Where(x => x.d < 100).OrderBy(x => x.d).Take(12);
-			return string.Concat(near.Select(x => $"  (view) {PathOf(x.transform)} {x.d:0} m ({x.transform.position.x:0}; {x.transform.position.z:0})\n"));
+			var near = UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled && r.transform.root.tag != "Gui" && r.GetComponent<TextMesh>() == null && (r is SpriteRenderer s ? s.color : r.sharedMaterial?.color ?? Color.white).a > 0)
+				.Select(r => (r.transform, d: Vector3.Distance(r.transform.position, car.transform.position), image: r.sharedMaterial?.mainTexture)).Where(x => x.d < 100).OrderBy(x => x.d).Take(12);
+			return string.Concat(near.Select(x => $"  (view) {PathOf(x.transform)} {x.d:0} m ({x.transform.position.x:0}; {x.transform.position.z:0}){(x.image != null ? " shows " + x.image.name : "")}\n"));
 		}
 
 		static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

@@ -158,7 +158,6 @@ public class GuiSendFeedback : MonoBehaviour
 	void Close(){
 		BxAds.GetInstance().SaveEvent("N/A", "Feedback_123", "Feedback_Window_Closed", "N/A");
 		GuiManager.Instance.DestroyGui(gameObject);
-		GuiManager.Instance.DestroyGui(gameObject);
 		// The car selection button is shown again only when that screen is still present.
 		if(FindObjectOfType<GuiCarSelection>() != null){
 			Configuration.Instance.ShowGooglePlusButton();

@@ -142,14 +142,12 @@ namespace Game.Tests
 			}
 			finally { Environment.SetEnvironmentVariable("GAME_CROSS_PROMOTION", null); }
 			Assert.Equal(2, BxLib.BxAds.CrossPromotion.CrossPromotionManager.GetInstance().AdsList.Count);
-			var manager = UnityEngine.Object.FindObjectOfType<CartelerasManager>();
-			var board = (Material)Inspector.Get(manager, "_material");
-			Assert.Equal(64, board.mainTexture.width);
+			Assert.Contains("(-12; 150) shows a.png", Scenes.View());
 			Engine.Step(500);
-			Assert.Equal(16, board.mainTexture.width);
-			Assert.Equal(0, Inspector.Get(manager, "_index"));
-			GameRun.Do("press Cartelera0", "release Cartelera0");
-			Assert.Null(Commands.Find("Cartelera0"));
+			Assert.Contains("(-12; 150) shows b.png", Scenes.View());
+			Assert.Equal(0, Inspector.Get(UnityEngine.Object.FindObjectOfType<CartelerasManager>(), "_index"));
+			GameRun.Do("tap Cartelera0");
+			Assert.NotNull(Commands.Find("Cartelera0"));
 		}
 
 		[Fact]
@@ -157,8 +155,8 @@ namespace Game.Tests
 		{
 			GameRun.Boot();
 			FreeRide();
-			var manager = UnityEngine.Object.FindObjectOfType<CartelerasManager>();
-			Assert.Same(Inspector.Get(manager, "_defaultImage"), ((Material)Inspector.Get(manager, "_material")).mainTexture);
+			Engine.Step(500);
+			Assert.Contains("(-12; 150) shows _defaultImage", Scenes.View());
 		}
 
 		[Fact]

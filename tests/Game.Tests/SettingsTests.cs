@@ -108,13 +108,25 @@ namespace Game.Tests
 		public void ManyStarsRateInTheStoreThenThank()
 		{
 			Showroom();
-			Ads.HostIntProperties["enable_rate"] = 1;
-			Do("tap _btnRate", "tap _btnStar4", "tap _btnYes");
+			Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", "RateStars=3,enable_rate=1");
+			try { Do("tap _btnRate", "tap _btnStar4", "tap _btnYes"); }
+			finally { Environment.SetEnvironmentVariable("GAME_REMOTE_SETTINGS", null); }
 			Assert.True(Configuration.Instance.getPositiveRated());
 			Assert.True(Scenes.Showing("GuiRateGooglePlay"));
 			GameRun.Do("tap _btnRate");
 			Assert.True(Configuration.Instance.getRated());
 			Assert.True(Scenes.Showing("GuiThanks"));
+		}
+
+		/// <summary>Closing the feedback screen moves each screen behind it one slot forward, no more.</summary>
+		[Fact]
+		public void ClosingTheFeedbackOverTheTutorialLeavesTheShowroomASlotBehindIt()
+		{
+			GameRun.Boot();
+			Ads.HostIntProperties["enable_rate"] = 1;
+			Do("tap _btnRate", "tap _btnStar2", "tap _btnYes", "tap _btnClose");
+			Assert.False(Scenes.Showing("GuiSendFeedback"));
+			Assert.Equal(5, GameObject.Find("GuiCarSelection").transform.position.z - GameObject.Find("GuiTutorial").transform.position.z);
 		}
 	}
 }

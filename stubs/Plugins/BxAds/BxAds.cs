@@ -1,6 +1,7 @@
 // Stand-in for the maker's BxAds service (ads, remote settings, analytics, rating, sharing): every ad "shows" and closes at
 // once, calling the matching IBXListener callback on the next frame; a rewarded ad is always available and closes as
-// watched; GetIntProperty gives the default unless a test set the setting; GetLanguageValue gives the id back; events,
+// watched; GetIntProperty gives the default unless a test set the setting or the environment variable GAME_REMOTE_SETTINGS
+// gives it ("name=value" pairs, comma-separated, e.g. "enable_rate=1"); GetLanguageValue gives the id back; events,
 // ratings, feedback and shares are logged; the application language is the one last set, else the device's (the host's,
 // default "en"); the cross-promotion list is the one the environment variable GAME_CROSS_PROMOTION holds
 // ("count#bannerPath#url#..."), none by default, handed to the CrossPromotionManager once one exists.
@@ -13,7 +14,7 @@ namespace BxLib.BxAds {
 	public class BxAds {
 		/// <summary>Host hook: the device language (two-letter code).</summary>
 		public static string HostLanguage = "en";
-		/// <summary>Test hook: remote settings that GetIntProperty returns instead of its default.</summary>
+		/// <summary>Test hook: remote settings that GetIntProperty returns instead of its default (before GAME_REMOTE_SETTINGS).</summary>
 		public static readonly Dictionary<string, int> HostIntProperties = new Dictionary<string, int>();
 
 		static BxAds s_instance;
@@ -78,7 +79,15 @@ namespace BxLib.BxAds {
 		public int GetIntProperty(string name, int defaultValue)
 		{
 			int value;
-			return HostIntProperties.TryGetValue(name, out value) ? value : defaultValue;
+			if (HostIntProperties.TryGetValue(name, out value))
+				return value;
+			foreach (string pair in (Environment.GetEnvironmentVariable("GAME_REMOTE_SETTINGS") ?? "").Split(','))
+			{
+				string[] setting = pair.Split('=');
+				if (setting.Length == 2 && setting[0].Trim() == name && int.TryParse(setting[1].Trim(), out value))
+					return value;
+			}
+			return defaultValue;
 		}
 
 		public string GetLanguageValue(string id) { return id; }

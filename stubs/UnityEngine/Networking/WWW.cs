@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's WWW: reads a file:// address or a plain http one at once, when made, so it is already done when a coroutine yields it.
+// Stand-in for UnityEngine's WWW: reads a file:// address or a plain http one at once, when made, so it is already done when a coroutine yields it;
+// its texture is named after the address's file, so that the Player can tell which image shows.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -11,6 +12,7 @@ namespace UnityEngine
 		static readonly HttpClient _http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		readonly byte[] _bytes = new byte[0];
+		readonly string _file;
 
 		public string error { get; }
 		public bool isDone => true;
@@ -21,7 +23,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Texture2D image = new Texture2D();
+				Texture2D image = new Texture2D { name = _file };
 				image.LoadImage(_bytes);
 				return image;
 			}
@@ -32,6 +34,7 @@ namespace UnityEngine
 			try
 			{
 				Uri address = new Uri(url);
+				_file = Path.GetFileName(address.LocalPath);
 				if (address.IsFile)
 					_bytes = File.ReadAllBytes(address.LocalPath);
 				else if (address.Scheme == Uri.UriSchemeHttp)

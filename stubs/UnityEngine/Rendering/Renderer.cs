@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's Renderer and MeshRenderer: hold enabled and the material; reading material gives this renderer its own copy, as Unity does.
+// Stand-in for UnityEngine's Renderer and MeshRenderer: hold enabled and the material; reading material gives this renderer its own copy, as Unity does,
+// while sharedMaterial is the material as set, shared with whatever else uses it.
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -17,6 +18,8 @@ namespace UnityEngine
 			}
 			set => _material = value;
 		}
+
+		public Material sharedMaterial { get => _material; set => _material = value; }
 	}
 
 	public class MeshRenderer : Renderer
