@@ -67,8 +67,10 @@ namespace GameHost
 			Under(main, "SoundManager").AddComponent<SoundManager>().Set("_songs", new[] { new AudioClip { name = "MenuSong" }, new AudioClip { name = "InGameSong" } });
 			Under(main, "ControlsManager").AddComponent<ControlsManager>();
 			Missions(Under(main, "MissionManager"));
-			Under(main, "LANMultiplayer").AddComponent<LANMultiplayer>();
-			Under(main, "MultiplayerController").AddComponent<MultiplayerController>();
+			bool gps = Environment.GetEnvironmentVariable("GAME_MULTIPLAYER") == "gps"; // the Google Play build of the scene
+			if (gps) Under(main, "GPSMultiplayer").AddComponent<GPSMultiplayer>();
+			else Under(main, "LANMultiplayer").AddComponent<LANMultiplayer>();
+			Engine.AddComponent<MultiplayerController>(Under(main, "MultiplayerController"), c => c.Set("_useGPS", gps));
 			Under(main, "PlayersManager").AddComponent<PlayersManager>();
 			Under(main, "Cloud").AddComponent<Cloud>();
 			Under(main, "CrossPromotionManager").AddComponent<BxLib.BxAds.CrossPromotion.CrossPromotionManager>();

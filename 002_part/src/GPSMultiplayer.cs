@@ -68,6 +68,8 @@ public class GPSMultiplayer : MonoBehaviour, IMultiplayerHandler, RealTimeMultip
 
     private bool shouldAutoAccept = false;
 
+    Action<bool, string, string, string> _createCallback;
+
     public string matchNow;
 
     #region BasicApi
@@ -97,6 +99,7 @@ public class GPSMultiplayer : MonoBehaviour, IMultiplayerHandler, RealTimeMultip
     {
         if (PlayGamesPlatform.Instance.IsAuthenticated())
         {
+            _createCallback = callback;
             PlayGamesPlatform.Instance.RealTime.CreateWithInvitationScreen((uint)MinOpponents, (uint)MaxOpponents,
                 0, this);
         }
@@ -287,6 +290,11 @@ public class GPSMultiplayer : MonoBehaviour, IMultiplayerHandler, RealTimeMultip
     public void OnRoomConnected(bool success)
     {
         OnConect(success);
+        if (_createCallback != null)
+        {
+            _createCallback(success, string.Empty, string.Empty, string.Empty);
+            _createCallback = null;
+        }
     }
 
     public void OnLeftRoom()

@@ -92,6 +92,7 @@ public class LANMultiplayer : MonoBehaviour, IMultiplayerHandler
     {
         Connect(true);
         OnConect(true);
+        callback(true, string.Empty, string.Empty, string.Empty);
     }
 
     public void AccesptFromInbox()

@@ -122,7 +122,7 @@ public class MultiplayerController : MonoBehaviour, MPListener
         int MaxOpponents = 3;
         int MinOpponents = 1;
 
-        _handler.CreateWithInvitationScreen(MinOpponents, MaxOpponents, GoStartMatch);
+        _handler.CreateWithInvitationScreen(MinOpponents, MaxOpponents, callback);
     }
 
 

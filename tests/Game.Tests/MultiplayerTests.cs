@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using GameHost;
 using GooglePlayGames;
@@ -50,9 +49,9 @@ namespace Game.Tests
 				var heard = new Heard();
 				MultiplayerController.Instance.AddListener(heard);
 				GameRun.Do("type 127.0.0.1");
-				host.StandardInput.Write("type 127.0.0.1\ntap _btnCreateGame\nwait 20\n");
+				host.StandardInput.Write("type 127.0.0.1\ntap _btnCreateGame\nscreen\nwait 20\n");
 				host.StandardInput.Flush();
-				Assert.True(StepUntil(() => hostSaid("OnRoomConnected"), 120));
+				Assert.True(StepUntil(() => hostSaid("_txStatus: Is Match Started"), 120)); // Create's callback came back
 				GameRun.Do("tap _btnJoinGame");
 				Assert.True(StepUntil(() => Roster.Count == 2, 120));
 				Assert.Equal(MultiplayerController.Instance.GetSelfID(), Roster[0]);
@@ -114,19 +113,16 @@ namespace Game.Tests
 		public void AGooglePlayRoomSignsInHostsAndTalksWithAPeer()
 		{
 			GameRun.Start();
-			var build = (Action)typeof(Scenes).GetMethod("BuildLoadResources", BindingFlags.NonPublic | BindingFlags.Static).CreateDelegate(typeof(Action));
-			Engine.RegisterScene("SceneLoadResources", () =>
-			{
-				build();
-				Inspector.Child(GameObject.Find("Main"), "GPSMultiplayer").AddComponent<GPSMultiplayer>();
-				UnityEngine.Object.FindObjectOfType<MultiplayerController>().Set("_useGPS", true);
-			});
+			Environment.SetEnvironmentVariable("GAME_MULTIPLAYER", "gps");
 			PlayGamesPlatform.HostSignInFails = true;
-			Assert.True(Scenes.Boot());
+			try { Assert.True(Scenes.Boot()); }
+			finally { Environment.SetEnvironmentVariable("GAME_MULTIPLAYER", null); }
 			PlayGamesPlatform.HostSignInFails = false;
 			GameRun.Do("tap _btnLogin");
-			Assert.Equal("Login successfull", Commands.Find("_txStatus").GetComponent<TextMesh>().text);
+			TextMesh status = Commands.Find("_txStatus").GetComponent<TextMesh>();
+			Assert.Equal("Login successfull", status.text);
 			GameRun.Do("tap _btnCreateGame");
+			Assert.Equal("Is Match Started", status.text);
 			var room = PlayGamesPlatform.Instance.RealTime;
 			room.HostAddPeer("p_peer");
 			foreach (string m in new[] { "P/p_peer/3/1/0/0/0", "Mc/hello/", "Pi/p_peer/" }) room.HostPeerSend("p_peer", Encoding.ASCII.GetBytes(m), false);

@@ -72,6 +72,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer {
 			_room = null;
 			_peers.Clear();
 			_listener = null;
+			Debug.Log("PlayGames: room left");
 			if (listener != null)
 				NextFrame.Run(listener.OnLeftRoom);
 		}
