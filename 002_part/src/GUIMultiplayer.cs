@@ -27,8 +27,8 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
     private LayerMask _LayerMask;
 	
 	/// <summary>
-	/// Default server address handed to SetServerIp on Join; OnGUI lets the player edit it while
-	/// signed in, so Join uses whatever the field holds at that moment.
+	/// Default server address handed to SetServerIp on Create and Join; OnGUI lets the player edit it while
+	/// signed in, so both use whatever the field holds at that moment.
 	/// </summary>
 	private string ip = "192.168.1.145";
     #region MonoBehaviour
@@ -163,6 +163,7 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
 
 	private void Create()
     {
+		MultiplayerController.Instance.SetServerIp(ip);
 		MultiplayerController.Instance.CreateWithInvitationScreen(goIniciarPartida);
 		// Create and Join are hidden right away, before the callback reports the result, so a
 		// second tap cannot send the request twice.
