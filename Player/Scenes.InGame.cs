@@ -12,10 +12,14 @@ namespace GameHost
 			("Crossing", new Vector3(0, 0, 260), new[] { "North", "East", "West" }), ("North", new Vector3(0, 0, 330), new[] { "Crossing" }),
 			("East", new Vector3(60, 0, 260), new[] { "Crossing" }), ("West", new Vector3(-60, 0, 260), new[] { "Crossing" }) };
 
+		/// <summary>The GPS turn arrows: each a text naming it, so that the screen lists the one shown.</summary>
+		static readonly string[] GpsArrows = { "_turnLeft", "_turnRight", "_turnfront", "_finish", "_turnLeftDiag", "_turnRightDiag" };
+
 		/// <summary>Free-ride entries to the story missions, one per type.</summary>
 		static readonly eMission[] AccessPoints = { eMission.arrive, eMission.checkpoints, eMission.park, eMission.truck, eMission.race };
 
-		/// <summary>The race route the AI racers follow (RaceCarWayPoints' children, in order), through race mission 0's checkpoints.</summary>
+		/// <summary>The race route the AI racers follow (RaceCarWayPoints' children, in order), through race mission 0's checkpoints; the race missions
+		/// rank their cars along it (CarsPositionWayPoints counts a waypoint passed within 30 units: these are 40 or more apart).</summary>
 		static readonly Vector3[] RaceRoute = { new Vector3(400, 0, 260), new Vector3(400, 0, 340), new Vector3(440, 0, 340), new Vector3(440, 0, 260) };
 
 		/// <summary>Scene scripts that need nothing but an object of their own.</summary>
@@ -30,7 +34,7 @@ namespace GameHost
 			var gps = new GameObject("GPSWaypointsController");
 			var corners = GpsCorners.ToDictionary(c => c.name, c => Trigger(Under(gps, c.name, c.at), new Vector3(40, 4, 40)).AddComponent<GPSWaypoint>());
 			foreach (var c in GpsCorners) corners[c.name].Set("_Conections", c.links.Select(l => corners[l]).ToList());
-			gps.AddComponent<GPSWaypointsController>();
+			Script<GPSWaypointsController>(gps, GpsArrows.Select(a => (a, (object)Under(gps, a).AddComponent<TextMesh>().Set("text", a.Substring(1)).gameObject)).ToArray());
 			GpsMap(freeRide);
 			var route = new GameObject("RaceCarWayPoints");
 			for (int i = 0; i < RaceRoute.Length; i++) Under(route, "WayPoint" + i, RaceRoute[i]);

@@ -75,6 +75,7 @@ namespace GameHost
 		});
 
 		/// <summary>A mission prefab: the start point tagged SpawnPoint, the checkpoints in order, the park zone, then the script with its number and times.
+		/// A race ranks its cars along the race route (moved with its start).
 		/// (Active: MissionRace finds its CarsPositionWayPoints as soon as the cars spawn; MissionManager itself hides the free-ride ones.)</summary>
 		static Mission MissionPrefab((eMission type, Type script, int count, Vector3 start, (float x, float z)[] checkpoints) row, int n)
 		{
@@ -91,7 +92,7 @@ namespace GameHost
 			if (row.type == eMission.race)
 			{
 				var ranks = Under(go, "CarsPositionWayPoints");
-				foreach (var (x, z) in row.checkpoints) Under(ranks, "WayPoint", start + new Vector3(x, 0, z));
+				foreach (Vector3 p in RaceRoute) Under(ranks, "WayPoint", p + start - row.start);
 				ranks.AddComponent<CarsPositionWayPoints>();
 			}
 			var mission = (Mission)go.AddComponent(row.script);

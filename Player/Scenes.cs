@@ -117,9 +117,16 @@ namespace GameHost
 				case "GuiMinimap": Minimap(gui); break;
 				case "GuiMission": MissionHud(gui); break;
 				case "GuiPause": Pause(gui); break;
-				case "GuiGameOver": gui.AddComponent<Animator>(); break;
+				case "GuiGameOver": GameOverClips(gui.AddComponent<Animator>().HostUnscaled()); break;
 				case "GuiConfiguration": Under(gui, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>(); break;
 			}
+		}
+
+		/// <summary>GuiGameOver's clips that its bonus count-up waits out, with their lengths; its animator plays on while the screen nearly stops time.</summary>
+		static void GameOverClips(Animator animator)
+		{
+			foreach (var (state, length) in new[] { ("MissionComplete", 1f), ("DriftBonus", 1.5f), ("OverTakes", 1.5f), ("HangTimeBonus", 1.5f), ("Crash", 1.5f) })
+				animator.HostLength(state, length);
 		}
 
 		/// <summary>A GUI screen prefab: named like the screen, tagged Gui, carrying the script of that name when there is one.</summary>

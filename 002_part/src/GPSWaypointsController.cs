@@ -394,7 +394,7 @@ public class GPSWaypointsController : MonoBehaviour
             return eTurn.turnLeft;
         }
 
-        // A null corner hides every arrow, but showTurn still switches on the distance text.
+        // A null corner shows the finish arrow.
         return eTurn.finish;       
     }
 
@@ -450,7 +450,7 @@ public class GPSWaypointsController : MonoBehaviour
                 _turnRight.SetActive(false);
                 _turnLeft.SetActive(false);
                 _turnfront.SetActive(false);
-                _finish.SetActive(false);
+                _finish.SetActive(true);
                 _turnLeftDiag.SetActive(false);
                 _turnRightDiag.SetActive(false);
                 

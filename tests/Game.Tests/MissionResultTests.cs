@@ -91,6 +91,20 @@ namespace Game.Tests
 			Assert.Equal("SceneMenu", SceneManager.GetActiveScene().name);
 		}
 
+		/// <summary>J19: untouched, the result screen counts the bonus up to the total paid, then shows its buttons.</summary>
+		[Fact]
+		public void TheCountUpReachesThePaidTotalAndShowsTheButtonsWithoutATap()
+		{
+			Play("_btnCheckpoints");
+			float coins = MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
+			((object)Game).Set("_driftTotalAmount", 600f);
+			Pass(Car, "CheckPoint0", "CheckPoint1", "CheckPoint2");
+			GameRun.Do("wait 7");
+			Assert.True(Scenes.RunUntil(() => Shows("_btnsContainer"), 500));
+			int paid = (int)(MyStore.Instance.FindCurrency(eCurrency.coin1).stock - coins);
+			Assert.Equal((2900, "$ 2,900"), (paid, ((TextMesh)Inspector.Get(Object.FindObjectOfType<GuiGameOver>(), "_textTotalScore")).text));
+		}
+
 		/// <summary>J19: skipping the count-up midway shows the total with the bonus counted once; a win also reports score and distance to the leaderboards.</summary>
 		[Fact]
 		public void SkippingTheCountUpCountsTheBonusOnce()

@@ -113,6 +113,23 @@ namespace Game.Tests
 			Assert.Equal(1.35f, (float)Inspector.Get(ai[0].GetComponent<CarUpgrades>(), "_rubberBandingFactor"));
 		}
 
+		/// <summary>J16: the HUD's live position counts the racers ahead on the race route: 3 behind both, then 2 and 1 as the player passes them.</summary>
+		[Fact]
+		public void TheLivePositionCountsTheRacersAheadOnTheRoute()
+		{
+			Play("_btnRace");
+			var ai = (System.Collections.Generic.List<CarController>)((dynamic)Object.FindObjectOfType(typeof(Main).Assembly.GetType("Game"))).OpponentIaCarControllers;
+			var shown = (TextMesh)Inspector.Get(Object.FindObjectOfType<GuiMissionHud>(), "_textActualPos");
+			string DriveTo(CarController car, params float[] xz)
+			{
+				for (int i = 0; i < xz.Length; i += 2) { car.transform.position = new Vector3(xz[i], 0, xz[i + 1]); Engine.Step(2); }
+				return shown.text;
+			}
+			DriveTo(ai[0], 400, 260, 400, 295);
+			DriveTo(ai[1], 400, 260, 400, 337);
+			Assert.Equal(new[] { "3", "2", "1" }, new[] { DriveTo(Car, 400, 260, 400, 280), DriveTo(Car, 400, 305), DriveTo(Car, 415, 340) });
+		}
+
 		/// <summary>J18: in free ride, the car on a story mission's entry shows it; a truck mission's shows no enter to a car that is no truck, and the
 		/// next entry still does; enter starts that mission in SceneInGame.</summary>
 		[Fact]
