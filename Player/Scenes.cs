@@ -120,10 +120,18 @@ namespace GameHost
 				case "GuiMinimap": Minimap(gui); break;
 				case "GuiMission": MissionHud(gui); break;
 				case "GuiPause": Pause(gui); break;
-				case "GuiGameOver": gui.AddComponent<Animator>(); break;
+				case "GuiGameOver": GameOverClips(gui.AddComponent<Animator>()); break;
 				case "GuiTutorial": Under(gui, "backgr-collider", new Vector3(0, 0, 1)).AddComponent<BoxCollider>().size = new Vector3(1e6f, 1e6f, 0.1f); break; // in front of the screens behind, behind its own buttons
 				case "GuiConfiguration": Under(gui, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>(); break;
 			}
+		}
+
+		/// <summary>GuiGameOver's clips that its bonus count-up waits out, with their lengths; its animator plays on while the screen nearly stops time.</summary>
+		static void GameOverClips(Animator animator)
+		{
+			animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+			foreach (var (state, length) in new[] { ("MissionComplete", 1f), ("DriftBonus", 1.5f), ("OverTakes", 1.5f), ("HangTimeBonus", 1.5f), ("Crash", 1.5f) })
+				animator.HostLength(state, length);
 		}
 
 		/// <summary>A GUI screen prefab: named like the screen, tagged Gui, carrying the script of that name when there is one.</summary>
