@@ -88,6 +88,7 @@ public class IaCarManager : MonoBehaviour {
 		// carPosition is only exposed in the Inspector and is not used by this logic.
 		carPosition = _Car.position;
 		int activedCars = 0;
+		_IaCars.RemoveAll(aicar => aicar == null);
 		foreach (Transform aicar in _IaCars) {
 			float distance = Vector3.Distance(_Car.position, aicar.position);
 			// At most 10 cars are turned on per pass; once the cap is reached, the remaining cars

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameHost;
 using UnityEngine;
@@ -90,11 +91,13 @@ namespace Game.Tests
 			Assert.Equal(drift, Coins - coins);
 		}
 
-		/// <summary>The bills car drops bills as the car nears it; each one the car picks up while the time runs counts 100 coins, one after the end none.</summary>
+		/// <summary>The traffic the challenge removes leaves only the bills car in IaCarManager; the bills car drops bills as the car nears it; each
+		/// one the car picks up while the time runs counts 100 coins, one after the end none.</summary>
 		[Fact]
 		public void BillsPickedUpBeforeTheTimeEndsPayAHundredEach()
 		{
 			Enter<AccessMissionBills>(eMission.bills);
+			Assert.True(Assert.Single((List<Transform>)Inspector.Get(Object.FindObjectOfType<IaCarManager>(), "_IaCars")).GetComponent<AICarScript>().IsBillsCar);
 			float coins = Coins;
 			var bills = (MissionBills)Missions.MissionInstance;
 			void PickUp()

@@ -86,7 +86,8 @@ namespace Game.Tests
 			Assert.Same(spawn.getWaypoint(), Target(car));
 		}
 
-		/// <summary>A car that hits an AI car gives it a Rigidbody and a push (and the crash flash); the AI car drives on 3.5 s later.</summary>
+		/// <summary>A car that hits an AI car gives it a Rigidbody and a push (and the crash flash); the ground holds the AI car, which drives on
+		/// toward its waypoint 3.5 s later.</summary>
 		[Fact]
 		public void AHitAiCarIsPushedAndDrivesOnAfterThreeAndAHalfSeconds()
 		{
@@ -103,15 +104,19 @@ namespace Game.Tests
 			Renderer flash = Object.FindObjectOfType<CrashCameraFX>().GetComponentInChildren<Renderer>();
 			Assert.True(flash.material.color.a > 0);
 			player.transform.position += Vector3.left * 20;
+			body.velocity = Vector3.zero;
 			Engine.Step(170);
-			Assert.NotNull(car.GetComponent<Rigidbody>());
+			Assert.True(car.GetComponent<Rigidbody>() != null && car.transform.position.y == 0);
 			Engine.Step(10);
 			Assert.Null(car.GetComponent<Rigidbody>());
 			Assert.False(F<bool>(car, "InCollision"));
+			float gap = Vector3.Distance(car.transform.position, Target(car).position);
+			Engine.Step(20);
+			Assert.True(Vector3.Distance(car.transform.position, Target(car).position) < gap);
 		}
 
-		/// <summary>J24: within 90 units and ahead of it, the police car sets off toward the player through its wheels; once the player is
-		/// out of range it is put back where it started, braked.</summary>
+		/// <summary>J24: within 90 units and ahead of it, the police car sets off toward the player through its wheels and turns after the
+		/// player when it moves aside; once the player is out of range it is put back where it started, braked.</summary>
 		[Fact]
 		public void ThePoliceChasesThePlayerInRangeAndGoesBackWhenOut()
 		{
@@ -127,6 +132,9 @@ namespace Game.Tests
 			float gap = Vector3.Distance(player.transform.position, police.transform.position);
 			Engine.Step(50);
 			Assert.True(Vector3.Distance(player.transform.position, police.transform.position) < gap);
+			player.transform.position = police.transform.position + police.transform.right * 30 + police.transform.forward * 10;
+			Engine.Step(100);
+			Assert.InRange(Vector3.Angle(body.velocity, player.transform.position - police.transform.position), 0, 30);
 			player.transform.position = new Vector3(100, 0, -100);
 			Engine.Step(2);
 			Assert.Equal((start, Vector3.zero), (police.transform.position, body.velocity));
@@ -214,7 +222,7 @@ namespace Game.Tests
 
 		/// <summary>J26, the car gadgets: special switches the police lights and siren (the siren goes with them), raises the Scud's launcher
 		/// and spins the mixer's drum; brake lights, truck smoke and thrusters follow the controls and the Drivetrain; the shadow lies on
-		/// the ground under the car; the rear-view camera follows in reverse; the tow hitch holds the AI car it touches; the limiter caps
+		/// the ground under the car; the rear-view camera follows in reverse; the tow hitch holds the AI car it touches and pulls it along; the limiter caps
 		/// the speed.</summary>
 		[Fact]
 		public void CarGadgetsFollowTheirControls()
@@ -260,6 +268,10 @@ namespace Game.Tests
 			Engine.Step(2);
 			Assert.All(tow.GetComponentsInChildren<ParticleSystem>(), p => Assert.False(p.enableEmission));
 			Assert.Same(ai.GetComponent<Rigidbody>(), tow.GetComponentInChildren<FixedJoint>().connectedBody);
+			Vector3 was = tow.transform.position, hitch = ai.transform.position - was;
+			tow.CarRigidbody.velocity = Vector3.forward * 10;
+			Engine.Step(20);
+			Assert.True(Vector3.Distance(was, tow.transform.position) > 1 && Vector3.Distance(hitch, ai.transform.position - tow.transform.position) < 0.01f);
 			ferrari.CarRigidbody.velocity = Vector3.forward * 50;
 			Engine.Step();
 			Assert.InRange(ferrari.CarRigidbody.velocity.magnitude, 30, 35);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics step: moves the rigidbodies, then sends trigger and collision messages for colliders whose world boxes start, keep or stop overlapping (one side needing a Rigidbody).
+// Stand-in for UnityEngine's physics step: moves the rigidbodies (fixed joints holding theirs), then sends trigger and collision messages for colliders whose world boxes start, keep or stop overlapping (one side needing a Rigidbody).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -27,6 +27,8 @@ namespace UnityEngine
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 				if (!body.isKinematic)
 					body.Step(step);
+			foreach (FixedJoint joint in Object.FindObjectsOfType<FixedJoint>())
+				joint.Hold();
 
 			var live = new List<(Collider c, Bounds box, Rigidbody body)>();
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine's Rigidbody: Physics.Simulate moves its transform by its velocity (and turns it by its angular velocity unless rotation is frozen) each fixed step; forces change those velocities by the ForceMode rules.
+// Stand-in for UnityEngine's Rigidbody: Physics.Simulate moves its transform by its velocity (and turns it by its angular velocity unless rotation is frozen) each fixed step, down to the ground (y = 0) at most; forces change those velocities by the ForceMode rules, and its wheel colliders drive it.
+using System;
+
 namespace UnityEngine
 {
 	public class Rigidbody : Component
@@ -43,11 +45,42 @@ namespace UnityEngine
 			AddForce((distance > 0 ? away / distance : Vector3.up) * (explosionForce * falloff), mode);
 		}
 
+		/// <summary>Plain wheels: motor torque pushes and brake torque holds back along the heading (as forces at the wheel's radius), the steered
+		/// wheels turn the heading as a car of the wheels' length turns, and the wheels' grip keeps the motion on the heading.</summary>
+		void Drive(WheelCollider[] wheels, float step)
+		{
+			float push = 0, brake = 0, steer = 0, steered = 0, front = float.MinValue, rear = float.MaxValue;
+			foreach (WheelCollider w in wheels)
+			{
+				push += w.motorTorque / w.radius;
+				brake += Math.Abs(w.brakeTorque) / w.radius;
+				if (w.steerAngle != 0) { steer += w.steerAngle; steered++; }
+				float z = transform.InverseTransformPoint(w.transform.position).z;
+				front = Math.Max(front, z);
+				rear = Math.Min(rear, z);
+			}
+			float speed = Vector3.Dot(velocity, transform.forward) + push / mass * step;
+			speed -= Math.Sign(speed) * Math.Min(Math.Abs(speed), brake / mass * step);
+			if (steered > 0)
+				transform.rotation = Quaternion.AngleAxis(speed * (float)Math.Tan(steer / steered * Mathf.Deg2Rad) / Math.Max(front - rear, 0.5f) * Mathf.Rad2Deg * step, transform.up) * transform.rotation;
+			velocity = transform.forward * speed;
+		}
+
 		internal void Step(float step)
 		{
 			velocity *= Mathf.Clamp01(1f - drag * step);
 			angularVelocity *= Mathf.Clamp01(1f - angularDrag * step);
-			transform.position += velocity * step;
+			WheelCollider[] wheels = GetComponentsInChildren<WheelCollider>();
+			if (Array.Exists(wheels, w => w.motorTorque != 0 || w.steerAngle != 0 || w.brakeTorque != 0))
+				Drive(wheels, step);
+			Vector3 next = transform.position + velocity * step;
+			if (next.y < 0 && transform.position.y >= 0)
+			{
+				// Onto the ground: the fall stops there.
+				next.y = 0;
+				velocity = new Vector3(velocity.x, 0, velocity.z);
+			}
+			transform.position = next;
 			if (!freezeRotation && angularVelocity != Vector3.zero)
 				transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * Mathf.Rad2Deg * step, angularVelocity.normalized) * transform.rotation;
 		}
