@@ -116,8 +116,7 @@ namespace Game.Tests
 			var scores = GooglePlayGames.PlayGamesPlatform.Instance.Scores;
 			Assert.True(scores.ContainsKey("LEADERBOARD_BEST_SCORE_ID") && scores.ContainsKey("LEADERBOARD_TOTAL_DISTANCE_ID"));
 			var over = Object.FindObjectOfType<GuiGameOver>();
-			over.GetComponent<Animator>().Play("StandBy");
-			Engine.Step(20);
+			Assert.True(Scenes.RunUntil(() => System.Convert.ToSingle(Inspector.Get(over, "_moneyToIncrement")) != 0, 500)); // the drift bonus counting up
 			GameRun.Do("tap GuiGameOver");
 			Engine.Step(80);
 			int total = (int)Game.getMissionScore() + 600;
