@@ -177,7 +177,7 @@ namespace GameHost
 			return shadow;
 		}
 
-		/// <summary>A pitch: the ball (tagged Ball) at its centre, its long sides (FootballLateral) and the goals at its ends.</summary>
+		/// <summary>A pitch: the ball (tagged Ball, seen) at its centre, its long sides (FootballLateral) and the goals at its ends.</summary>
 		static void Football(Vector3 at)
 		{
 			var pitch = new GameObject("Football");
@@ -186,12 +186,14 @@ namespace GameHost
 			ball.tag = "Ball";
 			ball.AddComponent<SphereCollider>();
 			ball.AddComponent<Rigidbody>();
+			ball.AddComponent<MeshRenderer>();
 			foreach (var (name, local, size) in new[] { ("LateralNorth", new Vector3(0, 1, 10), new Vector3(30, 2, 1)), ("LateralSouth", new Vector3(0, 1, -10), new Vector3(30, 2, 1)) })
 				Trigger(Under(pitch, name, local), size).AddComponent<FootballLateral>();
 			foreach (var (goal, x) in new[] { (Goals.eGoal.One, -15f), (Goals.eGoal.Two, 15f) })
 				Engine.AddComponent<Goals>(Trigger(Under(pitch, "Goal" + goal, new Vector3(x, 1, 0)), new Vector3(1, 2, 19)), g => g.Set("_goal", goal));
 			GameObject explosion = Engine.Prefab("Explosion");
 			explosion.AddComponent<ParticleSystem>();
+			explosion.AddComponent<MeshRenderer>();
 			Engine.AddComponent<Football>(pitch, f => f.Set("_explosionPrefab", explosion));
 		}
 

@@ -164,8 +164,8 @@ namespace Game.Tests
 			Assert.False(body);
 		}
 
-		/// <summary>J26, the props: the lake slows the car, a fast hit fells the lamp post, the ball resets out of the pitch and a goal
-		/// counts, the ship sails its ring, the sun turns, ambient sounds follow the sound setting, scenery hides while frames are slow,
+		/// <summary>J26, the props: the lake slows the car, a fast hit fells the lamp post, the car pushes the ball, which resets out of the pitch and after
+		/// a goal that counts, the ship sails its ring, the sun turns, ambient sounds follow the sound setting, scenery hides while frames are slow,
 		/// and the sea past the limits brings the white screen and the respawn at the water spawn point.</summary>
 		[Fact]
 		public void PropsReactToTheCarAndTheSeaRespawnsIt()
@@ -180,14 +180,20 @@ namespace Game.Tests
 			GameObject lamp = GameObject.Find("LampPost");
 			Assert.True(lamp.GetComponent<Rigidbody>() != null && !lamp.GetComponent<BoxCollider>().isTrigger);
 			var pitch = Object.FindObjectOfType<Football>();
-			Rigidbody ball = GameObject.FindWithTag("Ball").GetComponent<Rigidbody>();
-			ball.velocity = new Vector3(0, 0, 20);
-			Engine.Step(40);
-			Assert.Equal(Vector3.zero, ball.transform.localPosition);
-			ball.velocity = new Vector3(20, 0, 0);
-			Engine.Step(40);
-			Assert.Equal((1, Vector3.zero), (F<int>(pitch, "_goalsTwo"), ball.transform.localPosition));
+			Transform ball = GameObject.FindWithTag("Ball").transform;
+			player.transform.position = new Vector3(240, 0, 125);
+			player.transform.rotation = Quaternion.identity;
+			Frames(10, () => body.velocity = Vector3.forward * 20);
+			Assert.True(ball.localPosition.z > 0.5f);
+			Engine.Step(25);
+			Assert.Equal((0, Vector3.zero), (F<int>(pitch, "_goalsTwo"), ball.localPosition));
+			player.transform.position = new Vector3(236, 0, 130);
+			player.transform.rotation = Quaternion.Euler(0, 90, 0);
+			Frames(10, () => body.velocity = Vector3.right * 20);
+			Engine.Step(35);
+			Assert.Equal((1, Vector3.zero), (F<int>(pitch, "_goalsTwo"), ball.localPosition));
 			Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+			body.velocity = Vector3.zero;
 			Transform ship = Object.FindObjectOfType<Ships>().transform, sun = GameObject.Find("Sun").transform;
 			Vector3 shipWas = ship.position;
 			Quaternion sunWas = sun.rotation;

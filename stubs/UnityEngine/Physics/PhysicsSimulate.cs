@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine's physics step: moves the rigidbodies (fixed joints holding theirs), then sends trigger and collision messages for colliders whose world boxes start, keep or stop overlapping (one side needing a Rigidbody).
+// Its only contact response: on a new solid contact, a light free body hit by a much heavier moving one (a ball by a car) takes that one's velocity; with no friction it rolls on. Bodies of like mass keep theirs.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -56,7 +57,12 @@ namespace UnityEngine
 						messages.Add(() => { Send(a, name, b); Send(b, name, a); });
 					}
 					else if (!was)
-						messages.Add(() => { Send(a, "OnCollisionEnter", Hit(a, b, boxA, boxB)); Send(b, "OnCollisionEnter", Hit(b, a, boxB, boxA)); });
+					{
+						Collision hitA = Hit(a, b, boxA, boxB), hitB = Hit(b, a, boxB, boxA);
+						Push(bodyA, bodyB);
+						Push(bodyB, bodyA);
+						messages.Add(() => { Send(a, "OnCollisionEnter", hitA); Send(b, "OnCollisionEnter", hitB); });
+					}
 				}
 			}
 			foreach (var pair in _touching)
@@ -68,6 +74,13 @@ namespace UnityEngine
 			_touching = now;
 			foreach (Action message in messages)
 				message();
+		}
+
+		/// <summary>A free body at least ten times lighter than a moving one that hits it takes that one's velocity.</summary>
+		static void Push(Rigidbody light, Rigidbody heavy)
+		{
+			if (light && heavy && !light.isKinematic && light.mass * 10 <= heavy.mass && heavy.velocity != Vector3.zero)
+				light.velocity = heavy.velocity;
 		}
 
 		/// <summary>Boxes that only touch (as placeholders one unit apart do) don't overlap.</summary>
