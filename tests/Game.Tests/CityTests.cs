@@ -164,8 +164,8 @@ namespace Game.Tests
 			Assert.False(body);
 		}
 
-		/// <summary>J26, the props: the lake slows the car, a fast hit fells the lamp post, the car pushes the ball, which resets out of the pitch and after
-		/// a goal that counts, the ship sails its ring, the sun turns, ambient sounds follow the sound setting, scenery hides while frames are slow,
+		/// <summary>J26, the props: the lake slows the car, a fast hit fells the lamp post, the car pushes the ball over a side line and into a goal (it goes
+		/// back to the centre each time, the goal counts), the ship sails its ring, the sun turns, ambient sounds follow the sound setting, scenery hides while frames are slow,
 		/// and the sea past the limits brings the white screen and the respawn at the water spawn point.</summary>
 		[Fact]
 		public void PropsReactToTheCarAndTheSeaRespawnsIt()
