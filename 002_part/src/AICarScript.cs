@@ -292,7 +292,8 @@ public class AICarScript : MonoBehaviour {
 						InCollisionTimer += Time.deltaTime;
 						
 						// After 3.5 seconds of crash physics the car returns to driving if it is
-						// over 170 from the player or its Z tilt is under 10 degrees.
+						// over 170 from the player or its Z tilt is under 10 degrees either way (Euler
+						// angles run 0 to 360, so a tilt of -5 reads 355).
 						if (InCollisionTimer > 3.5)
 						{
 							
@@ -300,7 +301,7 @@ public class AICarScript : MonoBehaviour {
 							{
 								restartCar();
 							}
-							else if (transform.eulerAngles.z < 10)
+							else if (transform.eulerAngles.z < 10 || transform.eulerAngles.z > 350)
 							{
 								
 								if (transform.eulerAngles.z > -10)
@@ -517,8 +518,8 @@ public class AICarScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Straight probe starting 2 units ahead of the car; hits.Length &gt; 1 is required because the
-    /// first hit is treated as possibly the car's own collider.
+    /// Straight probe starting 2 units ahead of the car, so it starts inside or ahead of the car's
+    /// own collider and does not hit it; a single hit is already another object.
     /// </summary>
     void FowardRaycastCheck()
     {
@@ -527,7 +528,7 @@ public class AICarScript : MonoBehaviour {
         Ray ray = new Ray(transform.position + Vector3.up*0.5f + transform.forward*2, transform.forward );
 		hits = Physics.RaycastAll(ray.origin,ray.direction ,7, TrafficLightsLayer.value);
 
-		if (hits.Length > 1)
+		if (hits.Length > 0)
 		{
 			foreach (RaycastHit hit2 in hits)
 			{
@@ -758,7 +759,8 @@ public class AICarScript : MonoBehaviour {
     {
         if (collision.gameObject.tag =="Car" && !_isBillsCar   )
         {
-            _rigidBody.AddExplosionForce(collision.relativeVelocity.magnitude * 3000, collision.contacts[0].point, 7);
+            if (_rigidBody)
+                _rigidBody.AddExplosionForce(collision.relativeVelocity.magnitude * 3000, collision.contacts[0].point, 7);
             _collisionWithCar = true;
 		}
     }

@@ -125,6 +125,7 @@ public class Police : MonoBehaviour
 		_initialPosition = transform.localPosition;
 		_ObjetiveStartWayPoint = _ObjetiveWayPoint;
 		_initialRotation = transform.rotation;
+		if (_Car) _plCarRig = _Car.GetComponent<Rigidbody>();
 	}
 	
 	public void Reset()
@@ -133,6 +134,7 @@ public class Police : MonoBehaviour
 		transform.rotation = _initialRotation;
 		_rigidBody.velocity = Vector3.zero;
 		_InputTorque = 0;
+		if (!_ObjetiveStartWayPoint && _ObjetiveWayPoint) Destroy(_ObjetiveWayPoint.gameObject);
 		_ObjetiveWayPoint = _ObjetiveStartWayPoint;
         _FrontLeftWheel.motorTorque = 0;
         _FrontRightWheel.motorTorque = 0;

@@ -72,7 +72,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A traffic car placed on a spawn point and turned on (as CarReposition and IaCarManager do) keeps to the spawn point's
-		/// waypoint, the nearest ahead of it, when it first sees the player's car, not one near the player.</summary>
+		/// waypoint, the nearest ahead of it, when it first sees the player's car, not one near the player; it stops for a car parked straight ahead.</summary>
 		[Fact]
 		public void ATrafficCarTurnedOnAimsAtTheWaypointAheadOfItself()
 		{
@@ -85,10 +85,15 @@ namespace Game.Tests
 			car.gameObject.SetActive(true);
 			Engine.Step(2);
 			Assert.Same(spawn.getWaypoint(), Target(car));
+			var parked = new GameObject("ParkedCar") { tag = "Car" }; // one collider, straight ahead: the car stops for it
+			parked.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4.5f);
+			parked.transform.position = car.transform.position + car.transform.forward * 8 + Vector3.up * 0.75f;
+			Engine.Step();
+			Assert.True(F<bool>(car, "_CrashWithCar"));
 		}
 
 		/// <summary>A car that hits an AI car gives it a Rigidbody and a push (and the crash flash); the ground holds the AI car, which drives on
-		/// toward its waypoint 3.5 s later.</summary>
+		/// toward its waypoint 3.5 s later, also when it settled slightly tilted.</summary>
 		[Fact]
 		public void AHitAiCarIsPushedAndDrivesOnAfterThreeAndAHalfSeconds()
 		{
@@ -106,6 +111,7 @@ namespace Game.Tests
 			Assert.True(flash.material.color.a > 0);
 			player.transform.position += Vector3.left * 20;
 			body.velocity = Vector3.zero;
+			car.transform.rotation *= Quaternion.Euler(0, 0, -5); // it settles slightly tilted
 			Engine.Step(170);
 			Assert.True(car.GetComponent<Rigidbody>() != null && car.transform.position.y == 0);
 			Engine.Step(10);
@@ -117,7 +123,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>J24: within 90 units and ahead of it, the police car sets off toward the player through its wheels and turns after the
-		/// player when it moves aside; once the player is out of range it is put back where it started, braked.</summary>
+		/// player when it moves aside; once the player is out of range it is put back where it started, braked. One whose link to the player's car
+		/// is set before it starts chases without errors.</summary>
 		[Fact]
 		public void ThePoliceChasesThePlayerInRangeAndGoesBackWhenOut()
 		{
@@ -140,6 +147,9 @@ namespace Game.Tests
 			Engine.Step(2);
 			Assert.Equal((start, Vector3.zero), (police.transform.position, body.velocity));
 			Assert.True(F<WheelCollider>(police, "_RearLeftWheel").brakeTorque > 1e9f);
+			player.transform.position = start + police.transform.forward * 20;
+			Object.Instantiate(police.gameObject); // a police car whose link to the player's car is set before it starts, as by the inspector
+			Assert.DoesNotContain("Exception", GameRun.Logged("wait 1"));
 		}
 
 		/// <summary>J25: PeopleSpawner keeps the people in the box around the player and turns off the others; people walk toward their
