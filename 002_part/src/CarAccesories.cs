@@ -75,13 +75,12 @@ public class CarAccesories : MonoBehaviour
         {
             _paintMaterial = _renderer.material;
         }
-        // An index past the end of the paints leaves the body colour as it was, but the accessory
-        // branch below indexes _paints without that check.
+        // An index past the end of the paints leaves the body and accessory colours as they were.
         if (pIndex < _paints.Length)
         {
             _paintMaterial.color = _paints[pIndex].Color;
         }
-        if (accesory)
+        if (accesory && pIndex < _paints.Length)
         {
             if (_accesoryMaterial != null)
             {

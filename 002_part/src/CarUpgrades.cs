@@ -178,7 +178,7 @@ public class CarUpgrades : MonoBehaviour
             float wheelsWidth = _upgradedWheelWidth;
             item.transform.localPosition = new Vector3(wheelsX, item.transform.localPosition.y, item.transform.localPosition.z);
             if (!istruck)
-                item.model.transform.localScale = new Vector3(wheelsWidth, item.transform.localScale.y, item.transform.localScale.z);
+                item.model.transform.localScale = new Vector3(wheelsWidth, item.model.transform.localScale.y, item.model.transform.localScale.z);
 
         }
     }

@@ -48,9 +48,8 @@ public class GPSWaypoint : MonoBehaviour {
         {
             foreach (GPSWaypoint waypoint in _Conections)
             {
-                // This check runs only after the foreach has already started, so a null list still
-                // throws here.
-                if (_Conections != null)
+                // An entry left unassigned draws no line.
+                if (waypoint != null)
                 {
                     Gizmos.color = _ConectionColor;
                     Gizmos.DrawLine(transform.position + Vector3.up, (waypoint.transform.position) + Vector3.up);
