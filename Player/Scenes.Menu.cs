@@ -64,7 +64,8 @@ namespace GameHost
 				links.Add((categories[i], b));
 			}
 			GameObject strip = Under(gui, "_accesoryItemsContainer", new Vector3(0, -3, 0));
-			links.Add(("_accesoryItemsContainer", strip.AddComponent<Drag>().Set("_HorizontalSlider", true)));
+			links.Add(("_accesoryItemsContainer", strip.AddComponent<Drag>().Set("_HorizontalSlider", true)
+				.Set("UpLeftPoint", Under(strip, "UpLeftPoint", new Vector3(-6, 1, 0))).Set("DownRightPoint", Under(strip, "DownRightPoint", new Vector3(6, -1, 0)))));
 			GameObject item = Button(strip, "Item", Vector3.zero);
 			Under(item, "Marco");
 			var image = Under(item, "ItemIMG").AddComponent<SpriteRenderer>();

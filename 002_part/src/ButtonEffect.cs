@@ -200,11 +200,10 @@ public class ButtonEffect : MonoBehaviour
 
     private void AnimarFin()
     {
-        // The end animation is also timed against _MaxTimerAnim, the length of ACInicio, not of
-        // ACFin.
+        // The end animation is timed against _MaxTimerAnimEnd, the length of ACFin.
         _TimerAnim += Time.deltaTime / Time.timeScale;
 
-        if (_TimerAnim <= _MaxTimerAnim)
+        if (_TimerAnim <= _MaxTimerAnimEnd)
         {
             Vector3 Escala = _ScalaOriginal;
 
@@ -263,7 +262,7 @@ public class ButtonEffect : MonoBehaviour
             {
                 // A lifted finger restores the colour and re-arms the click sound for the next
                 // press.
-                _Sprite.color = _OrigColor;
+                if (_Sprite) _Sprite.color = _OrigColor;
                 _playSound = false;
             }
         }
@@ -302,20 +301,20 @@ public class ButtonEffect : MonoBehaviour
                             _playSound = true;
                         }
                         _pointerUp = false;
-                        _Sprite.color = _Cambio_Color;
+                        if (_Sprite) _Sprite.color = _Cambio_Color;
 
                     }
                     else
                     {
                         _pointerUp = true;
-                        _Sprite.color = _OrigColor;
+                        if (_Sprite) _Sprite.color = _OrigColor;
                     }
 
                 }
                 else
                 {
                     _pointerUp = true;
-                    _Sprite.color = _OrigColor;
+                    if (_Sprite) _Sprite.color = _OrigColor;
                 }
             }
         }
@@ -392,7 +391,7 @@ public class ButtonEffect : MonoBehaviour
     public float setAnimacionBotonEnd(bool val)
     {
         _ActivarScaleFin = val;
-        return _MaxTimerAnim * Time.timeScale;
+        return _MaxTimerAnimEnd * Time.timeScale;
     }
 
     public void Scale()

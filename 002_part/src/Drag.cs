@@ -65,8 +65,8 @@ public class Drag : MonoBehaviour {
 
 	private float _limitUp = 0;
 	private float _limitDown = 0;
-	public float LimitLeft {set{limitLeft=value;}}
-	public float LimitRight {set{limitRight=value;}}
+	public float LimitLeft {set{limitLeft=value; _limitDown=limitLeft-0.2f;}}
+	public float LimitRight {set{limitRight=value; _limitUp=limitRight+0.2f;}}
 	
 	private void Awake(){
 		// Missing corner markers are created at fixed local positions, so the touch rectangle
@@ -344,11 +344,11 @@ public class Drag : MonoBehaviour {
         if (initDragInRectangle){
 			Vector3 pointerPosition = _camera.ScreenPointToRay(pointer).origin;
 
-			// This checks y for both slider kinds, so a horizontal slider is also gated by its y
-			// position against the widened limits.
-			if(transform.localPosition.y < _limitUp)
+			// Each slider kind is gated by its own axis (x or y) against the widened limits.
+			float axisPosition = _HorizontalSlider ? transform.localPosition.x : transform.localPosition.y;
+			if(axisPosition < _limitUp)
 			{
-				if(transform.localPosition.y > _limitDown)
+				if(axisPosition > _limitDown)
 				{
 					if((pointerPosition.y <= UpLeftPoint.transform.position.y) && 
 					   (pointerPosition.y >= DownRightPoint.transform.position.y) &&

@@ -611,6 +611,7 @@ public class GuiGarage : MonoBehaviour {
 			Destroy (item.gameObject);
 		}
 		_listAccesories.Clear ();
+		_accesoryItemTarget = null;
 		// Item offsets restart at zero for each rebuild; every added item advances the offset by
 		// 1.8 units.
 		_accesoryItemMaxPos = 0;

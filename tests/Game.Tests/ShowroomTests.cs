@@ -63,6 +63,12 @@ namespace Game.Tests
 			Showroom(4000);
 			GameRun.Do("tap _btnGarage", "wait 1", "tap _btnPaints");
 			Assert.Equal(4, Object.FindObjectsOfType<AccesoryItem>().Length);
+			Transform strip = Commands.Find("_accesoryItemsContainer").transform;
+			GameRun.Do("wait 2", "press Item#2");
+			float from = strip.localPosition.x;
+			GameRun.Do("move Item#2 -100 0");
+			Assert.True(strip.localPosition.x < from - 1, "the strip follows the finger");
+			GameRun.Do("release Item#2", "wait 3");
 			GameRun.Do("tap Item#2");
 			Assert.Equal(Color.red, Car.GetComponent<CarAccesories>().PaintMaterial.color);
 			Assert.Equal(0, Configuration.Instance.Car.getPaint(eCar.carGolf));
