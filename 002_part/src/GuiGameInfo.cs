@@ -68,7 +68,12 @@ public class GuiGameInfo : MonoBehaviour
         this._carCamera = Game.Instance.CarCamerasController;
         // Two levels of holder: "TextsParent" follows the car, and "Texts" below it takes the
         // per-camera offset and scale from MoveTexts. This way the camera settings never get
-        // overwritten by the per-frame follow.
+        // overwritten by the per-frame follow. The holders of an earlier car are destroyed; their
+        // texts move to the new holders below before the end of the frame.
+        if (this._textPosition != null)
+        {
+            Destroy(this._textPosition);
+        }
         this._textPosition = new GameObject("TextsParent");
         this._textPosition.transform.parent = base.transform;
         this._textPosition.transform.localPosition = Vector3.zero;

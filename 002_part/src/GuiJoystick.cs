@@ -475,7 +475,7 @@ public class GuiJoystick : MonoBehaviour
         // The shown cash is the store stock plus what has rolled in so far. Anything still queued
         // in _sumaMoneyResto is not shown yet.
         cash = _moneyCount + (int)_sumaMoneyCont;
-        _textMoney.text = Configuration.Instance.NumberToString (cash, 0);
+        _textMoney.text = '$' + Configuration.Instance.NumberToString (cash, 0);
     }
 
     #endregion

@@ -225,7 +225,12 @@ public class GuiMinimap : MonoBehaviour {
             }
         }
 
-        // The camera may still be null on this frame if the camera controller is not ready yet.
+        // Like the car, the camera controller is waited for: nothing runs until it is ready.
+        if (_camera == null)
+        {
+            return;
+        }
+
         _transformRotationMinimap.localEulerAngles = new Vector3(0, 0, _camera.eulerAngles.y);
         // Moves the map opposite to the car so the car's spot stays under the fixed centre. The Z
         // of 1 keeps the map behind the markers.

@@ -111,6 +111,10 @@ public class GuiMissionSelection : MonoBehaviour
     /// Escape or Play fire again during the one-second wait.
     /// </summary>
     private bool _active = true;
+    /// <summary>
+    /// Counts the Play fades started; only the latest one keeps running.
+    /// </summary>
+    private int _hideButtonsFade;
 
 
     /// <summary>
@@ -807,15 +811,16 @@ public class GuiMissionSelection : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades Play to 25% alpha or up to full at 2 alpha per second, about 0.4 s either way. Several
-    /// of these may run at once when modes change quickly.
+    /// Fades Play to 25% alpha or up to full at 2 alpha per second, about 0.4 s either way. A newer
+    /// fade, when modes change quickly, ends the one still running.
     /// </summary>
     private IEnumerator HideButtons(bool pHide)
     {
+        int fade = ++_hideButtonsFade;
         Color alpha = _btnPlay.GetComponent<SpriteRenderer>().material.color;
         if (pHide)
         {
-            while (alpha.a > 0.25f)
+            while (alpha.a > 0.25f && fade == _hideButtonsFade)
             {
                 alpha.a -= 2 * Time.deltaTime;
                 _btnPlay.GetComponent<SpriteRenderer>().material.color = alpha;
@@ -824,7 +829,7 @@ public class GuiMissionSelection : MonoBehaviour
         }
         else
         {
-            while (alpha.a < 1f)
+            while (alpha.a < 1f && fade == _hideButtonsFade)
             {
                 alpha.a += 2 * Time.deltaTime;
                 _btnPlay.GetComponent<SpriteRenderer>().material.color = alpha;

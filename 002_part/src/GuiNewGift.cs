@@ -41,7 +41,11 @@ public class GuiNewGift : MonoBehaviour
         {
             Destroy(gameObject);
         }
+        #if UNITY_EDITOR || UNITY_WEBPLAYER || UNITY_WEBGL
+        UnityEditor_WebPlayer_TouchUpdate();
+        #else
         UnityMobile_TouchUpdate();
+        #endif
     }
 
     private void UnityEditor_WebPlayer_TouchUpdate()

@@ -89,6 +89,8 @@ public class GuiTutorial : Gui {
 		// rather than repeating the coin gift.
 		SetStateCompleted();
 		MyStore.Instance.GiveCoins(_coins,eCurrency.coin1);
+		// The reward is given once: a Skip before the next step starts gives nothing more.
+		_coins = 0;
 		_btnState1.SetActive(false);
 		_popup.SetActive(false);
 		// The next step is reached through SetState again, which resets the buttons and relabels.

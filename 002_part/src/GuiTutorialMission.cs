@@ -41,13 +41,15 @@ public class GuiTutorialMission : MonoBehaviour {
 		// the traffic light and timeScale stay untouched.
 		if (_mission.Initated) {
 			Destroy(gameObject);
+			return;
 		}
 
-		// Every ended touch calls Close; two fingers lifting in one frame call it twice, and
-		// Destroy only takes effect at the end of the frame.
+		// The first ended touch calls Close and ends the frame's checks, so Close runs once even
+		// though Destroy only takes effect at the end of the frame.
 		foreach(Touch t in Input.touches){
 			if(t.phase==TouchPhase.Ended){
 				Close();
+				return;
 			}
 		}
 

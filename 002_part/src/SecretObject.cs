@@ -76,7 +76,6 @@ public class SecretObject : MonoBehaviour {
 					Destroy(gameObject);
 				}
 
-				MyStore.Instance.GiveAccesory(_carType, eAccesory.paint, _skinIndex);
 				_collided = true;
 				Destroy(gameObject);
             }

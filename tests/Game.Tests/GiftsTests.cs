@@ -55,9 +55,13 @@ namespace Game.Tests
 		{
 			string data = ShowroomTests.Showroom();
 			FreeRide();
+			var smartPaint = MyStore.Instance.FindAccesory(eCar.carSmart, eAccesory.paint, 0);
+			float smartPaintStock = smartPaint.stock;
 			foreach (string name in new[] { "SecretCoins", "SecretPaint", "SecretCar" }) DriveOnto(GameObject.Find(name).transform);
 			Assert.Equal(2500, ShowroomTests.Coins);
 			Assert.True(MyStore.Instance.FindAccesory(eCar.carGolf, eAccesory.paint, 2).IsBought());
+			Assert.Equal(1, MyStore.Instance.FindAccesory(eCar.carGolf, eAccesory.paint, 2).stock);
+			Assert.Equal(smartPaintStock, smartPaint.stock);
 			Assert.True(MyStore.Instance.FindCar(eCar.carSmart).IsBought());
 			GameRun.Boot(data);
 			FreeRide();
