@@ -969,8 +969,8 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
     }
 
     /// <summary>
-    /// Free ride halves the score multiplier on every call. Init runs again on restart inside this
-    /// same object, so repeated restarts keep halving it.
+    /// Free ride sets the score multiplier to half. Init runs again on restart inside this same
+    /// object, so the value is set rather than halved again.
     /// </summary>
     void CreateMission()
     {
@@ -1015,7 +1015,7 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
         }
         else
         {
-            _missionScoreMultiplier = _missionScoreMultiplier * 0.5f;
+            _missionScoreMultiplier = 0.5f;
         }
     }
 

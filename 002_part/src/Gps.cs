@@ -327,6 +327,11 @@ public class Gps : MonoBehaviour {
 			UpdateNextWaypoint();
 		}
 
+		// Outside free ride the opponents' sprites (race AI cars or other players) follow here.
+		if(_mpCars != null && _missionManager.MissionInfo.MissionType != eMission.freeride){
+			UpdateMPCars();
+		}
+
 		if(_missionManager.MissionInfo.MissionType == eMission.bills){
 			if(_iaCar){
 				// _iaCar is looked up every frame until one exists, and later frames use the

@@ -607,13 +607,21 @@ public class GuiGameOver : MonoBehaviour
 
 	/// <summary>
 	/// Any release while the buttons are hidden skips the count-up. It shows the buttons and folds
-	/// the pending amounts into the total.
+	/// the pending amounts and the bonus steps not yet reached into the total.
 	/// </summary>
 	private void OnPointerUp(Vector3 pointer, int id)
 	{
 		if (!_btnsContainer.activeSelf)
 		{
 			_btnsContainer.SetActive(true);
+			// Bonus steps not reached yet are folded in with the pending amounts below.
+			if (_canShowBonus)
+			{
+				if (_bonusState == GuiGameOver.eShowBonusState.eDrift) _moneyToIncrement = _moneyToIncrement + Game.Instance.getDriftScore();
+				if (_bonusState <= GuiGameOver.eShowBonusState.eOvertakes) _moneyToIncrement = _moneyToIncrement + Game.Instance.getOvertakesScore();
+				if (_bonusState <= GuiGameOver.eShowBonusState.eHangtimes) _moneyToIncrement = _moneyToIncrement + Game.Instance.getHangTimeScore();
+				if (_bonusState <= GuiGameOver.eShowBonusState.eCrashes) _monyToDecrement = _monyToDecrement + Game.Instance.getPenalizationScore();
+			}
 			_bonusState = GuiGameOver.eShowBonusState.finish;
 			_animator.Play("StandBy");
 			if (_moneyToIncrement != 0)

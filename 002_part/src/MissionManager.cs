@@ -92,14 +92,14 @@ public class MissionManager : MonoBehaviour {
 	}
 
 	void Start () {
-		LoadStates();
 		_lastType = eMission.freeride;
 		_restartedTimes = 0;
 		_haveIaCars = true;
-		// Remote values replace the inspector defaults, but only after LoadStates has run, so the
-		// first rotation check in this Start uses the serialized hours and count.
+		// Remote values replace the inspector defaults before LoadStates runs, so the rotation
+		// check uses the remote hours and count.
 		_HoursToMissionsRotation = BxLib.BxAds.BxAds.GetInstance().GetIntProperty ("HoursToMissionRotation", 6);
 		_maxMissionsFreerideActives = BxLib.BxAds.BxAds.GetInstance().GetIntProperty ("MaxMissionsFreerideActives", 5);
+		LoadStates();
 	}
 	
 	public void LoadStates () {

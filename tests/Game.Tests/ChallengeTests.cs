@@ -116,22 +116,24 @@ namespace Game.Tests
 			Assert.Equal(200, Coins - coins);
 		}
 
-		/// <summary>The rotation rolls once and keeps its set across loads (even one the roll can't make) until its hours (1 at the first load) have passed.</summary>
+		/// <summary>The rotation rolls once and keeps its set across loads (even one the roll can't make) until its hours (the remote setting's 6) have passed;
+		/// each roll turns on the remote setting's 5 challenges.</summary>
 		[Fact]
 		public void TheRotationIsKeptAcrossLoadsUntilItsHoursPass()
 		{
 			string data = GameRun.Boot();
 			string[] keys = { "MissionDrift", "MissionBills", "MissionVelocity" };
 			string[] Active() => keys.SelectMany(k => new[] { k + 0, k + 1 }).Where(k => PlayerPrefs.GetInt(k, 0) == 1).ToArray();
-			Assert.Equal(2, Active().Length);
+			Assert.Equal(5, Active().Length);
 			foreach (string k in keys) { PlayerPrefs.SetInt(k + 0, 0); PlayerPrefs.SetInt(k + 1, k == "MissionVelocity" ? 1 : 0); }
-			PlayerPrefs.Save();
-			GameRun.Boot(data);
-			Assert.Equal(new[] { "velocity 1" }, Missions.getMissionsFreerideActives().Select(m => m.name));
 			PlayerPrefs.SetString("LastMissionFreerideDate", DateTime.Now.AddHours(-1.5).ToString());
 			PlayerPrefs.Save();
 			GameRun.Boot(data);
-			Assert.Equal(2, Active().Length);
+			Assert.Equal(new[] { "velocity 1" }, Missions.getMissionsFreerideActives().Select(m => m.name));
+			PlayerPrefs.SetString("LastMissionFreerideDate", DateTime.Now.AddHours(-6.5).ToString());
+			PlayerPrefs.Save();
+			GameRun.Boot(data);
+			Assert.Equal(5, Active().Length);
 			Assert.InRange(DateTime.Parse(PlayerPrefs.GetString("LastMissionFreerideDate")), DateTime.Now.AddMinutes(-1), DateTime.Now);
 		}
 	}

@@ -166,7 +166,7 @@ namespace Game.Tests
 
 		/// <summary>J26, the props: the lake slows the car, a fast hit fells the lamp post, the car pushes the ball over a side line and into a goal (it goes
 		/// back to the centre each time, the goal counts), the ship sails its ring, the sun turns, ambient sounds follow the sound setting, scenery hides while frames are slow,
-		/// and the sea past the limits brings the white screen and the respawn at the water spawn point.</summary>
+		/// and the sea past the limits brings the white screen and the respawn at the water spawn point, still at free ride's half score rate.</summary>
 		[Fact]
 		public void PropsReactToTheCarAndTheSeaRespawnsIt()
 		{
@@ -216,6 +216,7 @@ namespace Game.Tests
 			Assert.True(white.r == 1 && white.b == 1 && white.a > 0);
 			Assert.True(Scenes.RunUntil(() => Drive.CarController != null && Drive.CarController != player, 100));
 			Assert.Equal(new Vector3(0, 0, -300), Drive.CarController.transform.position);
+			Assert.Equal(0.5f, F<float>(Drive, "_missionScoreMultiplier")); // free ride's half, not halved again by the respawn
 		}
 
 		/// <summary>A car of that type beside the player's, with its own controls, as Game spawns the cars it doesn't drive.</summary>

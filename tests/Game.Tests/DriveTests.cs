@@ -177,6 +177,10 @@ namespace Game.Tests
 			var sprites = Field<List<GameObject>>(UnityEngine.Object.FindObjectOfType<GuiMinimap>(), "_iaCarSprite");
 			Assert.Equal(2, sprites.Count);
 			Assert.Equal(((List<CarController>)Drive.OpponentIaCarControllers)[0].GetComponent<CarAccesories>().PaintMaterial.color, sprites[0].GetComponent<SpriteRenderer>().color);
+			Gps gps = UnityEngine.Object.FindObjectOfType<Gps>();
+			((List<CarController>)Drive.OpponentIaCarControllers)[0].transform.position = Car.transform.position + new Vector3(0, 0, 10);
+			Engine.Step();
+			Assert.True(Vector3.Distance(Field<List<GameObject>>(gps, "_mpCarSprite")[0].transform.position, Field<Transform>(gps, "_minimap").position + new Vector3(0, 0.08f, 0)) < 0.01f);
 		}
 	}
 }

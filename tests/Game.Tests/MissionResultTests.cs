@@ -105,12 +105,13 @@ namespace Game.Tests
 			Assert.Equal((2900, "$ 2,900"), (paid, ((TextMesh)Inspector.Get(Object.FindObjectOfType<GuiGameOver>(), "_textTotalScore")).text));
 		}
 
-		/// <summary>J19: skipping the count-up midway shows the total with the bonus counted once; a win also reports score and distance to the leaderboards.</summary>
+		/// <summary>J19: skipping the count-up midway shows the total with the bonus counted once, the steps not reached yet too; a win also reports score and distance to the leaderboards.</summary>
 		[Fact]
 		public void SkippingTheCountUpCountsTheBonusOnce()
 		{
 			Play("_btnCheckpoints");
 			((object)Game).Set("_driftTotalAmount", 600f);
+			((object)Game).Set("_overtakeAmountScore", 300f);
 			Pass(Car, "CheckPoint0", "CheckPoint1", "CheckPoint2");
 			GameRun.Do("wait 7");
 			var scores = GooglePlayGames.PlayGamesPlatform.Instance.Scores;
@@ -119,7 +120,7 @@ namespace Game.Tests
 			Assert.True(Scenes.RunUntil(() => System.Convert.ToSingle(Inspector.Get(over, "_moneyToIncrement")) != 0, 500)); // the drift bonus counting up
 			GameRun.Do("tap GuiGameOver");
 			Engine.Step(80);
-			int total = (int)Game.getMissionScore() + 600;
+			int total = (int)Game.getMissionScore() + 600 + 300;
 			Assert.Equal("$ " + Configuration.Instance.NumberToString(total, 0), ((TextMesh)Inspector.Get(over, "_textTotalScore")).text);
 		}
 	}
