@@ -284,9 +284,9 @@ public class GuiMissionHud : MonoBehaviour
         }
     }
     /// <summary>
-    /// Cross-fades the four damage sprites over CollidedFactor. At 0.1, green alpha is 0.6 and
-    /// yellow 0.4. At 0.3, yellow is 1 - 0.6 = 0.4 and orange 0.6. At 0.6, orange is 0.2 and red
-    /// 0.8, and red reaches full alpha at 0.75.
+    /// Cross-fades the four damage sprites over CollidedFactor, a quarter at a time. At 0.1, green
+    /// alpha is 0.6 and yellow 0.4. At 0.3, yellow is 0.8 and orange 0.2. At 0.6, orange is 0.6
+    /// and red 0.4, and red reaches full alpha at 0.75.
     /// </summary>
     private void updateCarDamage()
     {
@@ -301,16 +301,16 @@ public class GuiMissionHud : MonoBehaviour
         }else if (damage < 0.5f)
         {
             _green.color = new Color(1, 1, 1, 0);
-            _yellow.color = new Color(1, 1, 1, 1 - damage / 0.5f);
-            _orange.color = new Color(1, 1, 1, damage / 0.5f);
+            _yellow.color = new Color(1, 1, 1, 1 - (damage - 0.25f) / 0.25f);
+            _orange.color = new Color(1, 1, 1, (damage - 0.25f) / 0.25f);
             _red.color = new Color(1, 1, 1, 0);
         }
         else
         {
             _green.color = new Color(1, 1, 1, 0);
             _yellow.color = new Color(1, 1, 1, 0);
-            _orange.color = new Color(1, 1, 1, 1 - damage / 0.75f);
-            _red.color = new Color(1, 1, 1, damage / 0.75f);
+            _orange.color = new Color(1, 1, 1, 1 - (damage - 0.5f) / 0.25f);
+            _red.color = new Color(1, 1, 1, (damage - 0.5f) / 0.25f);
         }
         
         

@@ -210,10 +210,16 @@ public class MissionBills : Mission
 
         if (_finished)
         {
-            return new GameObject().transform;
+            return transform;
         }
 
-        return _checkpoints[index].transform;
+        // This mode has no checkpoints (index stays -1), so the objective is the mission itself.
+        if (index >= 0)
+        {
+            return _checkpoints[index].transform;
+        }
+
+        return transform;
     }
     #endregion MISSION_VIRTUALS
 

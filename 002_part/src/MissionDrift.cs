@@ -116,12 +116,12 @@ public class MissionDrift : Mission
 
         if (_finished)
         {
-            return new GameObject().transform;
+            return transform;
         }
 
         // This relies on Unity's null check for destroyed objects and falls back to the mission's
-        // own transform.
-        if (_checkpoints[index])
+        // own transform, as it does when there is no checkpoint (index stays -1).
+        if (index >= 0 && _checkpoints[index])
         {
             return _checkpoints[index].transform;
         }

@@ -120,7 +120,7 @@ public class MissionExtreme : Mission {
 		
 		if(_finished)
 		{
-			return new GameObject().transform;
+			return transform;
 		}
 		
 		return _checkpoints[index].transform;

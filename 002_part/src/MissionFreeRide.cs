@@ -50,7 +50,7 @@ public class MissionFreeRide : Mission {
 	
 	public override Transform GetObjetiveTransform()
 	{
-		return new GameObject().transform;
+		return transform;
 
 	}
 	

@@ -134,14 +134,12 @@ public class MissionPark : Mission {
 			return PlayerSpawnPoint;
 		}
 		if(_finished) {
-			Transform finishTransform = new GameObject().transform;
-			return finishTransform;
+			return transform;
 		}
 		if(! _parking) {
 			return _checkpoints[index].transform;
 		} else {
-			Transform finishTransform = new GameObject().transform;
-			return finishTransform;
+			return _parkZone.transform;
 		}
 	}
 

@@ -252,8 +252,7 @@ public class MissionRace : Mission {
 			return PlayerSpawnPoint;
 		}
 		if(_finished) {
-			Transform finishTransform = new GameObject().transform;
-			return finishTransform;
+			return transform;
 		}
 		return _checkpoints[_checkpoints.Count-1].transform;
 	}

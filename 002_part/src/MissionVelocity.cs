@@ -129,10 +129,11 @@ public class MissionVelocity : Mission  {
 		}
 		
 		if(_finished) {
-			Transform t = new GameObject().transform;
-			return t;
+			return transform;
 		}
 		
-		return _checkpoints[index].transform;
+		// No checkpoints in this mode (index stays -1): the objective is the mission itself.
+		if(index >= 0) return _checkpoints[index].transform;
+		return transform;
 	}
 }

@@ -13,8 +13,10 @@ public class PointMissionFreeride : MonoBehaviour {
 	}
 	
 	void Update () {
-		// Fades alpha toward 1 on unscaled time, so the fade still runs while the game is paused
-		// or slowed.
+		if(!canAlpha)
+			return;
+		// Once activeAlpha has run, fades alpha toward 1 on unscaled time, so the fade still runs
+		// while the game is paused or slowed.
 		_sprite.color = new Color(_sprite.color.r, _sprite.color.g,_sprite.color.b ,Mathf.Lerp(_sprite.color.a,1, Time.unscaledDeltaTime*4));
 		if(_sprite.color.a == 1)
 			canAlpha = false;

@@ -29,6 +29,7 @@ namespace Game.Tests
 			Assert.True(Scenes.Showing("GuiAccessMissionFreeride"));
 			GameRun.Do("tap _btnStart", "wait 3", "tap GuiTutorialMission", "wait 3");
 			Assert.Equal((type, 0, "SceneInGame", true), (Missions.MissionInfo.MissionType, Missions.MissionInstance.MissionNumber, SceneManager.GetActiveScene().name, Missions.MissionInstance.Initated));
+			Assert.Same(Missions.MissionInstance.transform, Missions.MissionInstance.GetObjetiveTransform()); // no checkpoint: the challenge itself
 		}
 
 		/// <summary>A slide of 30 frames (as the driving tests make one), then standing still long enough for Game to bank it.</summary>
