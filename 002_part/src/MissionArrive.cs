@@ -123,7 +123,7 @@ public class MissionArrive : Mission {
 		
 		if(_finished)
 		{
-			return new GameObject().transform;
+			return transform;
 		}
 		
 		return _checkpoints[index].transform;

@@ -114,7 +114,7 @@ public class MissionCheckPoint : Mission {
 		
 		if(_finished)
 		{
-			return new GameObject().transform;
+			return transform;
 		}
 		
 		return _checkpoints[index].transform;

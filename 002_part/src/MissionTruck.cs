@@ -159,13 +159,11 @@ public class MissionTruck : Mission
 			return PlayerSpawnPoint;
 		} else {
 			if(_finished) {
-				Transform t = new GameObject().transform;
-				return t;
+				return transform;
 			} else if(!_parking) {
 				return _checkpoints[index].transform;
 			} else {
-				Transform t = new GameObject().transform;
-				return t;
+				return _parkZone.transform;
 			}
 		}
 	}

@@ -55,7 +55,7 @@ namespace Game.Tests
 			Play(mode, car);
 			Reach("CheckPoint0");
 			Transform zone = Mission.transform.Find("ParkZone");
-			if (mode == "_btnPark") Assert.Same(zone, Mission.GetObjetiveTransform());
+			Assert.Same(zone, Mission.GetObjetiveTransform());
 			var camera = Object.FindObjectOfType<CarCamerasController>();
 			Car.transform.position = zone.position - Vector3.forward * 8;
 			Engine.Step(2);
