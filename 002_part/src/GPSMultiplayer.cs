@@ -123,8 +123,6 @@ public class GPSMultiplayer : MonoBehaviour, IMultiplayerHandler, RealTimeMultip
 
     public void OnInvitationReceived(Invitation invitation, bool shouldAutoAccept)
     {
-        shouldAutoAccept = true;
-
         if (invitation.InvitationType != Invitation.InvitationTypes.RealTime)
         {
             return;
@@ -180,7 +178,8 @@ public class GPSMultiplayer : MonoBehaviour, IMultiplayerHandler, RealTimeMultip
 
     public string GetServerId()
     {
-        return PlayGamesPlatform.Instance.RealTime.GetInvitation().Inviter.ParticipantId;
+        Invitation invitation = PlayGamesPlatform.Instance.RealTime.GetInvitation();
+        return invitation == null ? string.Empty : invitation.Inviter.ParticipantId;
     }
 
 
@@ -370,7 +369,7 @@ public class GPSMultiplayer : MonoBehaviour, IMultiplayerHandler, RealTimeMultip
 
     byte[] StreamWrite(string s)
     {
-        byte[] message = new byte[bufferSize];
+        byte[] message = new byte[s.Length];
 
         for (int c = 0; c < s.Length; c++)
         {

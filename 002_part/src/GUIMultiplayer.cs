@@ -40,8 +40,8 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
 		MultiplayerController.Instance.AddListener (this);
 
 		bool IsLogedIn = MultiplayerController.Instance.IsLogedIn ();
-		// Start is hidden on entry; only Create turns it on, so only the hosting side can start
-		// the match.
+		// Start is hidden on entry; only a room that Create made turns it on, so only the hosting
+		// side can start the match.
 		_btnStartGame.SetActive( false);
 		_btnLogin.SetActive ( !IsLogedIn );
 		_btnCreateGame.SetActive ( IsLogedIn);
@@ -169,17 +169,16 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
 		// second tap cannot send the request twice.
 		_btnCreateGame.SetActive(false);
 		_btnJoinGame.SetActive(false);
-		_btnStartGame.SetActive(true);
 		_btnLeaveRoom.SetActive( true);
 	}
 
 	private void Leave()
 	{
 		MultiplayerController.Instance.LeaveRoom();
-		_btnCreateGame.SetActive(false);
-		_btnJoinGame.SetActive(false);
-		// Login reappears only if the session was lost; Create and Join stay hidden even when
-		// still signed in.
+		_btnCreateGame.SetActive(MultiplayerController.Instance.IsLogedIn ());
+		_btnJoinGame.SetActive(MultiplayerController.Instance.IsLogedIn ());
+		_btnStartGame.SetActive(false);
+		// Login reappears only if the session was lost; otherwise Create and Join come back.
 		_btnLogin.SetActive( !MultiplayerController.Instance.IsLogedIn ());
 		_btnLeaveRoom.SetActive( false);	
 	}
@@ -245,6 +244,7 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
 	{
 		if (val)	_txStatus.text = "Is Match Started";
 		else	 _txStatus.text = "Is Match Started: Error";
+		_btnStartGame.SetActive(val);
 	}
 
 
@@ -255,9 +255,12 @@ public class GUIMultiplayer : MonoBehaviour, IMultiplayerSync
 
 	private void OnRoomConected(bool success)
 	{
+		if (!success)
+		{
+			_txStatus.text = "Conectado: Error";
+			return;
+		}
 		_txStatus.text = "Conectado";
-		// Runs whatever the success flag says, so the status shows "Conectado" even when the join
-		// failed.
 		MultiplayerController.Instance.SendPing ();
 	}
 

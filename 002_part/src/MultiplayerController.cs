@@ -54,6 +54,8 @@ public class MultiplayerController : MonoBehaviour, MPListener
 
     float _ping = 0;
 
+    float _pingSentTime = 0;
+
     List<IMultiplayerSync> _listeners = new List<IMultiplayerSync>();
 
     string _singleplayerId = string.Empty;
@@ -195,7 +197,7 @@ public class MultiplayerController : MonoBehaviour, MPListener
         if (!IsServer)
         {
             DebugWrapper.Debug2.Log("Send Ping ");
-            _ping = Time.realtimeSinceStartup;
+            _pingSentTime = Time.realtimeSinceStartup;
 
             _handler.SendPacket("Pi" + "/" + GetSelfID() + "/");
         }
@@ -222,8 +224,8 @@ public class MultiplayerController : MonoBehaviour, MPListener
         
         if (message[0] == "Po" && GetSelfID() == message[1])
         {
-            float currentPing = Time.realtimeSinceStartup - _ping;
-            DebugWrapper.Debug2.Log("Ping :" +currentPing);
+            _ping = Time.realtimeSinceStartup - _pingSentTime;
+            DebugWrapper.Debug2.Log("Ping :" +_ping);
         }
     }
 

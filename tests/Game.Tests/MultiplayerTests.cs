@@ -129,6 +129,21 @@ namespace Game.Tests
 			Assert.Equal(new[] { "p_self", "p_peer" }, Roster);
 			var heard = room.HostReceived["p_peer"].Select(d => Encoding.ASCII.GetString(d).TrimEnd('\0')).ToList();
 			Assert.Equal(new[] { "P/p_self/0/0/0/0/0", "P/p_peer/3/1/0/0/0", "Ms/hello/", "Po/p_peer/" }, heard);
+			Assert.All(room.HostReceived["p_peer"], d => Assert.DoesNotContain((byte)0, d)); // sent as long as written, not padded
+			GameRun.Do("tap _btnLeaveRoom");
+			Assert.Null(Commands.Find("_btnStartGame")); // no match to start without a room
+			Assert.NotNull(Commands.Find("_btnJoinGame")); // still signed in: host or join again
+			Assert.DoesNotContain("Exception", GameRun.Logged("click Send Text")); // no room, so no server to send to
+			PlayGamesPlatform.Instance.SignOut(); // the session is lost: Create makes no room
+			GameRun.Do("tap _btnCreateGame");
+			Assert.Null(Commands.Find("_btnStartGame"));
+			GameRun.Do("tap _btnLeaveRoom", "tap _btnLogin", "tap _btnJoinGame");
+			Assert.Equal("Conectado", status.text);
+			room.HostAddPeer("p_peer");
+			room.HostPeerSend("p_peer", Encoding.ASCII.GetBytes("Po/p_self/"), false);
+			Assert.InRange(MultiplayerController.Instance.Ping, 0f, 0.5f); // the round trip, within the join's frames
+			GPSMultiplayer.Instance.OnRoomConnected(false); // Play Games reports the room lost
+			Assert.Equal("Conectado: Error", status.text);
 		}
 	}
 }
