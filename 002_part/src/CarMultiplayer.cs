@@ -165,7 +165,7 @@ public class CarMultiplayer : MonoBehaviour, IMultiplayerSync
                             _carController.CarRigidbody.angularVelocity = _carController.CarRigidbody.angularVelocity + _accelerationAngular * _lastDtRecivedPacket;
 
                             _targetPosition = _targetPosition + _carController.CarRigidbody.velocity * _lastDtRecivedPacket + 0.5f * _acceleration * Mathf.Pow(_lastDtRecivedPacket, 2f);
-                            _targetRotation.eulerAngles += (_carController.CarRigidbody.angularVelocity * _lastDtRecivedPacket) + 0.5f * _accelerationAngular * Mathf.Pow(_lastDtRecivedPacket, 2f);
+                            _targetRotation.eulerAngles += ((_carController.CarRigidbody.angularVelocity * _lastDtRecivedPacket) + 0.5f * _accelerationAngular * Mathf.Pow(_lastDtRecivedPacket, 2f)) * Mathf.Rad2Deg;
 
                             transform.position = Vector3.Lerp(transform.position, _targetPosition, Vector3.Distance(transform.position, _targetPosition) * Time.deltaTime);
                             transform.rotation = Quaternion.Slerp(transform.rotation, _targetRotation, Time.deltaTime);

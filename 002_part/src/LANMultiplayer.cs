@@ -84,6 +84,8 @@ public class LANMultiplayer : MonoBehaviour, IMultiplayerHandler
         {
             byte error;
             NetworkTransport.Disconnect(m_GenericHostId, m_ConnectionId, out error);
+            NetworkTransport.Shutdown();
+            _isStarted = false;
             _connected = false;
         }
     }

@@ -81,7 +81,9 @@ namespace Game.Tests
 		public void AClientsCopyOfACarIsOnTheMapAndExtrapolatesSpinAsItDoesSpeed()
 		{
 			GameRun.Boot();
-			GameRun.Do("type 127.0.0.1");
+			GameRun.Do("type 127.0.0.1", "tap _btnCreateGame", "tap _btnLeaveRoom");
+			Assert.DoesNotContain("can't open UDP port", GameRun.Logged("tap _btnCreateGame")); // the room left let its port go
+			GameRun.Do("tap _btnLeaveRoom");
 			GameRun.Do("tap _btnJoinGame");
 			MultiplayerController.Instance.OnMessageReceived("P/77/0/0/0/0/0");
 			MultiplayerController.Instance.OnMessageReceived("S/SceneInGame/");
@@ -93,6 +95,9 @@ namespace Game.Tests
 			body.velocity = body.angularVelocity = Vector3.zero;
 			((IMultiplayerSync)copy().GetComponent<CarMultiplayer>()).OnMessageReceived("Ct/77/4/0/80/0/0/0/1/0/0/3/0/3/0/99/".Split('/'));
 			Assert.Equal(body.velocity.z, body.angularVelocity.y);
+			CarMultiplayer sync = copy().GetComponent<CarMultiplayer>();
+			float ahead = ((Vector3)Inspector.Get(sync, "_targetPosition")).z - 80, turned = ((Quaternion)Inspector.Get(sync, "_targetRotation")).eulerAngles.y * Mathf.Deg2Rad;
+			Assert.Equal(ahead, turned, 3); // metres ahead as radians turned
 		}
 
 		[Fact]
