@@ -30,7 +30,7 @@ public class GuiManager : MonoBehaviour,IBXListener, IMultiplayerSync
 
 	void OnDestroy ()
 	{
-		if (MultiplayerController.Instance != null && MultiplayerController.Instance.IsMultiplayerGame) {
+		if (MultiplayerController.Instance != null) {
 			MultiplayerController.Instance.RemoveListener (this);
 		}
         if (BxAds.GetInstance() != null)

@@ -84,6 +84,7 @@ public class PlayersManager : MonoBehaviour, IMultiplayerSync
         if (_instance == null)
         {
             _instance = this;
+            DontDestroyOnLoad(gameObject);
         }
         else
         {

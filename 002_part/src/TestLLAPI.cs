@@ -43,7 +43,9 @@ public class TestLLAPI : MonoBehaviour
             // server ip
             ip = GUI.TextField(new Rect(10, 10, 250, 30), ip, 25);
             // server port
-            port = Convert.ToInt32(GUI.TextField(new Rect(10, 40, 250, 30), port.ToString(), 25));
+            int newPort;
+            if (int.TryParse(GUI.TextField(new Rect(10, 40, 250, 30), port.ToString(), 25), out newPort))
+                port = newPort;
 
             // start server
             if (GUI.Button(new Rect(10, 70, 250, 30), "start server"))
