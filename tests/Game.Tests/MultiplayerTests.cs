@@ -81,7 +81,9 @@ namespace Game.Tests
 		public void AClientsCopyOfACarIsOnTheMapAndExtrapolatesSpinAsItDoesSpeed()
 		{
 			GameRun.Boot();
-			GameRun.Do("type 127.0.0.1");
+			GameRun.Do("type 127.0.0.1", "tap _btnCreateGame", "tap _btnLeaveRoom");
+			Assert.DoesNotContain("can't open UDP port", GameRun.Logged("tap _btnCreateGame")); // the room left let its port go
+			GameRun.Do("tap _btnLeaveRoom");
 			GameRun.Do("tap _btnJoinGame");
 			MultiplayerController.Instance.OnMessageReceived("P/77/0/0/0/0/0");
 			MultiplayerController.Instance.OnMessageReceived("S/SceneInGame/");
@@ -93,6 +95,9 @@ namespace Game.Tests
 			body.velocity = body.angularVelocity = Vector3.zero;
 			((IMultiplayerSync)copy().GetComponent<CarMultiplayer>()).OnMessageReceived("Ct/77/4/0/80/0/0/0/1/0/0/3/0/3/0/99/".Split('/'));
 			Assert.Equal(body.velocity.z, body.angularVelocity.y);
+			CarMultiplayer sync = copy().GetComponent<CarMultiplayer>();
+			float ahead = ((Vector3)Inspector.Get(sync, "_targetPosition")).z - 80, turned = ((Quaternion)Inspector.Get(sync, "_targetRotation")).eulerAngles.y * Mathf.Deg2Rad;
+			Assert.Equal(ahead, turned, 3); // metres ahead as radians turned
 		}
 
 		[Fact]
@@ -129,6 +134,21 @@ namespace Game.Tests
 			Assert.Equal(new[] { "p_self", "p_peer" }, Roster);
 			var heard = room.HostReceived["p_peer"].Select(d => Encoding.ASCII.GetString(d).TrimEnd('\0')).ToList();
 			Assert.Equal(new[] { "P/p_self/0/0/0/0/0", "P/p_peer/3/1/0/0/0", "Ms/hello/", "Po/p_peer/" }, heard);
+			Assert.All(room.HostReceived["p_peer"], d => Assert.DoesNotContain((byte)0, d)); // sent as long as written, not padded
+			GameRun.Do("tap _btnLeaveRoom");
+			Assert.Null(Commands.Find("_btnStartGame")); // no match to start without a room
+			Assert.NotNull(Commands.Find("_btnJoinGame")); // still signed in: host or join again
+			Assert.DoesNotContain("Exception", GameRun.Logged("click Send Text")); // no room, so no server to send to
+			PlayGamesPlatform.Instance.SignOut(); // the session is lost: Create makes no room
+			GameRun.Do("tap _btnCreateGame");
+			Assert.Null(Commands.Find("_btnStartGame"));
+			GameRun.Do("tap _btnLeaveRoom", "tap _btnLogin", "tap _btnJoinGame");
+			Assert.Equal("Conectado", status.text);
+			room.HostAddPeer("p_peer");
+			room.HostPeerSend("p_peer", Encoding.ASCII.GetBytes("Po/p_self/"), false);
+			Assert.InRange(MultiplayerController.Instance.Ping, 0f, 0.5f); // the round trip, within the join's frames
+			GPSMultiplayer.Instance.OnRoomConnected(false); // Play Games reports the room lost
+			Assert.Equal("Conectado: Error", status.text);
 		}
 	}
 }
