@@ -63,16 +63,18 @@ public class Cloud : MonoBehaviour {
 		ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
 		savedGameClient.OpenWithAutomaticConflictResolution("FilenameSaved", DataSource.ReadCacheOrNetwork,
 		ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => {
-			savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
+			if (status == SavedGameRequestStatus.Success) savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
+			else OnSavedGameDataRead(status, null);
 		});
 	}
 	
 	public void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data) {
-		// The callback is only called on success, so callers get no failure signal when loading.
+		// On failure the callback gets null, which callers take as nothing loaded.
 		if (status == SavedGameRequestStatus.Success) {
 			_data = data;
 			_getArraySavedDelegate(_data);
 		}
+		else _getArraySavedDelegate(null);
 	}
 	
 	public void SaveGame(byte[] savedData, System.TimeSpan totalPlaytime, string description, getSaveGameDelegate pGetSaveGameDelegate) {
@@ -82,6 +84,7 @@ public class Cloud : MonoBehaviour {
 		savedGameClient.OpenWithAutomaticConflictResolution("FilenameSaved", DataSource.ReadCacheOrNetwork,
 		ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => {
 			Debug2.Log("Cloud Saved Game client: "+savedGameClient);
+			if (status != SavedGameRequestStatus.Success) { OnSavedGameWritten(status, null); return; }
 			SavedGameMetadataUpdate updatedMetadata;
 			SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
 			builder = builder.WithUpdatedPlayedTime(totalPlaytime).WithUpdatedDescription(description);
@@ -93,7 +96,7 @@ public class Cloud : MonoBehaviour {
 	private void OnSavedGameWritten(SavedGameRequestStatus status, ISavedGameMetadata game) {
 		if (status == SavedGameRequestStatus.Success) {
 			Debug2.Log("Cloud OnSavedGameWritten true");
-			// Both outcomes reach the caller, unlike loading.
+			// Both outcomes reach the caller.
 			_getSaveGameDelegate(true);
 		}
 		else {

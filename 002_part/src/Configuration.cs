@@ -104,7 +104,14 @@ public class Configuration
     }
     public void ResetMissions()
     {
-        PlayerPrefs.DeleteAll();
+        MissionManager mm = UnityEngine.Object.FindObjectOfType<MissionManager>();
+        foreach (eMission m in System.Enum.GetValues(typeof(eMission)))
+            for (int i = 0; i <= mm.GetMaxMissionNumber(m); i++)
+            {
+                PlayerPrefs.DeleteKey(generateStateKey(m, i));
+                PlayerPrefs.DeleteKey(generatePrizeKey(m, i));
+                PlayerPrefs.DeleteKey(generateTimeKey(m, i));
+            }
     }
 
     public void ResetCars()
@@ -773,7 +780,7 @@ public class Configuration
 				var time = getMissionTime(pMissionType, i);
 				if(time != 0.0f)
 				{
-					keyList.Add(generateTimeKey(pMissionType, i),"f" + time);
+					keyList.Add(generateTimeKey(pMissionType, i),"f" + time.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				}
 
 				var prize = (int)getMissionPrize(pMissionType, i);
@@ -850,10 +857,9 @@ public class Configuration
 					PlayerPrefs.SetInt(v.Key,int.Parse(v.Value.Substring(1)));
 				break;
 				case 'f':
-					// float.Parse uses the current culture, while the "f" + time text was also
-					// written with the current culture, so a save made under a comma-decimal
-					// culture can be misread on a device using a dot.
-					PlayerPrefs.SetFloat(v.Key,float.Parse(v.Value.Substring(1)));
+					// The "f" + time text is written and read in the invariant culture, so a save
+					// reads the same on devices with any decimal separator.
+					PlayerPrefs.SetFloat(v.Key,float.Parse(v.Value.Substring(1), System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			}
 		}

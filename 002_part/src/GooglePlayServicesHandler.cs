@@ -92,6 +92,7 @@ public class GooglePlayServicesHandler : MonoBehaviour
     {
         _timer = 0f;
         _waiting = true;
+        StopAllCoroutines();
         StartCoroutine(CheckTimeuot());
     }
 
@@ -178,6 +179,7 @@ public class GooglePlayServicesHandler : MonoBehaviour
                 // exactly one result.
                 if (_waiting)
                 {
+                    _waiting = false;
                     if (_Ext_LoginCallback != null)
                     {
                         _Ext_LoginCallback(success);
@@ -185,6 +187,13 @@ public class GooglePlayServicesHandler : MonoBehaviour
                     }
                 }
             });
+        }
+        else if (_waiting && _Ext_LoginCallback != null)
+        {
+            // Already signed in: the caller hears success at once.
+            _waiting = false;
+            _Ext_LoginCallback(true);
+            _Ext_LoginCallback = null;
         }
     }
 

@@ -425,7 +425,8 @@ public class MyStore : Store
         int accesoryCount = accesoryesCount(pCar, pAccesory);
         while (!exit)
         {
-            product = FindAccesory(pCar, pAccesory, index);
+            // Upgrade kits are found by their UpgradeIndex, so a position picks the car's kit at it.
+            product = pAccesory == eAccesory.upgradeKit ? _upgradeKits.FindAll(a => a.CarType == pCar)[index] : FindAccesory(pCar, pAccesory, index);
             if (product.stock == 0 && UnityEngine.Random.Range(0,accesoryCount)==accesoryCount-1)
             {
                 product.stock++;
@@ -606,7 +607,7 @@ public class MyStore : Store
 
     /// <summary>
     /// Overwrites only the entries present in the data, and items missing from it keep their
-    /// current stock. The result is not saved here. An unknown id gives null from FindProduct.
+    /// current stock. The result is not saved here. An id no longer in the store is skipped.
     /// </summary>
     public void setByte(byte[] pByte)
     {
@@ -617,11 +618,11 @@ public class MyStore : Store
         //deserializes only what he has.
         foreach (KeyValuePair<String, Dictionary<String, String>> p in sis.products)
         {
-            FindProduct(p.Key).Deserialize(p.Value);
+            FindProduct(p.Key)?.Deserialize(p.Value);
         }
         foreach (KeyValuePair<String, Dictionary<String, String>> c in sis.currencies)
         {
-            FindCurrency(c.Key).Deserialize(c.Value);
+            FindCurrency(c.Key)?.Deserialize(c.Value);
         }
 
     }

@@ -63,6 +63,7 @@ namespace Game.Tests
 			FreeRide();
 			Assert.Null(GameObject.Find("SecretCoins"));
 			Assert.Equal(2500, ShowroomTests.Coins);
+			Assert.Equal(1, MyStore.Instance.GiveRandomAccesory(eCar.carGolf, eAccesory.upgradeKit).stock);
 		}
 
 		[Fact]

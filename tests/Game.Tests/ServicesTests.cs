@@ -27,6 +27,17 @@ namespace Game.Tests
 			Assert.True(icon.activeSelf);
 			Assert.Contains("PlayGames: leaderboard UI", log);
 			Assert.Contains("PlayGames: achievements UI", log);
+			bool? saved = null, signedIn = null;
+			Gps.SingOut();
+			Gps.Save(v => saved = v);
+			Engine.Step(400);
+			Assert.Null(saved); // the timeout is 15 s
+			Engine.Step(400);
+			Assert.False(saved);
+			GameRun.Do("tap _btnLoguin");
+			Gps.Login(v => signedIn = v);
+			Engine.Step(2);
+			Assert.True(signedIn);
 		}
 
 		[Fact]
@@ -66,6 +77,7 @@ namespace Game.Tests
 			GameRun.NewPlayer();
 			MyStore.Instance.GiveCoins(500, eCurrency.coin1);
 			Configuration.Instance.setMissionState(eMission.arrive, 1, eMissionState.completed);
+			Configuration.Instance.reportScore(50);
 			float saved = Coins;
 			GameRun.Do("tap _btnConfiguration", "tap _btnCloudSubeOn", "tap _btnYes");
 			Assert.Contains("_text: lblSavedToCloud", Commands.Screen());
@@ -77,6 +89,12 @@ namespace Game.Tests
 			Assert.Equal(saved, Coins);
 			Assert.Equal(eMissionState.completed, Configuration.Instance.getMissionState(eMission.arrive, 1));
 			Assert.False(Configuration.Instance.getSound());
+			Assert.Equal(50, Configuration.Instance.getScore());
+			var sis = MyStore.Instance.GetComponent<BxLib.Store.StoreInventorySerializer>();
+			MyStore.Instance.getByteSave();
+			sis.SetProduct("aPartNoLongerSold", MyStore.Instance.FindCar(eCar.carGolf).Serialize());
+			MyStore.Instance.setByte(sis.SerializeToByteArray());
+			Assert.Equal(saved, Coins);
 			Assert.Contains("select saved game UI", GameRun.Logged("tap _btnConfiguration", "tap _btnCloudEditOn"));
 		}
 
@@ -96,6 +114,11 @@ namespace Game.Tests
 			Assert.Contains("_text: lblNotLoadedFromCloud", Commands.Screen());
 			Assert.False(File.Exists(Path.Combine(data, "FilenameSaved.savedgame")));
 			Assert.Equal(coins, Coins);
+			Gps.SingOut();
+			string read = "nothing";
+			Cloud.Instance.LoadGameData(d => read = d == null ? "null" : "data");
+			Engine.Step(3);
+			Assert.Equal("null", read);
 		}
 
 		[Fact]

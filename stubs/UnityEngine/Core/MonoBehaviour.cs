@@ -11,5 +11,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine);
 		public void StopCoroutine(Coroutine routine) => routine?.Stop();
+		public void StopAllCoroutines() => Coroutine.StopAll(this);
 	}
 }

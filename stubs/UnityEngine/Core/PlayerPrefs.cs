@@ -35,6 +35,7 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => _prefs[key] = new[] { "f", value.ToString("R", Inv) };
 		public static void SetString(string key, string value) => _prefs[key] = new[] { "s", value };
 		public static bool HasKey(string key) => _prefs.ContainsKey(key);
+		public static void DeleteKey(string key) => _prefs.Remove(key);
 		public static void DeleteAll() => _prefs.Clear();
 	}
 }
