@@ -77,8 +77,7 @@ public class AccesoryPrices : MonoBehaviour
     }
 
     /// <summary>
-    /// Price lookup by sprite name; the name is lower-cased, so only lower-case sprite names can
-    /// match.
+    /// Price lookup by sprite name; both names are lower-cased, so the case does not matter.
     /// </summary>
     StorePrice getPrice(eAccesory type, string name)
     {
@@ -92,7 +91,7 @@ public class AccesoryPrices : MonoBehaviour
                 foreach(AccesoryPrice _a in _spoilers)
                 {
                     // With duplicate names the last match in the list wins.
-                    if(_a.Object.name == name)
+                    if(_a.Object.name.ToLower() == name)
                     {
                         _p.Price = _a.Price;
                         _p.Currency = _a.Currency;
@@ -102,7 +101,7 @@ public class AccesoryPrices : MonoBehaviour
             case eAccesory.exhaust:
                 foreach (AccesoryPrice _a in _exhausts)
                 {
-                    if (_a.Object.name == name)
+                    if (_a.Object.name.ToLower() == name)
                     {
                         _p.Price = _a.Price;
                         _p.Currency = _a.Currency;
@@ -113,7 +112,7 @@ public class AccesoryPrices : MonoBehaviour
                 foreach (WheelTier _a in _wheels)
                 {
                     // Level 1 maps to _wheelPrices[0]; levels of 0 or less are skipped.
-                    if (_a.Object.name == name && _a.Level>0)
+                    if (_a.Object.name.ToLower() == name && _a.Level>0)
                     {
                         // This copies the reference held in the list, so changing _p also changes
                         // the stored price.

@@ -52,9 +52,8 @@ public class CarConfigurations
                 indexAcc = PlayerPrefs.GetInt("CW" + (int)pCar, 0);
                 break;
             case eAccesory.upgradeKit:
-                // This key uses the number of the car, while getUpgrades and setUpgrades build
-                // their key from the car's name, so the two read different entries.
-                indexAcc = PlayerPrefs.GetInt("CU" + (int)pCar, 0);
+                // The key is built from the car's name, as getUpgrades and setUpgrades build it.
+                indexAcc = PlayerPrefs.GetInt("CU" + pCar.ToString(), 0);
                 break;
             default:
                 break;

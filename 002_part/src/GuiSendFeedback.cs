@@ -40,7 +40,7 @@ public class GuiSendFeedback : MonoBehaviour
 		Vector3 porLeft = _GuiCamera.WorldToScreenPoint(_pointLeft.position);
 		Vector3 porRight = _GuiCamera.WorldToScreenPoint(_pointRight.position);
 		_limitContainerText.x = porLeft.x;
-		_limitContainerText.y = porLeft.y;
+		_limitContainerText.y = Screen.height - porLeft.y;
 		_limitContainerText.z = Mathf.Abs(porLeft.x-porRight.x);
 		_limitContainerText.w = Mathf.Abs(porRight.y-porLeft.y); 
 	}
@@ -63,9 +63,8 @@ public class GuiSendFeedback : MonoBehaviour
 			myStyle.richText = true;
 			myStyle.clipping = TextClipping.Clip;
 			myStyle.wordWrap = true;
-			// GUI rects use a top-left origin while WorldToScreenPoint uses bottom-left, and the
-			// box is placed half its height above the left marker's y. Input is capped at 255
-			// characters.
+			// The left marker's y is kept flipped to the GUI's top-left origin, and the box is
+			// placed half its height above it. Input is capped at 255 characters.
 			_message = GUI.TextArea(new Rect(_limitContainerText.x, _limitContainerText.y - _limitContainerText.w * 0.5f, _limitContainerText.z, _limitContainerText.w), _message, 255, myStyle);
 		}
 	}

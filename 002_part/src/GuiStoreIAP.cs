@@ -514,6 +514,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
 
     private void goMenu()
     {
+        StopAllCoroutines();
         StartCoroutine(this.showBlackScreen());
     }
 
@@ -840,6 +841,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         }
 
         MyStore.Instance.SaveStorage();
+        actuializarCoins();
     }
 
     private IEnumerator showBlackScreen()

@@ -129,12 +129,12 @@ public class Main : MonoBehaviour, BxLib.BxAds.IBXListener {
     }
 
     /// <summary>
-    /// On pause, the language is re-applied and every LanguageText refreshes, so texts follow a
+    /// On resume, the language is re-applied and every LanguageText refreshes, so texts follow a
     /// system language change made while the app was away.
     /// </summary>
     void OnApplicationPause(bool pauseStatus)
     {
-        if (pauseStatus)
+        if (!pauseStatus)
         {
             Debug2.Log("Configuration.Instance.getLanguague() " + Configuration.Instance.getLanguague());
             Configuration.Instance.setLanguague(Configuration.Instance.getLanguague());

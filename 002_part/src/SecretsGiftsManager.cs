@@ -22,9 +22,8 @@ public class SecretsGiftsManager : MonoBehaviour {
 		if(lastDate == string.Empty){
 			activeSecretObjects();
 		}else{
-			// The date is read with the same culture-dependent DateTime format that ToString
-			// wrote.
-			_lastDateGiftsRotation = System.DateTime.Parse(lastDate);
+			// The date is read in the invariant culture that ToString wrote it in.
+			_lastDateGiftsRotation = System.DateTime.Parse(lastDate, System.Globalization.CultureInfo.InvariantCulture);
 			if((System.DateTime.Now - _lastDateGiftsRotation).TotalHours >= _HoursToGiftsRotation){
 				activeSecretObjects();
 			}else{
@@ -35,7 +34,7 @@ public class SecretsGiftsManager : MonoBehaviour {
 
 	void activeSecretObjects(){
 		_canShowNewGifts = true;
-		PlayerPrefs.SetString("LastGiftDate", System.DateTime.Now.ToString());
+		PlayerPrefs.SetString("LastGiftDate", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		int i = 0;
 		// The loop walks the gifts cyclically and picks a gift only when the draw returns 1. It
 		// needs at least 2 gifts and at least as many inactive gifts as still needed, or it never

@@ -19,6 +19,7 @@ namespace Game.Tests
 			Assert.Equal("Es", Ads.GetInstance().GetApplicationLanguage());
 			Ads.GetInstance().SetApplicationLanguage("en");
 			Engine.ApplicationPause(true);
+			Engine.ApplicationPause(false);
 			Assert.Equal("Es", Ads.GetInstance().GetApplicationLanguage());
 			GameRun.Do("tap _btnGarage");
 			Assert.True(Scenes.Showing("GuiCarSelection"));

@@ -77,6 +77,7 @@ namespace Game.Tests
 			GameRun.Do("tap Item#3", "tap _btnBuy");
 			Assert.Equal(500, Coins);
 			Assert.Equal(eUpgradeIndex.Upgrade2, Configuration.Instance.Car.getUpgrades(eCar.carGolf));
+			Assert.Equal((int)eUpgradeIndex.Upgrade2, Configuration.Instance.Car.getAccesory(eCar.carGolf, eAccesory.upgradeKit));
 			Assert.True(speed.localScale.x > before);
 			Assert.Equal(3.5f * 0.95f, Car.GetComponent<Drivetrain>().finalDriveRatio, 3);
 			GameRun.Do("tap _btnEquipUpgrade");

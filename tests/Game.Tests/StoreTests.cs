@@ -26,6 +26,14 @@ namespace Game.Tests
 			Assert.Equal("buy_ok", Confirm);
 			Assert.Equal(22000, ShowroomTests.Coins);
 			Assert.Equal("Stock#22000", PlayerPrefs.GetString("coin1"));
+			int answers = 0;
+			MyStore.Instance.iap.QueryProductDetails(new[] { "PackCoins1" }, d => answers++);
+			MyStore.Instance.iap.QueryProductDetails(new[] { "PackCoins2" }, d => answers++);
+			Assert.DoesNotContain("[Exception]", GameRun.Logged("wait 0.1"));
+			Assert.Equal(1, answers);
+			GameRun.Do("tap _btnOk", "key Escape", "wait 1", "tap _btnStore", "key Escape", "wait 2");
+			Assert.True(Scenes.Showing("GuiCarSelection"));
+			Assert.False(Scenes.Showing("GuiStoreIAP"));
 		}
 
 		[Fact]

@@ -171,10 +171,12 @@ namespace BxLib.OpenIAB {
 			// sent.
 			if(isInitialized) {
 				// Only one query is tracked; a second call before the first finishes overwrites
-				// the callback and id list.
+				// the callback and id list, and the handlers stay subscribed once.
 				m_queryInventoryCallback = callback;
 				m_queryInventoryProductIds = ids;
 
+				OpenIABEventManager.queryInventorySucceededEvent -= QueryProductDetailSucceded;
+				OpenIABEventManager.queryInventoryFailedEvent -= QueryProductDetailFailed;
 				OpenIABEventManager.queryInventorySucceededEvent += QueryProductDetailSucceded;
 				OpenIABEventManager.queryInventoryFailedEvent += QueryProductDetailFailed;
 				OI.queryInventory(ids);

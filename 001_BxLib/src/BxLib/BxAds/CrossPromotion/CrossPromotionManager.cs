@@ -29,12 +29,11 @@ namespace BxLib.BxAds.CrossPromotion {
 		private bool _imagesDownloadStarted;
 
 		/// <summary>
-		/// _downloadIndex is zero-based, so this reports one more than the number of finished
-		/// downloads.
+		/// _downloadIndex counts the finished downloads of available ads.
 		/// </summary>
 		public int AdsDownloaded {
 			get {
-				return _downloadIndex + 1;
+				return _downloadIndex;
 			}
 		}
 
