@@ -143,6 +143,7 @@ public class People : MonoBehaviour {
 	
 	}
 	void OnDisable(){
+		CancelInvoke("DeactivatePeople");
 		DeactivatePeople();
 	}
 	void OnEnable(){
