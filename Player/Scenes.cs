@@ -122,6 +122,7 @@ namespace GameHost
 				case "GuiPause": Pause(gui); break;
 				case "GuiGameOver": GameOverClips(gui.AddComponent<Animator>()); break;
 				case "GuiTutorial": Under(gui, "backgr-collider", new Vector3(0, 0, 1)).AddComponent<BoxCollider>().size = new Vector3(1e6f, 1e6f, 0.1f); break; // in front of the screens behind, behind its own buttons
+				case "GuiSendFeedback": Script<GuiSendFeedback>(gui, ("_pointLeft", Under(gui, "_pointLeft", new Vector3(-4, 1, 0)).transform), ("_pointRight", Under(gui, "_pointRight", new Vector3(4, -1, 0)).transform)); break; // the text frame's corners
 				case "GuiConfiguration": Under(gui, "Label").AddComponent<TextMesh>().gameObject.AddComponent<LanguageText>(); break;
 			}
 		}

@@ -121,8 +121,8 @@ public class MissionManager : MonoBehaviour {
 			activeMissionsFreeRide();
 
 		} else {
-			// DateTime.Parse uses the current culture and throws on text it cannot read.
-			_lastDateMissionsRotation = DateTime.Parse(lastDate);
+			// The date is read in the invariant culture that ToString wrote it in.
+			_lastDateMissionsRotation = DateTime.Parse(lastDate, System.Globalization.CultureInfo.InvariantCulture);
 			if((DateTime.Now - _lastDateMissionsRotation).TotalHours >= _HoursToMissionsRotation) {
 				activeMissionsFreeRide();
 			}
@@ -187,7 +187,7 @@ public class MissionManager : MonoBehaviour {
 	/// </summary>
 	private void activeMissionsFreeRide() {
 		desactiveAllMissions();
-		PlayerPrefs.SetString(Common.keyLastMissionFreerideDate, DateTime.Now.ToString());
+		PlayerPrefs.SetString(Common.keyLastMissionFreerideDate, DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 		int activedMissions = 0;
 		int totalMissions = GetMaxMissionNumber(eMission.drift) + GetMaxMissionNumber(eMission.bills) + GetMaxMissionNumber(eMission.velocity);

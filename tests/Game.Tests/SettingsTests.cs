@@ -93,6 +93,10 @@ namespace Game.Tests
 			Assert.True(Scenes.Showing("GuiSendFeedback"));
 			Assert.False(Configuration.Instance.getPositiveRated());
 			GameRun.Do("type too many crashes");
+			// The text box stands on its left marker's height, counted from the top as GUI rects are.
+			Rect box = GUI.HostDrawn.Find(c => c.Kind == "TextArea").Rect;
+			Vector3 marker = GuiManager.Instance.GuiCamera.WorldToScreenPoint(UnityEngine.Object.FindObjectOfType<GuiSendFeedback>().transform.Find("_pointLeft").position);
+			Assert.Equal(Screen.height - marker.y, box.y + box.height / 2, 1);
 			Assert.Contains("BxAds: feedback 3 stars: too many crashes", Logged("tap _btnSend"));
 			Assert.True(Scenes.Showing("GuiThanks"));
 		}
