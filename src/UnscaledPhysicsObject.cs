@@ -228,17 +228,17 @@ public class UnscaledPhysicsObject : MonoBehaviour {
 		List<UnscaledCollision> collisions = new List<UnscaledCollision>();
 		
 		if(collider2D is CircleCollider2D && !isKinematic) {
-			CircleCollider2D sphereC = collider2D as CircleCollider2D;
-			Vector3 worldCenter = sphereC.transform.TransformPoint(sphereC.offset);
-			float radius = sphereC.radius * transform.lossyScale.x;
+			CircleCollider2D circleC = collider2D as CircleCollider2D;
+			Vector3 worldCenter = circleC.transform.TransformPoint(circleC.offset);
+			float radius = circleC.radius * transform.lossyScale.x;
 			foreach(UnscaledPhysicsObject physicsObject in allPhysicsObjects) {
 				Collider2D c = physicsObject.collider2D;
 				
 				if(c != collider2D) {
 					// Objects whose bounds do not overlap still count when this object's position
 					// lies inside the other collider's bounds.
-					if(!sphereC.bounds.Intersects(c.bounds)) {
-						if(!c.bounds.Contains(sphereC.transform.position)) {
+					if(!circleC.bounds.Intersects(c.bounds)) {
+						if(!c.bounds.Contains(circleC.transform.position)) {
 							continue;
 						}
 					}
