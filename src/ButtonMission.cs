@@ -104,7 +104,7 @@ public class ButtonMission : MonoBehaviour
                     time -= (min * 60);
                     int seg = (int)time;
 
-                    time -= (int)seg;
+                    time -= seg;
                     int milsec = (int)(time *100f);
 
                     _bestTime.text = min.ToString("D2") + ":" + seg.ToString("D2") + ":" + milsec.ToString("D2");

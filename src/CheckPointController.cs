@@ -39,7 +39,7 @@ public class CheckPointController : MonoBehaviour {
 			// Here the collider's parent is assumed to exist; in race missions a parentless
 			// collider would throw.
 			CarController car = other.transform.parent.gameObject.GetComponent<CarController> ();
-			if (other.gameObject.tag == "Car" && (bool)car) {
+			if (other.gameObject.tag == "Car" && car) {
 				((MissionRace)Game.Instance.MissionManager.MissionInstance).carPassCheckpoint (gameObject, car);
 			}
 		} 

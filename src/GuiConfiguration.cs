@@ -387,7 +387,7 @@ public class GuiConfiguration : MonoBehaviour
 	{
 		// Steps to the next enum value; the value is read back from Configuration afterwards, so
 		// whatever setLanguague stores for a step past the last language is what gets shown.
-		_language = (eLanguague)(int)_language + 1;
+		_language = _language + 1;
 		Configuration.Instance.setLanguague(_language);
 		_language = Configuration.Instance.getLanguague();
 		// The ad library receives the enum name as its language string.

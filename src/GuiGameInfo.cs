@@ -291,12 +291,12 @@ public class GuiGameInfo : MonoBehaviour
             {
                 // The penalty is the increase in collision factor times the standard reward,
                 // negated. For example, a rise from 0.1 to 0.3 with a reward of 1000 gives -200.
-                float num = (this._car.CollidedFactor - this._crash) * -new MissionBaseReward().ValorRewardStandard;
+                float crashPenalty = (this._car.CollidedFactor - this._crash) * -new MissionBaseReward().ValorRewardStandard;
                 this._textCrash.gameObject.SetActive(true);
                 this._textCrashPoints.gameObject.SetActive(true);
                 this._crash = this._car.CollidedFactor;
                 this._crashShowTimer = this._maxShowTimer;
-                this._textCrashPoints.text = Configuration.Instance.NumberToString(num, 0);
+                this._textCrashPoints.text = Configuration.Instance.NumberToString(crashPenalty, 0);
             }
             else if (this._crashShowTimer > 0f)
             {

@@ -704,11 +704,11 @@ public class GuiMissionSelection : MonoBehaviour
         _popupGetTruck.SetActive(false);
         _popupGetClassAS.SetActive(false);
         _popupGetCar.SetActive(false);
-        float num = 0f;
+        float lastRowY = 0f;
         int childCount = this._missionsContainer.transform.childCount;
-        for (int num3 = 0; num3 < childCount; num3++)
+        for (int i = 0; i < childCount; i++)
         {
-            GameObject missionButton = this._missionsContainer.transform.GetChild(num3).gameObject;
+            GameObject missionButton = this._missionsContainer.transform.GetChild(i).gameObject;
             if (missionButton.name != "PonterDrag")
                 Destroy(missionButton);
         }
@@ -740,24 +740,24 @@ public class GuiMissionSelection : MonoBehaviour
             // The template must be active while clones are made so they start active; it is hidden
             // again after the loop.
             this._btnMission.SetActive(true);
-            num = 0f;
-            float num4 = 0f;
+            lastRowY = 0f;
+            float lowestReachableRowY = 0f;
             // Rows go down from y = 1.886 in steps of 1.18, e.g. row 2 at 1.886 - 2*1.18 = -0.474.
             for (int i = 0; i < this._missionManager.GetMaxMissionNumber(this._missionType); i++)
             {
-                GameObject obj3 = (GameObject)Instantiate(this._btnMission);
-                obj3.transform.parent = this._missionsContainer.transform;
+                GameObject missionButton = Instantiate(this._btnMission);
+                missionButton.transform.parent = this._missionsContainer.transform;
                 if (i > 0)
                 {
-                    obj3.transform.localPosition = new Vector3(3.55f, num - 1.18f, 0);
+                    missionButton.transform.localPosition = new Vector3(3.55f, lastRowY - 1.18f, 0);
                 }
                 else
                 {
-                    obj3.transform.localPosition = new Vector3(3.55f, 1.886f, 0);
+                    missionButton.transform.localPosition = new Vector3(3.55f, 1.886f, 0);
                 }
-                num = obj3.transform.localPosition.y;
-                obj3.GetComponent<ButtonMission>().setMission(this._missionType, i, this._missionManager.GetMission(this._missionType, i).State);
-                obj3.GetComponent<ButtonMission>().buttonSelected(false);
+                lastRowY = missionButton.transform.localPosition.y;
+                missionButton.GetComponent<ButtonMission>().setMission(this._missionType, i, this._missionManager.GetMission(this._missionType, i).State);
+                missionButton.GetComponent<ButtonMission>().buttonSelected(false);
                 eMissionState state = this._missionManager.GetMission(this._missionType, i).State;
                 // Each available mission in turn becomes selected, so the last available one in
                 // list order ends up as the default.
@@ -767,7 +767,7 @@ public class GuiMissionSelection : MonoBehaviour
                     {
                         this._buttonMission.buttonSelected(false);
                     }
-                    this._buttonMission = obj3.GetComponent<ButtonMission>();
+                    this._buttonMission = missionButton.GetComponent<ButtonMission>();
                     this._buttonMission.buttonSelected(true);
                     this._missionManager.MissionInfo.MissionType = this._missionType;
                     this._missionManager.MissionInfo.Number = this._buttonMission.Number;
@@ -776,8 +776,8 @@ public class GuiMissionSelection : MonoBehaviour
                 }
                 if ((state == eMissionState.available) || (state == eMissionState.completed))
                 {
-                    // num4 holds the lowest reachable row but is never read afterwards.
-                    num4 = obj3.transform.localPosition.y;
+                    // The lowest reachable row is kept but never read afterwards.
+                    lowestReachableRowY = missionButton.transform.localPosition.y;
                 }
             }
             this._btnMission.SetActive(false);

@@ -699,8 +699,8 @@ public class GuiPause : MonoBehaviour
 			if ( Game.Instance.MissionManager.MissionInfo.MissionType != eMission.freeride)
 			{		
 				string _missionType = string.Empty;
-				int num = Game.Instance.MissionManager.MissionInfo.Number + 1;
-				_textMissionDescription.text = Configuration.Instance.GetLanguageValue ("lbl_number") + num;
+				int shownNumber = Game.Instance.MissionManager.MissionInfo.Number + 1;
+				_textMissionDescription.text = Configuration.Instance.GetLanguageValue ("lbl_number") + shownNumber;
 	
 				switch(Game.Instance.MissionManager.MissionInfo.MissionType)
 				{
