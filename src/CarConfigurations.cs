@@ -11,12 +11,12 @@ public class CarConfigurations
     /// </summary>
     public eCar getCar()
     {
-        return (eCar)PlayerPrefs.GetInt("Car", 0);
+        return (eCar)PlayerPrefs.GetInt(Common.keyCar, 0);
     }
 
     public void setCar(eCar pType)
     {
-        PlayerPrefs.SetInt("Car", (int)pType);
+        PlayerPrefs.SetInt(Common.keyCar, (int)pType);
     }
 
     public int getCamera()
@@ -40,20 +40,20 @@ public class CarConfigurations
             case eAccesory.paint:
                 // Uses the same key as getPaint and setPaint, so both ways of reading return the
                 // same value.
-                indexAcc = PlayerPrefs.GetInt("CP" + (int)pCar, 0);
+                indexAcc = PlayerPrefs.GetInt(Common.keyCarPaint + (int)pCar, 0);
                 break;
             case eAccesory.spoiler:
-                indexAcc = PlayerPrefs.GetInt("CS" + (int)pCar, 0);
+                indexAcc = PlayerPrefs.GetInt(Common.keyCarSpoiler + (int)pCar, 0);
                 break;
             case eAccesory.exhaust:
-                indexAcc = PlayerPrefs.GetInt("CE" + (int)pCar, 0);
+                indexAcc = PlayerPrefs.GetInt(Common.keyCarExhaust + (int)pCar, 0);
                 break;
             case eAccesory.wheel:
-                indexAcc = PlayerPrefs.GetInt("CW" + (int)pCar, 0);
+                indexAcc = PlayerPrefs.GetInt(Common.keyCarWheel + (int)pCar, 0);
                 break;
             case eAccesory.upgradeKit:
                 // The key is built from the car's name, as getUpgrades and setUpgrades build it.
-                indexAcc = PlayerPrefs.GetInt("CU" + pCar.ToString(), 0);
+                indexAcc = PlayerPrefs.GetInt(Common.keyCarUpgrade + pCar.ToString(), 0);
                 break;
             default:
                 break;
@@ -63,52 +63,52 @@ public class CarConfigurations
 
     public int getPaint(eCar pCar)
     {
-        return PlayerPrefs.GetInt("CP" + (int)pCar, 0);
+        return PlayerPrefs.GetInt(Common.keyCarPaint + (int)pCar, 0);
     }
 
     public void setPaint(eCar pCar, int pIndex)
     {
-        PlayerPrefs.SetInt("CP" + (int)pCar, pIndex);
+        PlayerPrefs.SetInt(Common.keyCarPaint + (int)pCar, pIndex);
     }
 
     public int getSpoiler(eCar pCar)
     {
-        return PlayerPrefs.GetInt("CS" + (int)pCar, 0);
+        return PlayerPrefs.GetInt(Common.keyCarSpoiler + (int)pCar, 0);
     }
 
     public void setSpoiler(eCar pCar, int pIndex)
     {
-        PlayerPrefs.SetInt("CS" + (int)pCar, pIndex);
+        PlayerPrefs.SetInt(Common.keyCarSpoiler + (int)pCar, pIndex);
     }
 
     public int getExhaust(eCar pCar)
     {
-        return PlayerPrefs.GetInt("CE" + (int)pCar, 0);
+        return PlayerPrefs.GetInt(Common.keyCarExhaust + (int)pCar, 0);
     }
 
     public void setExhaust(eCar pCar, int pIndex)
     {
-        PlayerPrefs.SetInt("CE" + (int)pCar, pIndex);
+        PlayerPrefs.SetInt(Common.keyCarExhaust + (int)pCar, pIndex);
     }
 
     public int getWheel(eCar pCar)
     {
-        return PlayerPrefs.GetInt("CW" + (int)pCar, 0);
+        return PlayerPrefs.GetInt(Common.keyCarWheel + (int)pCar, 0);
     }
 
     public void setWheel(eCar pCar, int pIndex)
     {
-        PlayerPrefs.SetInt("CW" + (int)pCar, pIndex);
+        PlayerPrefs.SetInt(Common.keyCarWheel + (int)pCar, pIndex);
     }
 
     public eUpgradeIndex getUpgrades(eCar pCar)
     {
         // The stored int is a bit mask of eUpgradeIndex flags, and 0 means no upgrades.
-        return (eUpgradeIndex)PlayerPrefs.GetInt("CU" + pCar.ToString(), 0);
+        return (eUpgradeIndex)PlayerPrefs.GetInt(Common.keyCarUpgrade + pCar.ToString(), 0);
     }
 
     public void setUpgrades(eCar pCar, eUpgradeIndex pIndexs)
     {
-        PlayerPrefs.SetInt("CU" + pCar.ToString(), (int)pIndexs);
+        PlayerPrefs.SetInt(Common.keyCarUpgrade + pCar.ToString(), (int)pIndexs);
     }
 }

@@ -45,7 +45,7 @@ public class Cloud : MonoBehaviour {
 		ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
 		// Every call reuses the single save slot "FilenameSaved", and conflicts keep the copy with
 		// the longest playtime.
-		savedGameClient.OpenWithAutomaticConflictResolution("FilenameSaved", DataSource.ReadCacheOrNetwork,
+		savedGameClient.OpenWithAutomaticConflictResolution(Common.keyFilenameCloud, DataSource.ReadCacheOrNetwork,
 		                                                    ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameOpened);
 	}
 	
@@ -61,7 +61,7 @@ public class Cloud : MonoBehaviour {
 		Debug2.Log("Cloud LoadGameData ");
 		_getArraySavedDelegate = pGetArraySavedDelegate;
 		ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
-		savedGameClient.OpenWithAutomaticConflictResolution("FilenameSaved", DataSource.ReadCacheOrNetwork,
+		savedGameClient.OpenWithAutomaticConflictResolution(Common.keyFilenameCloud, DataSource.ReadCacheOrNetwork,
 		ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => {
 			if (status == SavedGameRequestStatus.Success) savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
 			else OnSavedGameDataRead(status, null);
@@ -81,7 +81,7 @@ public class Cloud : MonoBehaviour {
 		_getSaveGameDelegate = pGetSaveGameDelegate;
 		ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
 		
-		savedGameClient.OpenWithAutomaticConflictResolution("FilenameSaved", DataSource.ReadCacheOrNetwork,
+		savedGameClient.OpenWithAutomaticConflictResolution(Common.keyFilenameCloud, DataSource.ReadCacheOrNetwork,
 		ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => {
 			Debug2.Log("Cloud Saved Game client: "+savedGameClient);
 			if (status != SavedGameRequestStatus.Success) { OnSavedGameWritten(status, null); return; }

@@ -125,7 +125,7 @@ public class Common {
     public const string keyLastMissionFreerideDate = "LastMissionFreerideDate";
 
     /// <summary>
-    /// Must match the slot name written out in Cloud.cs, which does not read this constant.
+    /// The name of the single cloud save slot that Cloud.cs opens.
     /// </summary>
     public const string keyFilenameCloud = "FilenameSaved";
     public const string urlRate = "https://play.google.com/store/apps/details?id=com.quaroteclimited.cardriving_t";

@@ -163,7 +163,7 @@ public class Configuration
  
     public float getMissionTime(eMission pMission, int pNumber)
     {
-        return PlayerPrefs.GetFloat(generateTimeKey(pMission, pNumber), (float)0);    
+        return PlayerPrefs.GetFloat(generateTimeKey(pMission, pNumber), 0f);    
     }
     public void setMissionTime(eMission pMission, int pNumber, float pTime)
     {
@@ -172,7 +172,7 @@ public class Configuration
 
     public int getMissionsFinished()
     {
-        return PlayerPrefs.GetInt("MissionsFinished", (int)0); 
+        return PlayerPrefs.GetInt("MissionsFinished", 0); 
     }
     public void setMissionsFinished(int pNumber)
     {
@@ -209,7 +209,7 @@ public class Configuration
     public eLanguague getLanguague()
     {
 
-        int index = PlayerPrefs.GetInt("Languague", -1);
+        int index = PlayerPrefs.GetInt(Common.keyLanguague, -1);
         // -1 means the player never picked a language, so the device language reported by BxAds
         // decides. Nothing is stored until setLanguague is called.
         if (index == -1)
@@ -258,7 +258,7 @@ public class Configuration
             pType = eLanguague.En;
         }
 
-        PlayerPrefs.SetInt("Languague", (int)pType);
+        PlayerPrefs.SetInt(Common.keyLanguague, (int)pType);
 
         BxAds.GetInstance().SetApplicationLanguage( pType.ToString() );
         
@@ -295,7 +295,7 @@ public class Configuration
 
     public eControls getControls()
     {
-        return (eControls)PlayerPrefs.GetInt("Controls", 1);    
+        return (eControls)PlayerPrefs.GetInt(Common.keyControls, 1);    
     }
     public void setControls(eControls pType)
     {
@@ -303,12 +303,12 @@ public class Configuration
         {
             pType = eControls.SteeringWheel;
         }
-        PlayerPrefs.SetInt("Controls", (int)pType);
+        PlayerPrefs.SetInt(Common.keyControls, (int)pType);
     }
 
     public eControlSide getControlSide()
     {
-        return (eControlSide)PlayerPrefs.GetInt("ControlSide", 0);
+        return (eControlSide)PlayerPrefs.GetInt(Common.keyControlSide, 0);
     } 
     public void setControlSide(eControlSide pType)
     {
@@ -316,7 +316,7 @@ public class Configuration
         {
             pType = eControlSide.Left;
         }
-        PlayerPrefs.SetInt("ControlSide", (int)pType);
+        PlayerPrefs.SetInt(Common.keyControlSide, (int)pType);
     }
 
     public void SetControlsChanged(int state)
@@ -696,7 +696,7 @@ public class Configuration
 
 	public System.DateTime getGPSLastSaveTime()
 	{
-		string savedTime = PlayerPrefs.GetString("LastGPSSave", string.Empty);
+		string savedTime = PlayerPrefs.GetString(Common.keyLastGGPSSave, string.Empty);
 		System.DateTime lastTime = DateTimeParse(savedTime);
 
 		return lastTime;
@@ -704,14 +704,14 @@ public class Configuration
 	public void  setGPSLastSaveTime(System.DateTime date)
 	{
 		string lastTime = DateTimeUnParse(date);
-		PlayerPrefs.SetString("LastGPSSave", lastTime);
+		PlayerPrefs.SetString(Common.keyLastGGPSSave, lastTime);
 	}
 
 	public System.TimeSpan getTotalPlayedTime()
 	{
 		// Stored as TimeSpan text; the default is the text of a zero span, so a fresh install
 		// parses as 0.
-		string timePlayed = PlayerPrefs.GetString("GPSPlayedTime", new System.TimeSpan().ToString());
+		string timePlayed = PlayerPrefs.GetString(Common.keyGPSPlayedTime, new System.TimeSpan().ToString());
 		System.TimeSpan time = System.TimeSpan.Parse(timePlayed);
 
 		return time;
@@ -725,14 +725,14 @@ public class Configuration
 
 		string totalTime = getTotalPlayedTime().Add(addedTime).ToString();
 
-		PlayerPrefs.SetString("GPSPlayedTime", totalTime);
+		PlayerPrefs.SetString(Common.keyGPSPlayedTime, totalTime);
 	}
 	public void setTotalPlayedTime(System.TimeSpan time)
 	{
 		Configuration.Instance.InitGameTime = System.DateTime.Now;
         
 		string strTime = time.ToString();
-		PlayerPrefs.SetString("GPSPlayedTime", strTime);
+		PlayerPrefs.SetString(Common.keyGPSPlayedTime, strTime);
 	}
 	
 	/// <summary>
@@ -800,7 +800,7 @@ public class Configuration
 		var car = (int)Car.getCar();
 		if(car != 0)
 		{
-			keyList.Add("Car","i" + car);
+			keyList.Add(Common.keyCar,"i" + car);
 		}
 
 		// Car slots 0 to 21 are packed; a car with a larger index is left out of the cloud save.
@@ -809,23 +809,23 @@ public class Configuration
 			car = Car.getPaint((eCar)i);
 			if(car != 0)
 			{
-				keyList.Add("CP" + ((int)i).ToString(),"i" + car);
+				keyList.Add(Common.keyCarPaint + i.ToString(),"i" + car);
 			}
 
-			car =(int)Car.getWheel((eCar)i);
+			car = Car.getWheel((eCar)i);
 			if(car != 0)
 			{
-				keyList.Add("CW" + ((int)i).ToString(),"i" + car);
+				keyList.Add(Common.keyCarWheel + i.ToString(),"i" + car);
 			}
-			car = (int)Car.getExhaust((eCar)i);
+			car = Car.getExhaust((eCar)i);
 			if(car != 0)
 			{
-				keyList.Add("CE" + ((int)i).ToString(),"i" + car);
+				keyList.Add(Common.keyCarExhaust + i.ToString(),"i" + car);
 			}
-			car = (int)Car.getSpoiler((eCar)i);
+			car = Car.getSpoiler((eCar)i);
 			if(car != 0)
 			{
-				keyList.Add("CS" + ((int)i).ToString(),"i" + car);
+				keyList.Add(Common.keyCarSpoiler + i.ToString(),"i" + car);
 			}
 			car= (int)Car.getUpgrades((eCar)i);
 			if(car != 0)
@@ -834,7 +834,7 @@ public class Configuration
                 // Upgrade keys use the enum name ("CU" + name), unlike the other car keys, which
                 // use the numeric index. The reading side only sees the resulting PlayerPrefs key,
                 // so both must agree.
-                keyList.Add("CU" + ((eCar)i).ToString(), "i" + car);
+                keyList.Add(Common.keyCarUpgrade + ((eCar)i).ToString(), "i" + car);
 			}
 		}
 	}
@@ -880,19 +880,19 @@ public class Configuration
 
     public string getGiftsForCar(eCar car)
     {
-        string key = "R" + ((int)car).ToString("00");
+        string key = Common.ConstantGiftR + ((int)car).ToString("00");
         string value = PlayerPrefs.GetString(key);
         return value;
     }
 
     public void setGiftsForCar(eCar car, eAccesory accesory, int index)
     {
-        string key = "R" + ((int)car).ToString("00");
+        string key = Common.ConstantGiftR + ((int)car).ToString("00");
         string value = ((int)accesory).ToString() + index.ToString("00");
 
         // Gifts are appended as accessory number + two-digit index + '#', for example accessory 3
         // index 7 gives "307#". Repeated calls add duplicates.
-        string newValue = PlayerPrefs.GetString(key) + value + '#';
+        string newValue = PlayerPrefs.GetString(key) + value + Common.ConstantGiftNumeral;
         PlayerPrefs.SetString(key, newValue);
     }
 

@@ -320,13 +320,13 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
             Configuration.Instance.SetControlSelectionShowed();
             // On the first run the control picker is shown. In a mission it hides the tutorial and
             // traffic light until the player chooses.
-            GuiControlSelection hola = GuiManager.Instance.AddGui("GuiControlSelection").GetComponent<GuiControlSelection>(); 
+            GuiControlSelection controlSelection = GuiManager.Instance.AddGui("GuiControlSelection").GetComponent<GuiControlSelection>(); 
 
             if (_missionManager.MissionInfo.MissionType != eMission.freeride)
             {
                 pauseGuis();
                 
-                hola.SetCallback(continueGuis);
+                controlSelection.SetCallback(continueGuis);
             }
         }
                 
@@ -498,14 +498,14 @@ public class Game : MonoBehaviour, BxLib.BxAds.IBXListener, IMultiplayerSync
             {
                 // The cast applies before the multiplication, so seconds over the minimum speed
                 // are truncated first. For example, 7.9 s gives 7 * 150 = 1050.
-                int missionvelvalue = (int)((MissionVelocity)_missionManager.MissionInstance).getTimeOverMinSpeed() * 150;
+                int missionvelvalue = (int)((MissionVelocity)_missionManager.MissionInstance).getTimeOverMinSpeed() * Common.MissionVelocityTimeMultiplier;
                 Configuration.Instance.reportScore(missionvelvalue);
                 MyStore.Instance.GiveCoins(missionvelvalue + getDriftScore() + getHangTimeScore() + getOvertakesScore(), eCurrency.coin1);
 
             }
             else if (_missionManager.MissionInfo.MissionType == eMission.bills)
             {
-                int missionbillsvalue = ((MissionBills)_missionManager.MissionInstance).getBillsCollected() * 100;
+                int missionbillsvalue = ((MissionBills)_missionManager.MissionInstance).getBillsCollected() * Common.MissionBillsCoinsMultiplier;
                 Configuration.Instance.reportScore(missionbillsvalue);
                 MyStore.Instance.GiveCoins(missionbillsvalue + getDriftScore() + getHangTimeScore() + getOvertakesScore(), eCurrency.coin1);
             }

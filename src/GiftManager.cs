@@ -45,7 +45,7 @@ public class GiftManager
 	public void GetGiftsFromPreferences(eCar car)
 	{
 		_lista.RemoveAll(g => g.Car == car);
-		char[] splitter = new char[] {'#'};
+		char[] splitter = new char[] {Common.ConstantGiftNumeral};
 		string gifts = Configuration.Instance.getGiftsForCar(car);
 		string[] res = gifts.Split(splitter);
 		foreach(string giftstr in res)
@@ -66,11 +66,11 @@ public class GiftManager
 		string gifts = Configuration.Instance.getGiftsForCar(car);
 		// Builds the same "a" + "ii" + "#" token that the parser reads, so index must be formatted
 		// with two digits to match.
-		string replaceString = ((int)accesory).ToString() + index.ToString("00") + '#';
+		string replaceString = ((int)accesory).ToString() + index.ToString("00") + Common.ConstantGiftNumeral;
 		string resultString = gifts.Replace(replaceString, string.Empty);
 		// Key "R" plus the two-digit car number; written directly rather than through
 		// Configuration.
-		string carIndex = "R" + ((int)car).ToString("00");
+		string carIndex = Common.ConstantGiftR + ((int)car).ToString("00");
 		PlayerPrefs.SetString(carIndex, resultString);
 		Delete(car,accesory,index);
 	}

@@ -66,7 +66,7 @@ public class GuiGameOverFreeride : MonoBehaviour
 			
 			_ico_bills.SetActive(true);
 			// The coins shown are bills collected times 100.
-			string lBillsCollected = Configuration.Instance.NumberToString(Game.Instance.MissionManager.MissionInstance.GetComponent<MissionBills>().getBillsCollected()*100, 0) + " ";
+			string lBillsCollected = Configuration.Instance.NumberToString(Game.Instance.MissionManager.MissionInstance.GetComponent<MissionBills>().getBillsCollected()*Common.MissionBillsCoinsMultiplier, 0) + " ";
 			Debug.Log("Gui gameover: " + lBillsCollected);
 			lFinalText = Configuration.Instance.GetLanguageValue("lbl_congratulations_you_got")
 				+ " " + lBillsCollected
@@ -83,7 +83,7 @@ public class GuiGameOverFreeride : MonoBehaviour
 			_ico_velocity.SetActive(true);
 			// The cast applies before the multiply, so whole seconds times 150. For example, 7.8 s
 			// becomes 7 × 150 = 1050.
-			string velocity_time = Configuration.Instance.NumberToString((int)Game.Instance.MissionManager.MissionInstance.GetComponent<MissionVelocity>().getTimeOverMinSpeed()*150, 0) + " ";
+			string velocity_time = Configuration.Instance.NumberToString((int)Game.Instance.MissionManager.MissionInstance.GetComponent<MissionVelocity>().getTimeOverMinSpeed()*Common.MissionVelocityTimeMultiplier, 0) + " ";
 			lFinalText = Configuration.Instance.GetLanguageValue("lbl_congratulations_you_got")
 				+ " " + velocity_time
 					+ Configuration.Instance.GetLanguageValue("lbl_coins_exclamacion");

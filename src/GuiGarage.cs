@@ -680,8 +680,8 @@ public class GuiGarage : MonoBehaviour {
 			for (int j = 0;j<_listAccesories.Count-1;j++) {
 				// Prices in coin2 are weighted by 1000 so they sort after ordinary coin prices;
 				// for example 2 coin2 counts as 2000 and lands after an item costing 500 coins.
-				float priceA = _listAccesories[j].StorePrice.Price*(_listAccesories[j].StorePrice.Currency == eCurrency.coin2 ? 1000 : 1);
-				float priceB = _listAccesories[j+1].StorePrice.Price*(_listAccesories[j+1].StorePrice.Currency == eCurrency.coin2 ? 1000 : 1);
+				float priceA = _listAccesories[j].StorePrice.Price*(_listAccesories[j].StorePrice.Currency == eCurrency.coin2 ? Common.cCoin2ToCoin1factor : 1);
+				float priceB = _listAccesories[j+1].StorePrice.Price*(_listAccesories[j+1].StorePrice.Currency == eCurrency.coin2 ? Common.cCoin2ToCoin1factor : 1);
 				if ( priceA > priceB) {
 						// World positions are swapped along with the list entries so the on-screen
 						// order keeps matching the list order after sorting.

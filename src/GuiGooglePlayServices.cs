@@ -216,14 +216,14 @@ public class GuiGooglePlayServices
     {
 		// True once at least 6 hours have passed since the last cloud save. For example, a save at
 		// 10:00 makes this true after 16:00.
-		return Configuration.Instance.getGPSLastSaveTime().AddHours(6) < DateTime.Now;
+		return Configuration.Instance.getGPSLastSaveTime().AddHours(Common.cTimeGPSLogin) < DateTime.Now;
     }
     public bool ShouldSaveMissions()
 	{
 		// True every Nth finished mission, where N is a remote property that defaults to 15. With
 		// 0 finished missions this is also true, because 0 % N is 0. A remote value of 0 would
 		// throw DivideByZeroException.
-		bool r = Configuration.Instance.getMissionsFinished() % BxLib.BxAds.BxAds.GetInstance().GetIntProperty("FinishedMissionsGPGLogin", 15) == 0;
+		bool r = Configuration.Instance.getMissionsFinished() % BxLib.BxAds.BxAds.GetInstance().GetIntProperty("FinishedMissionsGPGLogin", Common.cFinishedMissionsGPSLogin) == 0;
 		return r;
     }
     public void PrompSave(LoginDelegate pCallback)

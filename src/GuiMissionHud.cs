@@ -277,7 +277,7 @@ public class GuiMissionHud : MonoBehaviour
             case eMission.velocity:
                 // The cast applies to the time value before the multiply, so partial seconds are
                 // dropped. For example 3.9 seconds shows 3 * 150 = 450.
-                _textMonyCount.text = Configuration.Instance.NumberToString((int)_missionVelocity.getTimeOverMinSpeed() * 150);
+                _textMonyCount.text = Configuration.Instance.NumberToString((int)_missionVelocity.getTimeOverMinSpeed() * Common.MissionVelocityTimeMultiplier);
                 _textInfoEvent.text = Configuration.Instance.NumberToString(_missionVelocity.getMinVelocity()) + " "+Configuration.Instance.GetLanguageValue("lbl_KMPH");
                 break;
             default: break;

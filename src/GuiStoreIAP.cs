@@ -230,21 +230,21 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
 
     void ApplyProductDetail() 
 	{
-        // These SKUs must match the strings passed to BuyIAPProduct and the ids held by
-        // _PackBillTextList. Otherwise a pack keeps its old price text.
+        // These are the SKUs passed to BuyIAPProduct; the ids held by _PackBillTextList must match
+        // them. Otherwise a pack keeps its old price text.
         string[] skuToQuery = new string[]{
-				"PackCoins1", 
-				"PackCoins2",
-				"PackCoins3",
-				"PackCoins4",
-				"PackCoins5",
-				"PackCoins6",
-				"PackIngots1", 
-				"PackIngots2",
-				"PackIngots3",
-				"PackIngots4",
-				"PackIngots5",
-				"PackIngots6"
+				Common.PackCoinsOneName, 
+				Common.PackCoinsTwoName,
+				Common.PackCoinsThreeName,
+				Common.PackCoinsFourName,
+				Common.PackCoinsFiveName,
+				Common.PackCoinsSixName,
+				Common.PackIngotsOneName, 
+				Common.PackIngotsTwoName,
+				Common.PackIngotsThreeName,
+				Common.PackIngotsFourName,
+				Common.PackIngotsFiveName,
+				Common.PackIngotsSixName
 		};
 
         MyStore.Instance.iap.QueryProductDetails(skuToQuery, delegate(SkuDetails[] details)
@@ -403,51 +403,51 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
                 {
                     // Pack 1 of each currency is the only one bought without the third argument
                     // true.
-                    MyStore.Instance.BuyIAPProduct("PackCoins1", buyPackCoinsOne);
+                    MyStore.Instance.BuyIAPProduct(Common.PackCoinsOneName, buyPackCoinsOne);
                 }
                 if (btnPressed.Equals(_btnPackBillsTwo))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackCoins2", buyPackCoinsTwo, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackCoinsTwoName, buyPackCoinsTwo, true);
                 }
                 if (btnPressed.Equals(_btnPackBillsThree))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackCoins3", buyPackCoinsThree, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackCoinsThreeName, buyPackCoinsThree, true);
                 }
                 if (btnPressed.Equals(_btnPackBillsFour))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackCoins4", buyPackCoinsFour, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackCoinsFourName, buyPackCoinsFour, true);
                 }
                 if (btnPressed.Equals(_btnPackBillsFive))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackCoins5", buyPackCoinsFive, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackCoinsFiveName, buyPackCoinsFive, true);
                 }
                 if (btnPressed.Equals(_btnPackBillsSix))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackCoins6", buyPackCoinsSix, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackCoinsSixName, buyPackCoinsSix, true);
                 }
                 if (btnPressed.Equals(_btnPackIngotOne))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackIngots1", buyPackIngotsOne);
+                    MyStore.Instance.BuyIAPProduct(Common.PackIngotsOneName, buyPackIngotsOne);
                 }
                 if (btnPressed.Equals(_btnPackIngotTwo))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackIngots2", buyPackIngotsTwo, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackIngotsTwoName, buyPackIngotsTwo, true);
                 }
                 if (btnPressed.Equals(_btnPackIngotThree))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackIngots3", buyPackIngotsThree, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackIngotsThreeName, buyPackIngotsThree, true);
                 }
                 if (btnPressed.Equals(_btnPackIngotFour))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackIngots4", buyPackIngotsFour, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackIngotsFourName, buyPackIngotsFour, true);
                 }
                 if (btnPressed.Equals(_btnPackIngotFive))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackIngots5", buyPackIngotsFive, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackIngotsFiveName, buyPackIngotsFive, true);
                 }
                 if (btnPressed.Equals(_btnPackIngotSix))
                 {
-                    MyStore.Instance.BuyIAPProduct("PackIngots6", buyPackIngotsSix, true);
+                    MyStore.Instance.BuyIAPProduct(Common.PackIngotsSixName, buyPackIngotsSix, true);
                 }
                 if (btnPressed.Equals(_btnExit))
                 {
@@ -523,9 +523,8 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            // Each amount granted must match the label set in SetCantidadesPacks, here 20000 and
-            // _CantCoins1.
-            MyStore.Instance.GiveCoins(20000, eCurrency.coin1);
+            // Each amount granted is the one SetCantidadesPacks shows, here in _CantCoins1.
+            MyStore.Instance.GiveCoins(Common.PackOneCoins, eCurrency.coin1);
             // The balance display is refreshed after granting, so it shows the new total.
             actuializarCoins();
         }
@@ -540,7 +539,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(100000, eCurrency.coin1);
+            MyStore.Instance.GiveCoins(Common.PackTwoCoins, eCurrency.coin1);
             actuializarCoins();
 
         }
@@ -555,7 +554,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(210000, eCurrency.coin1);
+            MyStore.Instance.GiveCoins(Common.PackThreeCoins, eCurrency.coin1);
             actuializarCoins();
         }
         else
@@ -569,7 +568,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(440000, eCurrency.coin1);
+            MyStore.Instance.GiveCoins(Common.PackFourCoins, eCurrency.coin1);
             actuializarCoins();
         }
         else
@@ -583,7 +582,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(1500000, eCurrency.coin1);
+            MyStore.Instance.GiveCoins(Common.PackFiveCoins, eCurrency.coin1);
             actuializarCoins();
         }
         else
@@ -597,7 +596,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(2400000, eCurrency.coin1);
+            MyStore.Instance.GiveCoins(Common.PackSixCoins, eCurrency.coin1);
             actuializarCoins();
         }
         else
@@ -611,7 +610,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(15, eCurrency.coin2);
+            MyStore.Instance.GiveCoins(Common.PackOneIngots, eCurrency.coin2);
             actuializarCoins();
         }
         else
@@ -625,7 +624,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(45, eCurrency.coin2);
+            MyStore.Instance.GiveCoins(Common.PackTwoIngots, eCurrency.coin2);
             actuializarCoins();
         }
         else
@@ -639,7 +638,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(75, eCurrency.coin2);
+            MyStore.Instance.GiveCoins(Common.PackThreeIngots, eCurrency.coin2);
             actuializarCoins();
         }
         else
@@ -653,7 +652,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(150, eCurrency.coin2);
+            MyStore.Instance.GiveCoins(Common.PackFourIngots, eCurrency.coin2);
             actuializarCoins();
         }
         else
@@ -667,7 +666,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         if (pValue)
         {
             CompraExitosa();
-            MyStore.Instance.GiveCoins(300, eCurrency.coin2);
+            MyStore.Instance.GiveCoins(Common.PackFiveIngots, eCurrency.coin2);
             actuializarCoins();
         }
         else
@@ -682,7 +681,7 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
         {
             CompraExitosa();
             // Matches _CantGold6 in SetCantidadesPacks.
-            MyStore.Instance.GiveCoins(80000, eCurrency.coin2);
+            MyStore.Instance.GiveCoins(Common.PackSixIngots, eCurrency.coin2);
             actuializarCoins();
         }
         else
@@ -750,27 +749,26 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
     }
 
     /// <summary>
-    /// These numbers must stay equal to the amounts in the buy callbacks and in onAdRewardedClosed,
-    /// or the labels will not match what players get.
+    /// The labels show the same Common amounts that the buy callbacks and onAdRewardedClosed give.
     /// </summary>
     private void SetCantidadesPacks()
     {
-        _CantCoins1.text = Configuration.Instance.NumberToString(20000);
-        _CantCoins2.text = Configuration.Instance.NumberToString(100000);
-        _CantCoins3.text = Configuration.Instance.NumberToString(210000);
-        _CantCoins4.text = Configuration.Instance.NumberToString(440000);
-        _CantCoins5.text = Configuration.Instance.NumberToString(1500000);
-        _CantCoins6.text = Configuration.Instance.NumberToString(2400000);
-        _CantGold1.text = Configuration.Instance.NumberToString(15);
-        _CantGold2.text = Configuration.Instance.NumberToString(45);
-        _CantGold3.text = Configuration.Instance.NumberToString(75);
-        _CantGold4.text = Configuration.Instance.NumberToString(150);
-        _CantGold5.text = Configuration.Instance.NumberToString(300);
-        _CantGold6.text = Configuration.Instance.NumberToString(80000);
+        _CantCoins1.text = Configuration.Instance.NumberToString(Common.PackOneCoins);
+        _CantCoins2.text = Configuration.Instance.NumberToString(Common.PackTwoCoins);
+        _CantCoins3.text = Configuration.Instance.NumberToString(Common.PackThreeCoins);
+        _CantCoins4.text = Configuration.Instance.NumberToString(Common.PackFourCoins);
+        _CantCoins5.text = Configuration.Instance.NumberToString(Common.PackFiveCoins);
+        _CantCoins6.text = Configuration.Instance.NumberToString(Common.PackSixCoins);
+        _CantGold1.text = Configuration.Instance.NumberToString(Common.PackOneIngots);
+        _CantGold2.text = Configuration.Instance.NumberToString(Common.PackTwoIngots);
+        _CantGold3.text = Configuration.Instance.NumberToString(Common.PackThreeIngots);
+        _CantGold4.text = Configuration.Instance.NumberToString(Common.PackFourIngots);
+        _CantGold5.text = Configuration.Instance.NumberToString(Common.PackFiveIngots);
+        _CantGold6.text = Configuration.Instance.NumberToString(Common.PackSixIngots);
 
         // Shows the same rewards onAdRewardedClosed pays: 2000 silver or 1 gold.
-        _RewardedCoins.text = Configuration.Instance.NumberToString(2000);
-        _RewardedGold.text = Configuration.Instance.NumberToString(1);
+        _RewardedCoins.text = Configuration.Instance.NumberToString(Common.PackrewardedSilver);
+        _RewardedGold.text = Configuration.Instance.NumberToString(Common.PackrewardedGold);
     }
 
     private void animarScrollPlata()
@@ -826,18 +824,16 @@ public class GuiStoreIAP : MonoBehaviour, IBXListener
     {
         if (this.video_plata == true)
         {
-            // This amount must match the 2000 written to txtCantCoinsPlata and _RewardedCoins.
-            MyStore.Instance.Give(MyStore.Instance.FindCurrency(eCurrency.coin1), 2000);
+            MyStore.Instance.Give(MyStore.Instance.FindCurrency(eCurrency.coin1), Common.PackrewardedSilver);
             VideoOkPlata.SetActive(true);
-            txtCantCoinsPlata.text = Configuration.Instance.NumberToString(2000);
+            txtCantCoinsPlata.text = Configuration.Instance.NumberToString(Common.PackrewardedSilver);
         }
 
         if (this.video_oro == true)
         {
-            // This amount must match the 1 written to txtCantCoinsOro and _RewardedGold.
-            MyStore.Instance.Give(MyStore.Instance.FindCurrency(eCurrency.coin2), 1);
+            MyStore.Instance.Give(MyStore.Instance.FindCurrency(eCurrency.coin2), Common.PackrewardedGold);
             VideoOkOro.SetActive(true);
-            txtCantCoinsOro.text = Configuration.Instance.NumberToString(1);
+            txtCantCoinsOro.text = Configuration.Instance.NumberToString(Common.PackrewardedGold);
         }
 
         MyStore.Instance.SaveStorage();

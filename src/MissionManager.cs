@@ -97,8 +97,8 @@ public class MissionManager : MonoBehaviour {
 		_haveIaCars = true;
 		// Remote values replace the inspector defaults before LoadStates runs, so the rotation
 		// check uses the remote hours and count.
-		_HoursToMissionsRotation = BxLib.BxAds.BxAds.GetInstance().GetIntProperty ("HoursToMissionRotation", 6);
-		_maxMissionsFreerideActives = BxLib.BxAds.BxAds.GetInstance().GetIntProperty ("MaxMissionsFreerideActives", 5);
+		_HoursToMissionsRotation = BxLib.BxAds.BxAds.GetInstance().GetIntProperty ("HoursToMissionRotation", Common.HoursToMissionsRotation);
+		_maxMissionsFreerideActives = BxLib.BxAds.BxAds.GetInstance().GetIntProperty ("MaxMissionsFreerideActives", Common.MaxMissionsFreerideActives);
 		LoadStates();
 	}
 	
@@ -115,7 +115,7 @@ public class MissionManager : MonoBehaviour {
 	private void loadMissionsFreeride() {
 		
 		// Comprobar fecha
-		string lastDate = PlayerPrefs.GetString("LastMissionFreerideDate", string.Empty);
+		string lastDate = PlayerPrefs.GetString(Common.keyLastMissionFreerideDate, string.Empty);
 
 		if(lastDate == string.Empty) {
 			activeMissionsFreeRide();

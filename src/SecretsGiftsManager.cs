@@ -15,10 +15,10 @@ public class SecretsGiftsManager : MonoBehaviour {
 	void Start () {
 		// These remote properties override the serialized values. The defaults are 6 hours and 3
 		// gifts.
-		_HoursToGiftsRotation = BxLib.BxAds.BxAds.GetInstance().GetIntProperty("HoursToGiftsRotation", 6);
-		_maxSecretGiftsActives = BxLib.BxAds.BxAds.GetInstance().GetIntProperty("MaxSecretGiftsActives", 3);
+		_HoursToGiftsRotation = BxLib.BxAds.BxAds.GetInstance().GetIntProperty("HoursToGiftsRotation", Common.HoursToGiftsRotation);
+		_maxSecretGiftsActives = BxLib.BxAds.BxAds.GetInstance().GetIntProperty("MaxSecretGiftsActives", Common.MaxSecretGiftsActives);
 		_secretsGifts = GetComponentsInChildren<SecretGift>();
-		string lastDate = PlayerPrefs.GetString("LastGiftDate", string.Empty);
+		string lastDate = PlayerPrefs.GetString(Common.keyLastGiftDate, string.Empty);
 		if(lastDate == string.Empty){
 			activeSecretObjects();
 		}else{
@@ -34,7 +34,7 @@ public class SecretsGiftsManager : MonoBehaviour {
 
 	void activeSecretObjects(){
 		_canShowNewGifts = true;
-		PlayerPrefs.SetString("LastGiftDate", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		PlayerPrefs.SetString(Common.keyLastGiftDate, System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		int i = 0;
 		// The loop walks the gifts cyclically and picks a gift only when the draw returns 1. It
 		// needs at least 2 gifts and at least as many inactive gifts as still needed, or it never
