@@ -295,7 +295,7 @@ public class Configuration
 
     public eControls getControls()
     {
-        return (eControls)PlayerPrefs.GetInt(Common.keyControls, 1);    
+        return (eControls)PlayerPrefs.GetInt(Common.keyControls, (int)eControls.Arrows);    
     }
     public void setControls(eControls pType)
     {

@@ -223,8 +223,7 @@ public class GuiGooglePlayServices
 		// True every Nth finished mission, where N is a remote property that defaults to 15. With
 		// 0 finished missions this is also true, because 0 % N is 0. A remote value of 0 would
 		// throw DivideByZeroException.
-		bool r = Configuration.Instance.getMissionsFinished() % BxLib.BxAds.BxAds.GetInstance().GetIntProperty("FinishedMissionsGPGLogin", Common.cFinishedMissionsGPSLogin) == 0;
-		return r;
+		return Configuration.Instance.getMissionsFinished() % BxLib.BxAds.BxAds.GetInstance().GetIntProperty("FinishedMissionsGPGLogin", Common.cFinishedMissionsGPSLogin) == 0;
     }
     public void PrompSave(LoginDelegate pCallback)
     {

@@ -17,7 +17,7 @@ public class SavedGamesFiles : MonoBehaviour {
 	{
 		string _encData = null;
 		try {
-			_encData = System.IO.File.ReadAllText(@"C:\workspace\carDrivingEncData.txt");
+			_encData = System.IO.File.ReadAllText(Common.cEncSaveFile);
 		} catch {
 			
 		}
@@ -46,7 +46,7 @@ public class SavedGamesFiles : MonoBehaviour {
 	{
 		byte[] _encData = null;
 		try {
-			_encData = System.IO.File.ReadAllBytes(@"C:\workspace\carDrivingData.txt");
+			_encData = System.IO.File.ReadAllBytes(Common.cSaveFile);
 		} catch {
 			
 		}
@@ -75,8 +75,8 @@ public class SavedGamesFiles : MonoBehaviour {
 
 		try {	
 			// Written in the same playtime#description layout that WaitOpen splits.
-			System.IO.File.WriteAllText(@"C:\workspace\carDrivingEncData.txt", totalPlaytime + "#" + description);
-			System.IO.File.WriteAllBytes(@"C:\workspace\carDrivingData.txt", savedData);
+			System.IO.File.WriteAllText(Common.cEncSaveFile, totalPlaytime + "#" + description);
+			System.IO.File.WriteAllBytes(Common.cSaveFile, savedData);
 			StartCoroutine(WaitSave (true));
 		} catch {
 			StartCoroutine(WaitSave (false));

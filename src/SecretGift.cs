@@ -36,8 +36,8 @@ public class SecretGift : MonoBehaviour {
 	public void manageActivation(){
 		setIsActive(PlayerPrefs.GetInt("SecretGift"+transform.position,0) == 1);
 		if(_isActive){
-			// A missing saved type falls back to the enum value 1.
-			setIcon((eGiftType)(PlayerPrefs.GetInt("SecretGiftType"+transform.position,1)));
+			// A missing saved type falls back to ingots.
+			setIcon((eGiftType)(PlayerPrefs.GetInt("SecretGiftType"+transform.position,(int)eGiftType.ingots)));
 		}
 	}
 	
