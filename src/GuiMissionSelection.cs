@@ -740,8 +740,6 @@ public class GuiMissionSelection : MonoBehaviour
             // The template must be active while clones are made so they start active; it is hidden
             // again after the loop.
             this._btnMission.SetActive(true);
-            lastRowY = 0f;
-            float lowestReachableRowY = 0f;
             // Rows go down from y = 1.886 in steps of 1.18, e.g. row 2 at 1.886 - 2*1.18 = -0.474.
             for (int i = 0; i < this._missionManager.GetMaxMissionNumber(this._missionType); i++)
             {
@@ -773,11 +771,6 @@ public class GuiMissionSelection : MonoBehaviour
                     this._missionManager.MissionInfo.Number = this._buttonMission.Number;
                     this._missionManager.AccesFromFreeride = false;
 					Main.Instance.MissionManager.setIsRandomMission(false);
-                }
-                if ((state == eMissionState.available) || (state == eMissionState.completed))
-                {
-                    // The lowest reachable row is kept but never read afterwards.
-                    lowestReachableRowY = missionButton.transform.localPosition.y;
                 }
             }
             this._btnMission.SetActive(false);
